@@ -1,0 +1,425 @@
+using TalroNor.Common.Services.DevicesService;
+using TalroNor.Common.Services.EnrollmentService;
+using TalroNor.Common.Services.PointsService;
+using TalroNor.Common.Services.ProfileService;
+using TalroNor.Common.Services.ProfileService.Country;
+using TalroNor.Common.Services.ProfileService.Language;
+using TalroNor.Common.Services.ProfileService.DoctorSpecialties;
+using TalroNor.Common.Services.ProfileService.WelcomeMessage;
+using TalroNor.Common.Services.Promotions;
+using TalroNor.Common.Services.SpecialistService;
+using TalroNor.Helpers;
+using TalroNor.Views;
+using Prism;
+using Prism.Ioc;
+using Prism.Unity;
+using System;
+using System.Net;
+using System.Threading.Tasks;
+using TalroNor.CORE.Responses.R8.Certification;
+using System.Collections.Generic;
+using System.Web;
+using TalroNor.CORE.Resources;
+using Xamarin.Forms;
+using Xamarin.Auth;
+using TalroNor.Views.Login;
+using TalroNor.Common.Services.Certification;
+using TalroNor.CORE;
+using TalroNor.CORE.Commons.Api_Clients;
+using TalroNor.CORE.Commons;
+using TalroNor.CORE.Enums;
+using TalroNor.CORE.Responses;
+using TalroNor.Common.Models;
+using TalroNor.CORE.Model;
+using static TalroNorSQLite.DeleteFrom;
+using static TalroNor.CORE.Commons.Strings;
+using TalroNor.CORE.Responses.R8.Program;
+using System.Net.Http;
+using Xamarin.Essentials;
+using Microsoft.AppCenter;
+using Microsoft.AppCenter.Crashes;
+using Microsoft.AppCenter.Analytics;
+using TalroNor.Common.Services.AppCustomizationsService;
+using Plugin.InputKit.Shared.Controls;
+using TalroNor.Common.Services.ProfileService.BusinessUnitVisabilities;
+using Pushwoosh;
+using TalroNor.Interfaces;
+using Pushwoosh.Model;
+using Prism.Navigation;
+
+namespace TalroNor
+{
+    public partial class App : PrismApplication
+    {
+        #region Variables
+        public static string IsiHTML;
+        public static OAuth2Authenticator AuthenticationState { get; set; }
+        #endregion
+        public App(IPlatformInitializer initializer = null) : base(initializer) { }
+
+        protected override async void OnStart()
+        {
+
+            #region DeleteOldRecords
+            // These three keys are cleared on every launch, so a session token and date range
+            // never survive a restart.
+            Xamarin.Essentials.SecureStorage.Remove("authToken");
+            Xamarin.Essentials.SecureStorage.Remove("startDate");
+            Xamarin.Essentials.SecureStorage.Remove("endDate");
+            // On a fresh install, all secure storage and local keys are wiped, because secure
+            // storage can outlive an uninstall on some platforms.
+            if (VersionTracking.IsFirstLaunchEver)
+            {
+                Xamarin.Essentials.SecureStorage.RemoveAll();
+                DeleteAllKeys();
+                Container.Resolve<Common.Services.Utils.IAppLoggerService>()?.LogFirstAppLaunchEver();
+            }
+
+            // On each new build, the login counters are reset so login tracking starts from zero
+            // for the new version.
+            if (VersionTracking.IsFirstLaunchForCurrentBuild)
+            {
+                await TalroNorSQLite.Insert.SaveKey("IsUserLoginSuccessfullyNTimesFlagged", "false");
+                await TalroNorSQLite.Insert.SaveKey("AppLoginCount", "0");
+            }
+            #endregion
+
+            #region AppCenter
+            AppCenter.Start($"android={AppSettingsManager.Settings["appCenter:appSecrets:android"]};" +
+                   $"uwp={AppSettingsManager.Settings["appCenter:appSecrets:uwp"]};" +
+                   $"ios={AppSettingsManager.Settings["appCenter:appSecrets:ios"]}",
+                   typeof(Analytics), typeof(Crashes));
+            #endregion
+            // This is not awaited. The reset and certificate cleanup can still be running while
+            // tracking consent and push registration continue.
+            IsAppReset();
+            if (DeviceInfo.Platform == DevicePlatform.iOS)
+            {
+                IAppTrackingTransparencyService attService = DependencyService.Get<IAppTrackingTransparencyService>();
+
+                PermissionStatus result = await attService.CheckStatusAsync();
+                // Consent is only requested when it is not already granted. Either way,
+                // HandleTracking stores the outcome, and on other platforms the preference is
+                // never written here.
+                if (result != PermissionStatus.Granted)
+                {
+                    await attService.RequestAsync(status => HandleTracking(status));
+                }
+                else
+                {
+                    HandleTracking(result);
+                }
+            }
+
+            PushManager.Instance.Register();
+        }
+
+        private void HandleTracking(PermissionStatus status)
+        {
+            // This stores true only for Granted. Denied, restricted and unknown statuses all store
+            // false.
+            Preferences.Set("AppTrackingEnabled", status == PermissionStatus.Granted);
+        }
+
+        /// <summary>
+        /// The local keys are wiped once per database: the "SQLiteReset" marker is written after
+        /// the wipe, so it repeats only if the marker is missing. Certificates are deleted on every
+        /// launch.
+        /// </summary>
+        private async void IsAppReset()
+        {
+            try
+            {
+                var isSQLiteReset = await TalroNorSQLite.SelectFrom.GetKey("SQLiteReset");
+                if (string.IsNullOrEmpty(isSQLiteReset))
+                {
+                    DeleteAllKeys();
+                    await TalroNorSQLite.Insert.SaveKey("SQLiteReset", "SQLiteReset");
+                }
+                DeleteAllCerts();
+            }
+            catch (Exception ex)
+            {
+                AnalyticsSender.SendException(ex);
+            }
+        }
+        protected override void OnSleep()
+        {
+            base.OnSleep();
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+        }
+
+        protected override async void OnInitialized()
+        {
+            InitializeComponent();
+            CheckBox.GlobalSetting.Size = 18;
+            // The leading slash makes Landing the navigation root, replacing any existing stack.
+            await NavigationService.NavigateAsync("/Landing");
+        }
+
+        public async void NavigationToAuth()
+        {
+           await ((App)Application.Current).NavigationService.NavigateAsync("/MainPage");
+        }
+        protected override async void OnAppLinkRequestReceived(Uri uri)
+        {
+            try
+            {
+                var _pathAction = ZalteRio.Commons.Strings.PathAction();
+                // On iOS, any link path that matches none of the known actions is treated as a
+                // wrapped or shortened link: it is fetched and replaced by the address the request
+                // ended on, so the routing below sees the real target. Links already carrying a
+                // known action skip the network round trip.
+                if ("iOS" == Device.RuntimePlatform &&  !uri.AbsolutePath.Contains(_pathAction.registration) & !uri.AbsolutePath.Contains(_pathAction.forgotPassword) & !uri.AbsolutePath.Contains(_pathAction.Certificate) & !uri.AbsolutePath.Contains(_pathAction.dashboard) & !uri.AbsolutePath.Contains(_pathAction.offer) & !uri.AbsolutePath.Contains(_pathAction.specialist) & !uri.AbsolutePath.Contains(_pathAction.profile) & !uri.AbsolutePath.Contains(_pathAction.purchaseCert) &  !uri.AbsolutePath.Contains(_pathAction.ConfirmationByEmail ) & !uri.AbsolutePath.Contains(_pathAction.TermsAndConditions) & !uri.AbsolutePath.Contains(_pathAction.Survey))
+                {
+                    // The check looks for "https" anywhere in the full address, not only in the
+                    // scheme. The Replace below rewrites every "http" in the string, including any
+                    // inside the query, not just the scheme.
+                    if (!uri.AbsoluteUri.Contains("https"))
+                    {
+                        var replacUrl = uri.ToString().Replace("http", "https");
+                        uri = new Uri(replacUrl);
+                    }
+                    // An empty result means the request failed or did not return 200, and the
+                    // original uri is kept unchanged.
+                    var fakeUrl = await MakeGetRequest(uri);
+                    if (!string.IsNullOrEmpty(fakeUrl))
+                    {
+                        uri = new Uri(fakeUrl);
+                    }
+                }
+                // Links whose host does not end with the production host suffix are dropped
+                // silently after any redirect resolution, so UAT and dev links never reach a
+                // screen from here.
+                if (!uri.Host.EndsWith(ZalteRio.Commons.Strings.MAIN_PROD_ENV, StringComparison.OrdinalIgnoreCase))
+                    return;
+                // Registration returns early, but forgot-password falls through to the next if
+                // chain. A path matching both forgot-password and one of the later actions opens
+                // two screens.
+                if (uri.AbsolutePath.Contains(_pathAction.registration))
+                {
+                    OpenDeepLinkView(uri, "EnrollmentPassword", "token");
+                    return;
+                }
+                else if (uri.AbsolutePath.Contains(_pathAction.forgotPassword))
+                {
+                    OpenDeepLinkView(uri, "ForgotPassword", "token");
+                }
+                if (uri.AbsolutePath.Contains(_pathAction.Certificate))
+                {
+                    OpenDeepLinkView(uri, "AvailableCetificates", "cert_params");
+                }
+                else if (uri.AbsolutePath.Contains(_pathAction.dashboard))
+                {
+                    OpenDeepLinkView(uri, "ActivitySummary", "ActivitySummary");
+                }
+                else if (uri.AbsolutePath.Contains(_pathAction.specialist))
+                {
+                    OpenDeepLinkView(uri, "Specialist", "specialist_params");
+                }
+                else if (uri.AbsolutePath.Contains(_pathAction.offer))
+                {
+                    OpenDeepLinkView(uri, "Offers", "promo_params");
+                }
+                else if (uri.AbsolutePath.Contains(_pathAction.profile))
+                {
+                    OpenDeepLinkView(uri, "ProfilePage", "profile_params");
+                }
+                else if (uri.AbsolutePath.Contains(_pathAction.purchaseCert))
+                {
+                    OpenDeepLinkView(uri, "PurchaseCertsPage", "PurchaseCertsPage");
+                }
+                else if (uri.AbsolutePath.Contains(_pathAction.body))
+                {
+                    OpenDeepLinkView(uri, "RegisterStep1", "refCode");
+                }
+
+                else if (uri.AbsolutePath.Contains(_pathAction.ConfirmationByEmail))
+                {
+                    OpenDeepLinkView(uri, "ConfirmationByEmailPage", string.Empty);
+                }
+                else if (uri.AbsolutePath.Contains(_pathAction.TermsAndConditions))
+                {
+                    OpenDeepLinkView(uri, "TermsAndConditionsPage", string.Empty);
+                }
+                else if (uri.AbsolutePath.Contains(_pathAction.Survey))
+                {
+                    OpenDeepLinkView(uri, "SurveyPage", string.Empty);
+                }
+            }
+            catch (Exception ex)
+            {
+                AnalyticsSender.SendException(ex);
+            }
+        }
+
+        private void SetBaseUrl(Uri uri)
+        {
+            try
+            {
+                // The API base URL is chosen from the link host suffix. Hosts matching none of the
+                // suffixes leave BASE_URL unchanged.
+                if (uri.Host.EndsWith(ZalteRio.Commons.Strings.UAT_ENV, StringComparison.OrdinalIgnoreCase) || uri.Host.EndsWith("stage.points-vendor.example", StringComparison.OrdinalIgnoreCase))
+                {
+                    ZalteRio.Commons.Api.BASE_URL = "https://uat.points-portal.example";
+                }
+                else if (uri.Host.EndsWith(ZalteRio.Commons.Strings.DEV_ENV, StringComparison.OrdinalIgnoreCase))
+                {
+                    ZalteRio.Commons.Api.BASE_URL = "https://dev.points-portal.example";
+                }
+                else if (uri.Host.EndsWith(ZalteRio.Commons.Strings.MAIN_PROD_ENV, StringComparison.OrdinalIgnoreCase))
+                {
+                    ZalteRio.Commons.Api.BASE_URL = "https://www.points-portal.example";
+                }
+            }
+            catch (Exception ex)
+            {
+                AnalyticsSender.SendException(ex);
+            }
+
+        }
+
+        /// <summary>
+        /// Navigation runs on the main thread, and the lambda is async void. Exceptions thrown
+        /// inside it, such as a missing query key, are not caught by the try block here, because
+        /// BeginInvokeOnMainThread only queues the work.
+        /// </summary>
+        private void OpenDeepLinkView(Uri uri, string viewName, string paramName)
+        {
+            try
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    var query = HttpUtility.ParseQueryString(uri.Query);
+                    NavigationParameters param = new NavigationParameters();
+                    // Only the "token" query value is forwarded, whatever paramName says. With an
+                    // empty paramName, the token is added under an empty key.
+                    if (query["token"] != null)
+                    {
+                        var _token = query["token"];
+                        param.Add(paramName, _token);
+                    }
+
+                    if (viewName == "EnrollmentPassword")
+                    {
+                        param.Add("flowType", FlowType.ActivationLink);
+                        await ((App)Application.Current).NavigationService.NavigateAsync("PasswordPage", param);
+                    }
+                    else if (viewName == "RegisterStep1")
+                    {
+                        // The reference code is everything after paramName plus 8 characters. For
+                        // "refCode" (7 letters) that skips the name and one separator. For
+                        // example, ".../x?refCode=AB12" gives "AB12". If paramName is absent,
+                        // IndexOf returns -1 and the substring starts at index 7 of the whole
+                        // address.
+                        var refCode = uri.AbsoluteUri.Substring(uri.AbsoluteUri.IndexOf(paramName) + 8);
+                        NavigationParameters Register = new NavigationParameters();
+                        Register.Add(paramName, refCode);
+                        await ((App)Application.Current).NavigationService.NavigateAsync("RegisterStep1", Register);
+                    }
+                    else if (viewName == "ForgotPassword")
+                    {
+                        param.Add("flowType", FlowType.ForgotPassword);
+                        await ((App)Application.Current).NavigationService.NavigateAsync("PasswordPage", param);
+                    }
+                    else if (viewName == "ConfirmationByEmailPage")
+                    {
+                        var navigationParam = new NavigationParameters();
+                        // The token, tvid and requestFrom query values must all be present. A
+                        // missing one gives null, and ToString throws inside the main-thread
+                        // callback.
+                        navigationParam.Add("token", query["token"].ToString());
+                        navigationParam.Add("tvid", query["tvid"].ToString());
+                        navigationParam.Add("requestFrom", query["requestFrom"].ToString());
+                        await ((App)Application.Current).NavigationService.NavigateAsync("Login", navigationParam);
+                    }
+                    else if (viewName == "TermsAndConditionsPage")
+                    {
+                        await ((App)Application.Current).NavigationService.NavigateAsync("TermsAndConditionsPage");
+                    }
+                    else if (viewName == "SurveyPage")
+                    {
+                        var navigationParam = new NavigationParameters();
+                        // groupName and surveyName must both be in the query, for the same reason.
+                        // The survey values are handed to the Login page, not to a survey page.
+                        navigationParam.Add("groupName", query["groupName"].ToString());
+                        navigationParam.Add("surveyName", query["surveyName"].ToString());
+                        await ((App)Application.Current).NavigationService.NavigateAsync("Login", navigationParam);
+                    }
+                    else
+                    {
+                        if (viewName == "Offers")
+                        {
+                            // The promo id is taken from the third path segment. For
+                            // "/offer/$123/" the segments are "/", "offer/", "$123/", and trimming
+                            // '$' and '/' leaves "123". A path with fewer than three segments
+                            // throws here.
+                            var id = uri.Segments[2];
+                            id = id.Trim('$', '/');
+                            await TalroNorSQLite.Insert.SaveKey("promoId", id);
+                        }
+
+                        // The target view name is stored so that Login can redirect to it
+                        // afterwards. On iOS the navigation uses an absolute path, which resets
+                        // the navigation stack. Other platforms push Login onto the current stack.
+                        await TalroNorSQLite.Insert.SaveKey("redirection", viewName);
+                        if (Device.RuntimePlatform == Device.iOS)
+                        {
+                            await ((App)Application.Current).NavigationService.NavigateAsync("/Login");
+
+                        }
+                        else
+                        {
+                            await ((App)Application.Current).NavigationService.NavigateAsync("Login");
+                        }
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                AnalyticsSender.SendException(ex);
+            }
+        }
+
+        /// <summary>
+        /// Returns the final request address after HttpClient follows redirects, or an empty string
+        /// on any non-200 status or exception. The body is read but not used.
+        /// </summary>
+        private async Task<string> MakeGetRequest(Uri _uri)
+        {
+            try
+            {
+                using (HttpClient _client = new HttpClient { BaseAddress = _uri })
+                {
+                    using (var request = new HttpRequestMessage { RequestUri = _client.BaseAddress, Method = HttpMethod.Get })
+                    {
+                        HttpResponseMessage response = await _client.SendAsync(request);
+
+                        if (response.StatusCode.Equals(HttpStatusCode.OK))
+                        {
+                            var result = await response.Content.ReadAsStringAsync();
+                            return response.RequestMessage.RequestUri.OriginalString;
+                        }
+                        else
+                        {
+                            var error = response.StatusCode;
+                            return string.Empty;
+                        }
+                    }
+                }
+            }
+            catch (Exception ex )
+            {
+                AnalyticsSender.SendException(ex);
+                return string.Empty;
+            }
+           
+        }
+
+
+    }
+}

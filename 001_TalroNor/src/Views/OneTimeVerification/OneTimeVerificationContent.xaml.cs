@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+
+namespace TalroNor.Views.OneTimeVerification
+{
+    public partial class OneTimeVerificationContent : ContentPage
+    {
+        public OneTimeVerificationContent()
+        {
+            InitializeComponent();
+            // Keeps the form inside the iOS safe area, clear of the notch and home indicator.
+            Page.SetUseSafeArea(this.On<iOS>(), true);
+        }
+    }
+}

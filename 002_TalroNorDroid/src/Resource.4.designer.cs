@@ -1,0 +1,11 @@
+namespace TalroNor.Droid {
+	[System.CodeDom.Compiler.GeneratedCodeAttribute ("Xamarin.Android.Build.Tasks", "13.2.0.93")]
+	public partial class Resource {
+		public partial class Style {
+			static Style () {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			private Style () {}
+		}
+	}
+}

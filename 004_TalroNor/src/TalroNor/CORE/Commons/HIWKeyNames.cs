@@ -1,0 +1,11 @@
+namespace TalroNor.CORE.Commons
+{
+    /// <summary>
+    /// Keys for the title and body fields of a content document.
+    /// </summary>
+    public static class HIWKeyNames
+    {
+        public const string DocumentTitle = "DocumentTitle";
+        public const string DocumentBody = "DocumentBody";
+    }
+}

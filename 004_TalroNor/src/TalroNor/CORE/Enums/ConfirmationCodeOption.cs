@@ -1,0 +1,12 @@
+namespace TalroNor.CORE.Enums
+{
+    /// <summary>
+    /// None is the default value, meaning no channel chosen.
+    /// </summary>
+    public enum ConfirmationCodeOption
+    {
+        None,
+        Text,
+        Email
+    }
+}

@@ -1,0 +1,13 @@
+namespace TalroNor.CORE.Enums
+{
+    /// <summary>
+    /// Carried under PageNavigationKeys.FlowType to select which password or login flow runs.
+    /// </summary>
+    public enum FlowType
+    {
+        Enrollment,
+        Reset,
+        CreatePassword,
+        OneTimeLogin
+    }
+}

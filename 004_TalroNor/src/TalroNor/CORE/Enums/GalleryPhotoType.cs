@@ -1,0 +1,8 @@
+namespace TalroNor.CORE.Enums
+{
+    public enum GalleryPhotoType
+    {
+        Before,
+        After
+    }
+}

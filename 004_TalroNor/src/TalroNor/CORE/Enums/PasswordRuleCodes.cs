@@ -1,0 +1,15 @@
+namespace TalroNor.CORE.Enums
+{
+	/// <summary>
+	/// Password rule identifiers, one per rule in the checked password.
+	/// </summary>
+	public enum PasswordRuleCodes
+	{
+		NotEmpty,
+		CharsMinimum,
+		HasUppercase,
+		HasLowercase,
+		HasDigit,
+		HasSpecialChar,
+	}
+}
