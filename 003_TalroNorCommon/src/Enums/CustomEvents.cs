@@ -148,11 +148,46 @@ namespace TalroNor.Common.Enums
         AccountDeleted,
         [Description("one_time_sign_in")]
         OneTimeSignIn,
-        /// <summary>
-        /// The last member has no trailing comma, so adding a member after it needs one.
-        /// </summary>
         [Description("pushwoosh_register")]
-        PushwooshRegister
+        PushwooshRegister,
+        [Description("engagement")]
+        Engagement,
+        [Description("toggle_control_click")]
+        ToggleControlClick,
+        [Description("access_token_created")]
+        AccessTokenCreated,
+        [Description("button_click")]
+        Button_Click,
+        [Description("certificate_rate")]
+        CertificateRate,
+        [Description("condition_met_rate_milestone")]
+        ConditionMet_RateMilestone,
+        [Description("email_changed")]
+        EmailChanged,
+        [Description("login_flow")]
+        LoginFlow,
+        [Description("login_information_received")]
+        LoginInformationReceived,
+        [Description("login_success")]
+        LoginSuccess,
+        [Description("navigating_to")]
+        NavigatingTo,
+        [Description("offer_detail")]
+        OfferDetail,
+        [Description("password_changed")]
+        PasswordChanged,
+        [Description("screen_new_session")]
+        ScreenNewSession,
+        [Description("specialist_locator")]
+        Specialist_Locator,
+        [Description("specialist_search")]
+        Specialist_Search,
+        [Description("successful_login")]
+        SucessfulLogin,
+        [Description("info_sign_out")]
+        info_SignOut,
+        [Description("one_time_verification_event")]
+        oneTimeVerificationEventLabel
 
     }
 }

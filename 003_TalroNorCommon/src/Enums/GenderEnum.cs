@@ -8,6 +8,9 @@ namespace TalroNor.Common.Enums
     {
         Male = 1,
         Female = 2,
-        Other = 3
+        Other = 3,
+        NotSpecified = 4,
+        PreferNotToSay = 5,
+        Unspecified = 6
     }
 }

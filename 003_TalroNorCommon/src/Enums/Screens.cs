@@ -59,6 +59,23 @@ namespace TalroNor.Common.Enums
         [Description("gallery_view_your_gallery")]
         GalleryViewGallery,
         [Description("gallery_create_before_n_after")]
-        GalleryBeforeAfter
+        GalleryBeforeAfter,
+        [Description("registration_page")]
+        RegistrationPage,
+        [Description("add_before_photos")]
+        ADD_BEFORE_PHOTOS,
+        [Description("activities")]
+        Activities,
+        [Description("available_certificates")]
+        AvailableCertificates,
+        [Description("create_your_before_and_after_photos")]
+        CreateYourBeforeAndAfterPhotosViewModel,
+        [Description("how_it_works")]
+        HowItWorks,
+        [Description("my_offers")]
+        MyOffers,
+        [Description("specialist_finder")]
+        SpecialistFinder,
+        None
     }
 }

@@ -292,6 +292,11 @@ namespace ZalteRio.Commons
 
         public static class FindYourSpecialist
         {
+            /// <summary>
+            /// Host of the geocoding service; a setting can point it elsewhere.
+            /// </summary>
+            public static string GOOGLE_MAPS_BASE_URL = "https://maps.googleapis.com";
+
             public static string SearchCityStateAddress(string latitude, string longitude, string skip, string take, string radius, string specialty, string doctorName, string sortBy, string cityStateOrZip)
             {
                 return string.Format("/api/rest/find-a-specialist/search?latitude={0}&longitude={1}&skip={2}&take={3}&radius={4}&specialty={5}&doctorName={6}&sortBy={7}&input-cityStateOrZip={8}", latitude, longitude, skip, take, radius, specialty, doctorName, sortBy, cityStateOrZip);
@@ -307,9 +312,9 @@ namespace ZalteRio.Commons
                 // A different key is chosen on Android than on other platforms; the results are
                 // always limited to country US.
                 if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.Android)
-                    return string.Format("https://maps.googleapis.com/maps/api/geocode/json?address={0}&key={1}&components=country:US", address, "YOUR_ANDROID_GOOGLE_MAPS_API_KEY");
+                    return string.Format("{2}/maps/api/geocode/json?address={0}&key={1}&components=country:US", address, "YOUR_ANDROID_GOOGLE_MAPS_API_KEY", GOOGLE_MAPS_BASE_URL);
                 else
-                    return string.Format("https://maps.googleapis.com/maps/api/geocode/json?address={0}&key={1}&components=country:US", address, "YOUR_GOOGLE_MAPS_API_KEY");
+                    return string.Format("{2}/maps/api/geocode/json?address={0}&key={1}&components=country:US", address, "YOUR_GOOGLE_MAPS_API_KEY", GOOGLE_MAPS_BASE_URL);
             }
         }
 

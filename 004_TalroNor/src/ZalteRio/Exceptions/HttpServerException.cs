@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using ZalteRio.Commons;
 using System;
 using System.Net;
-using ZalteRio.Models.Common;
 using System.Net.Http;
 
 namespace ZalteRio.Exceptions

@@ -19,7 +19,7 @@ namespace ZalteRio.Interfaces
         /// <summary>
         /// page and size are optional; null leaves paging to the server.
         /// </summary>
-        Task<ActivityHeadersResponse> ActivityHeaders(string paxid, string dateStart, string dateEnd, int? page = null, int? size = null);
+        Task<ActivityHeadersResponse> ActivityHeaders(string paxid, string fromDate, string toDate, int? page = null, int? size = null);
         Task<TreatmentActivityResponse> TreatmentActivity(string treatmentLink);
         Task<List<RedeemedPointResponse>> RedeemedPointActivity(string redeemPointLink);
         Task<List<BonusPointResponse>> BonusPointActivity(string bonusPointLink);

@@ -294,7 +294,7 @@ namespace ZalteRio.MockServices
             return data;
         }
 
-        public void LoadData()
+        public async Task LoadData()
         {
            
         }

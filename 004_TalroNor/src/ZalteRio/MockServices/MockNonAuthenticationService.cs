@@ -9,11 +9,8 @@ using ZalteRio.Models.NonAuthentication;
 using ZalteRio.Models.GeneralAuthentication;
 using System.Threading.Tasks;
 using ZalteRio.Models.RequestObjects.NonAuthentication;
-using ZalteRio.Models.Common;
-using ZalteRio.Models.DTO;
 using System.Net.Http;
 using ZalteRio.Models.RequestObjects;
-using ZalteRio.Models.CommonAuth;
 using TalroNor.CORE.Models.NonAuthentication;
 using TalroNor.CORE.Models.RequestObjects.NonAuthentication;
 

@@ -4,11 +4,7 @@ using System.Threading.Tasks;
 using ZalteRio.Commons;
 using ZalteRio.Exceptions;
 using ZalteRio.Interfaces;
-using ZalteRio.Models.Common;
-using ZalteRio.Models.DTO;
-using ZalteRio.Utilities;
 using TalroNor.CORE.Models.RedeemPoints;
-using TalroNor.CORE.Models.Common;
 
 namespace ZalteRio.MockServices
 {

@@ -1,4 +1,4 @@
-using TalroNor.SQLite.DatabaseKeys;
+using static TalroNor.SQLite.DatabaseKeys;
 using SQLite;
 using System;
 using System.IO;

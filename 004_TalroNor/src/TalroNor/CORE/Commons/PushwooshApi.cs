@@ -43,5 +43,15 @@ namespace TalroNor.CORE.Commons
         {
             return $"/inboxStatus";
         }
+
+        public static string PostEventEndpoint()
+        {
+            return $"/postEvent";
+        }
+
+        public static string GetTagsEndpoint()
+        {
+            return $"/getTags";
+        }
     }
 }

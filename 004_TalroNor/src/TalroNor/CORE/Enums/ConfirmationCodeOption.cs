@@ -7,6 +7,9 @@ namespace TalroNor.CORE.Enums
     {
         None,
         Text,
-        Email
+        Email,
+        NonSelected,
+        TextCode,
+        Link
     }
 }

@@ -8,6 +8,15 @@ namespace TalroNor.CORE.Enums
         Enrollment,
         Reset,
         CreatePassword,
-        OneTimeLogin
+        OneTimeLogin,
+        OnTimeSignIn,
+        ActivationLink,
+        Default,
+        ForgotPassword,
+        Login,
+        Mail,
+        NewEnrollment,
+        PasswordChange,
+        ResetPassword
     }
 }

@@ -11,5 +11,17 @@ namespace TalroNor.CORE.Enums
 		HasLowercase,
 		HasDigit,
 		HasSpecialChar,
+		ARValidPasswordNotEmpty,
+		ARValidPasswordMinChars,
+		ARValidPasswordNoUpRule,
+		ARValidPasswordNoLowRule,
+		ARValidPasswordNoDigit,
+		ARValidPasswordNoSpecialRule,
+		IsNotNullOrEmptyRule,
+		TenCharsMinimum,
+		ItHasAtLeastOneUpperCaseCharacter,
+		ItHasAtLeastOneLowerCaseCharacter,
+		ItHasAtLeastOneDigit,
+		ItHasAtLeastOneSpecialCharacter,
 	}
 }

@@ -6,6 +6,8 @@ namespace TalroNor.CORE.Enums
     public enum PopupMessageSize
     {
         Small = 1,
-        Normal
+        Normal,
+        NORMAL,
+        THIN
     }
 }

@@ -24,7 +24,7 @@ namespace TalroNor.CORE.Interfaces
         /// <summary>
         /// size sets the requested picture size.
         /// </summary>
-        string GetPictureUrl(int size);
+        string GetPictureUrl(int size = 70);
         Task<List<PreferencesListResponse>> GetCommunicationsPreference(string paxId);
         /// <summary>
         /// There are two save calls for preferences, Post and Save, which are separate endpoints.

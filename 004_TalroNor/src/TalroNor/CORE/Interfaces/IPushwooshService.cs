@@ -20,7 +20,7 @@ namespace TalroNor.CORE.Interfaces
         /// <summary>
         /// Optional inbox fields narrow what is fetched; all default to null.
         /// </summary>
-        void GetPushwooshParameters(string application, string hwId, string pushToken = null, int? deviceType = null, string lastCode = null, string hash = null, string inboxId = null, int? messageStatus = null, int? messageTime = null);
+        void GetPushwooshParameters(string application, string hwId, string pushToken = null, int? deviceType = null, string lastInboxMessage = null, string hash = null, string inboxId = null, int? messageStatus = null, int? messageTime = null);
 
         Task<ObservableCollection<Message>> GetInbox();
 

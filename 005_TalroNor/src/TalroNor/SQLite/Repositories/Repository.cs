@@ -6,10 +6,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using TalroNor.Common.Enums;
 using TalroNor.Common.Services.Utils;
-using TalroNor.Common.Services.Request;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using TalroNor.Common.ViewModels;
 using System.Linq.Expressions;
 using TalroNor.Common.Repositories;
 

@@ -1,4 +1,3 @@
-using TalroNor.Common.Utils;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Contentful.Core;

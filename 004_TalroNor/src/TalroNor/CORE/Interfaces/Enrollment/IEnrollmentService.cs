@@ -1,5 +1,3 @@
-using TalroNor.Common.DTOs.NonAuthentication;
-using TalroNor.Common.Interactors;
 using ZalteRio.Models.NonAuthentication;
 using ZalteRio.Models.RequestObjects;
 using ZalteRio.Models.RequestObjects.NonAuthentication;

@@ -1,5 +1,4 @@
 using TalroNor.CORE.Models.Surveys;
-using TalroNor.CORE.Models.RequestObjects.Surveys;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

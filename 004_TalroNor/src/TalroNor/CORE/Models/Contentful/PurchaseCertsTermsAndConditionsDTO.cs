@@ -1,5 +1,4 @@
 using Contentful.Core.Models;
-using Contentful.Core.Models.Management;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

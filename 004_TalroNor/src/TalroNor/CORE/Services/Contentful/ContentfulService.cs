@@ -8,6 +8,7 @@ using Contentful.Core.Models;
 using Contentful.Core.Search;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Formatting = Newtonsoft.Json.Formatting;
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;

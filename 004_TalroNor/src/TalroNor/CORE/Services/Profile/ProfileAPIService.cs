@@ -1,7 +1,5 @@
 using System.Threading.Tasks;
 using TalroNor.CORE.Interfaces.Profile;
-using TalroNor.CORE.Models.MoreAboutMe;
-using TalroNor.CORE.Models.MyProfile.MoreAboutMeDoorOrPortal;
 using static ZalteRio.Commons.Api;
 using System.Collections.Generic;
 using TalroNor.CORE.Commons;

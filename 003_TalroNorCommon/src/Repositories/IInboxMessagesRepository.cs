@@ -1,0 +1,8 @@
+using TalroNor.Common.DTOs;
+
+namespace TalroNor.Common.Repositories
+{
+    public interface IInboxMessagesRepository : IRepository<InboxMessageDTO>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZalteRio.Interfaces
+{
+    public interface IGeneralAuthentication
+    {
+    }
+}

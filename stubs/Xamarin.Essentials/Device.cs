@@ -1,0 +1,108 @@
+// Stand-in for Xamarin.Essentials' device information and launchers: the host is an Android phone;
+// what it would open is written to the host's output.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Xamarin.Essentials
+{
+    public readonly struct DevicePlatform : IEquatable<DevicePlatform>
+    {
+        private readonly string _name;
+        private DevicePlatform(string name) { _name = name; }
+        public static DevicePlatform Android { get; } = new DevicePlatform("Android");
+        public static DevicePlatform iOS { get; } = new DevicePlatform("iOS");
+        public bool Equals(DevicePlatform other) => _name == other._name;
+        public override bool Equals(object obj) => obj is DevicePlatform p && Equals(p);
+        public override int GetHashCode() => _name?.GetHashCode() ?? 0;
+        public override string ToString() => _name;
+        public static bool operator ==(DevicePlatform a, DevicePlatform b) => a.Equals(b);
+        public static bool operator !=(DevicePlatform a, DevicePlatform b) => !a.Equals(b);
+    }
+
+    public static class DeviceInfo
+    {
+        public static DevicePlatform Platform => DevicePlatform.Android;
+    }
+
+    public readonly struct DisplayInfo
+    {
+        public DisplayInfo(double width, double height, double density) { Width = width; Height = height; Density = density; }
+        public double Width { get; }
+        public double Height { get; }
+        public double Density { get; }
+    }
+
+    public static class DeviceDisplay
+    {
+        public static DisplayInfo MainDisplayInfo { get; } = new DisplayInfo(1080, 2340, 2.75);
+    }
+
+    public static class AppInfo
+    {
+        public static string Name => Platform.Name;
+        public static string VersionString => Platform.Version;
+        public static string BuildString => Platform.Build;
+    }
+
+    public static class Launcher
+    {
+        private static readonly string[] Schemes = { "http", "https", "mailto", "tel", "sms", "geo" };
+
+        public static Task<bool> CanOpenAsync(string uri)
+            => Task.FromResult(Uri.TryCreate(uri, UriKind.Absolute, out var u) && Array.IndexOf(Schemes, u.Scheme) >= 0);
+
+        public static Task OpenAsync(string uri) => OpenAsync(new Uri(uri));
+
+        public static Task OpenAsync(Uri uri)
+        {
+            Platform.Report("Open: " + uri.OriginalString);
+            return Task.CompletedTask;
+        }
+
+        public static async Task<bool> TryOpenAsync(string uri)
+        {
+            if (!await CanOpenAsync(uri)) return false;
+            await OpenAsync(uri);
+            return true;
+        }
+    }
+
+    public static class PhoneDialer
+    {
+        public static void Open(string number) => Platform.Report("Dial: " + number);
+    }
+
+    public class Location
+    {
+        public Location(double latitude, double longitude) { Latitude = latitude; Longitude = longitude; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+    }
+
+    public class FeatureNotSupportedException : NotSupportedException
+    {
+        public FeatureNotSupportedException(string message) : base(message) { }
+    }
+
+    public static class Geocoding
+    {
+        // The phone's geocoder is a platform service this device does not have.
+        public static Task<IEnumerable<Location>> GetLocationsAsync(string address)
+            => throw new FeatureNotSupportedException("Geocoding is not supported on this device.");
+    }
+
+    public enum PermissionStatus { Unknown, Denied, Disabled, Granted, Restricted }
+
+    public class WebAuthenticatorResult
+    {
+        public Dictionary<string, string> Properties { get; } = new Dictionary<string, string>();
+    }
+
+    public static class WebAuthenticator
+    {
+        // No identity provider is reachable from this device: the sign-in window is closed unanswered.
+        public static Task<WebAuthenticatorResult> AuthenticateAsync(Uri url, Uri callbackUrl)
+            => Task.FromException<WebAuthenticatorResult>(new TaskCanceledException("The sign-in window was closed."));
+    }
+}

@@ -1,0 +1,2 @@
+// Xamarin.Forms state is global: tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
