@@ -1,13 +1,3 @@
-using TalroNor.Common.Services.DevicesService;
-using TalroNor.Common.Services.EnrollmentService;
-using TalroNor.Common.Services.PointsService;
-using TalroNor.Common.Services.ProfileService;
-using TalroNor.Common.Services.ProfileService.Country;
-using TalroNor.Common.Services.ProfileService.Language;
-using TalroNor.Common.Services.ProfileService.DoctorSpecialties;
-using TalroNor.Common.Services.ProfileService.WelcomeMessage;
-using TalroNor.Common.Services.Promotions;
-using TalroNor.Common.Services.SpecialistService;
 using TalroNor.Helpers;
 using TalroNor.Views;
 using Prism;
@@ -16,35 +6,23 @@ using Prism.Unity;
 using System;
 using System.Net;
 using System.Threading.Tasks;
-using TalroNor.CORE.Responses.R8.Certification;
 using System.Collections.Generic;
 using System.Web;
-using TalroNor.CORE.Resources;
 using Xamarin.Forms;
 using Xamarin.Auth;
-using TalroNor.Views.Login;
-using TalroNor.Common.Services.Certification;
 using TalroNor.CORE;
-using TalroNor.CORE.Commons.Api_Clients;
 using TalroNor.CORE.Commons;
 using TalroNor.CORE.Enums;
-using TalroNor.CORE.Responses;
-using TalroNor.Common.Models;
-using TalroNor.CORE.Model;
 using static TalroNorSQLite.DeleteFrom;
-using static TalroNor.CORE.Commons.Strings;
-using TalroNor.CORE.Responses.R8.Program;
 using System.Net.Http;
 using Xamarin.Essentials;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Crashes;
 using Microsoft.AppCenter.Analytics;
-using TalroNor.Common.Services.AppCustomizationsService;
 using Plugin.InputKit.Shared.Controls;
-using TalroNor.Common.Services.ProfileService.BusinessUnitVisabilities;
+using CheckBox = Plugin.InputKit.Shared.Controls.CheckBox;
 using Pushwoosh;
 using TalroNor.Interfaces;
-using Pushwoosh.Model;
 using Prism.Navigation;
 
 namespace TalroNor
@@ -56,6 +34,79 @@ namespace TalroNor
         public static OAuth2Authenticator AuthenticationState { get; set; }
         #endregion
         public App(IPlatformInitializer initializer = null) : base(initializer) { }
+
+        /// <summary>
+        /// The services the pages and view models take, and the pages under the names the app
+        /// navigates to; view models that do not follow the Views.X / ViewModels.XViewModel
+        /// convention are named here.
+        /// </summary>
+        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterSingleton<Common.Services.Utils.IAppLoggerService, Services.Utils.AppLoggerService>();
+            containerRegistry.RegisterSingleton<Common.Services.Notifications.IAppNotificationsService, CORE.Services.Notifications.AppNotificationsService>();
+            containerRegistry.RegisterSingleton<Common.Repositories.IInboxMessagesRepository, SQLite.Repositories.InboxMessagesRepository>();
+            containerRegistry.RegisterSingleton<Common.Repositories.IStoredValuesRepository, SQLite.Repositories.StoredValuesRepository>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.ISecureStorageService, Services.SecureStorageService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.IPushwooshService, CORE.Services.Notifications.PushwooshService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.IMyProfileService, CORE.Services.Profile.MyProfileService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.IImageService, Services.ImageService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.IImageCacheService, Services.ImageCacheService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.IPurchaseCertsServices, CORE.Services.PurchaseCerts.PurchaseCertsService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.IReferAFriendService, CORE.Services.ReferAFriend.ReferAFriendService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.Contentful.IContentfulService, CORE.Services.Contentful.ContentfulService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.Enrollment.IEnrollmentService, CORE.Services.Enrollment.EnrollmentService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.Offers.IOffersService, CORE.Services.Offers.OffersService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.Profile.IProfileAPIService, CORE.Services.Profile.ProfileAPIService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.Rewards.IRewardsCertificatesService, CORE.Services.Rewards.RewardsCertificatesService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.Rewards.IRewardsPointsService, CORE.Services.Rewards.RewardsPointsService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.Storage.ILocalStorageService, CORE.Services.Storage.LocalStorageService>();
+            containerRegistry.RegisterSingleton<CORE.Interfaces.Surveys.ISurveyService, CORE.Services.Surveys.SurveyService>();
+            containerRegistry.RegisterSingleton<ZalteRio.Interfaces.IEarnPoints, ZalteRio.Services.EarnPointsService>();
+            containerRegistry.RegisterSingleton<ZalteRio.Interfaces.IExternal, ZalteRio.Services.ExternalService>();
+            containerRegistry.RegisterSingleton<ZalteRio.Interfaces.IFindYourSpecialist, ZalteRio.Services.FindYourSpecialistService>();
+            containerRegistry.RegisterSingleton<ZalteRio.Interfaces.IGeneralAuthentication, ZalteRio.Services.GeneralAuthenticationService>();
+            containerRegistry.RegisterSingleton<ZalteRio.Interfaces.IHomePage, ZalteRio.Services.HomePageService>();
+            containerRegistry.RegisterSingleton<ZalteRio.Interfaces.IMyRewards, ZalteRio.Services.MyRewardsService>();
+            containerRegistry.RegisterSingleton<ZalteRio.Interfaces.INonAuthentication, ZalteRio.Services.NonAuthenticationService>();
+            containerRegistry.RegisterSingleton<ZalteRio.Interfaces.IRedeemPoints, ZalteRio.Services.RedeemPointsService>();
+            containerRegistry.RegisterSingleton<IActivitySummaryService, Services.ActivitySummaryService>();
+            containerRegistry.RegisterSingleton<IAppNavigationService, Services.AppNavigationService>();
+            containerRegistry.RegisterSingleton<IAuthenticationService, Services.AuthenticationService>();
+            containerRegistry.RegisterSingleton<IAvailableCertificatesService, Services.AvailableCertificatesService>();
+            containerRegistry.RegisterSingleton<IBiometricsService, Services.BiometricsService>();
+            containerRegistry.RegisterSingleton<ICameraRollService, Services.CameraRollService>();
+            containerRegistry.RegisterSingleton<ICameraService, Services.CameraService>();
+            containerRegistry.RegisterSingleton<Interfaces.CustomerJourney.ICustomerMilestoneService, Services.CustomerJourney.CustomerMilestoneService>();
+            containerRegistry.RegisterSingleton<IExternalAuthenticationService, Services.ExternalAuthenticationService>();
+            containerRegistry.RegisterSingleton<IFullProfileService, Services.FullProfileService>();
+            containerRegistry.RegisterSingleton<IGalleryService, Services.GalleryService>();
+            containerRegistry.RegisterSingleton<IGeolocationService, Services.GeolocationService>();
+            containerRegistry.RegisterSingleton<IHamburguerMenuService, Services.HamburguerMenuService>();
+            containerRegistry.RegisterSingleton<IJoinNowService, Services.JoinNowService>();
+            containerRegistry.RegisterSingleton<ILandingService, Services.LandingService>();
+            containerRegistry.RegisterSingleton<IMapService, Services.MapService>();
+            containerRegistry.RegisterSingleton<IPasswordService, Services.PasswordService>();
+            containerRegistry.RegisterSingleton<IPictureService, Services.PictureService>();
+            containerRegistry.RegisterSingleton<IPopupMessageService, Services.PopupMessageService>();
+            containerRegistry.RegisterSingleton<ISpecialistFinderService, Services.SpecialistFinderService>();
+            DependencyService.Register<Services.IAppleSignInService, Services.WebAppleSignInService>();
+
+            containerRegistry.RegisterForNavigation<Landing>();
+            containerRegistry.RegisterForNavigation<Views.Login>();
+            containerRegistry.RegisterForNavigation<HamburguerMenu>();
+            containerRegistry.RegisterForNavigation<CustomNavigationPage>();
+            containerRegistry.RegisterForNavigation<TabNavigator>();
+            containerRegistry.RegisterForNavigation<Offers, ViewModels.OffersViewModel>();
+            containerRegistry.RegisterForNavigation<Specialist>();
+            containerRegistry.RegisterForNavigation<Views.FAQPage, ViewModels.FAQViewModel>("FAQPage");
+            containerRegistry.RegisterForNavigation<Views.ContentPages.ISIPage, ViewModels.ContentPages.ISIViewModel>("ISIPage");
+            containerRegistry.RegisterForNavigation<Views.ContentPages.PrescribingPage, ViewModels.ContentPages.PrescribingPageModel>("PrescribingPage");
+            containerRegistry.RegisterForNavigation<Views.ContentPages.TermsAndConditionsPage, ViewModels.ContentPages.TermsAndConditionsViewModel>("TermsAndConditionsPage");
+            containerRegistry.RegisterForNavigation<Views.ContentPages.HIWPage, ViewModels.ContentPages.HIWPageViewModel>("HIWPage");
+            containerRegistry.RegisterForNavigation<Views.ContentPages.StaticContentPage, ViewModels.ContentPages.StaticContentPageViewModel>("StaticContentPage");
+            containerRegistry.RegisterForNavigation<Views.ContentPages.StaticContentPageIOS, ViewModels.ContentPages.StaticContentPageViewModel>("StaticContentPageIOS");
+            containerRegistry.RegisterForNavigation<Views.Inbox, ViewModels.InboxViewModel>("Inbox");
+        }
 
         protected override async void OnStart()
         {

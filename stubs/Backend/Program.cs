@@ -1,6 +1,6 @@
 // Backend stand-in: one minimal-API program serving the endpoints the app calls, bound to 127.0.0.1.
-using System.Text.Json;
-using System.Text.Json.Nodes;
+// Each area of endpoints is a Map* method of Server in its own file; Build maps them all.
+using System.Reflection;
 
 namespace TalroNor.Backend;
 
@@ -15,15 +15,32 @@ public static partial class Server
 
     /// <summary>Builds the server on the given URL (port 0 picks a free one); state is kept in the
     /// given file (none: in memory only).</summary>
-    public static WebApplication Build(string url, string stateFile = null)
+    public static WebApplication Build(string url, string stateFile = null) => Build(url, stateFile, out _);
+
+    public static WebApplication Build(string url, string stateFile, out Store store)
     {
         var builder = WebApplication.CreateSlimBuilder();
         builder.WebHost.UseUrls(url);
         builder.Logging.ClearProviders();
         var app = builder.Build();
-        var store = Store.Load(stateFile, Path.Combine(AppContext.BaseDirectory, "data"));
+        store = Store.Load(stateFile, Path.Combine(AppContext.BaseDirectory, "data"));
         app.MapGet("/", () => "TalroNor backend stand-in");
-        app.MapGet("/outbox", () => string.Join("\n", store.Outbox));
+        var kept = store;
+        app.MapGet("/outbox", () => string.Join("\n", kept.Outbox));
+        foreach (var map in typeof(Server).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)
+                     .Where(m => m.Name.StartsWith("Map") && m.GetParameters().Length == 2))
+            map.Invoke(null, new object[] { app, store });
         return app;
     }
+
+    /// <summary>The participant whose session token the request carries (Auth-Token), or null.</summary>
+    public static Participant Auth(HttpRequest request, Store store)
+        => store.ByToken(request.Headers["Auth-Token"].FirstOrDefault());
+
+    /// <summary>An error answer as the loyalty server gives it: an array of {field, code, message}.</summary>
+    public static IResult Errors(int status, params (string field, string code, string message)[] errors)
+        => Results.Json(errors.Select(e => new { e.field, e.code, e.message }), statusCode: status);
+
+    public static IResult NotSignedIn()
+        => Errors(401, ("authToken", "UNAUTHORIZED", "Your session has expired. Please sign in again."));
 }

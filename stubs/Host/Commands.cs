@@ -72,7 +72,7 @@ namespace TalroNor.Host
                 if (button is Button b) b.SendClicked(); else ((ImageButton)button).SendClicked();
                 return null;
             }
-            var hit = elements.FirstOrDefault(e => Same(Screen.NameOf(e), target))
+            var hit = elements.FirstOrDefault(e => Same(Screen.NameOf(e), target) || Same(Screen.CommandName(e), target))
                       ?? elements.FirstOrDefault(e => e is Label l && Same(Screen.TextOf(l), target))
                       ?? elements.FirstOrDefault(e => e is Label l && Screen.Flat(Screen.TextOf(l)).IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0);
             if (hit == null) return "nothing to tap: " + target;

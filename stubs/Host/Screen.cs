@@ -131,6 +131,19 @@ namespace TalroNor.Host
             return null;
         }
 
+        /// <summary>The name of the command a tap on the element runs (its binding path), so that
+        /// icons without text can be touched: e.g. ToggleMenuCommand.</summary>
+        public static string CommandName(Element e)
+        {
+            var tap = (e as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+            if (tap == null) return null;
+            var context = typeof(BindableObject).GetMethod("GetContext", BindingFlags.NonPublic | BindingFlags.Instance)
+                ?.Invoke(tap, new object[] { TapGestureRecognizer.CommandProperty });
+            var binding = context?.GetType().GetField("Binding")?.GetValue(context);
+            var path = (binding as Binding)?.Path ?? (binding as TemplateBinding)?.Path;
+            return path?.Split('.').Last();
+        }
+
         public static string TextOf(Label label)
             => label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
 
@@ -151,7 +164,7 @@ namespace TalroNor.Host
             switch (e)
             {
                 case Switch s: return (s.IsToggled, NameOf(s));
-                case Xamarin.Forms.CheckBox c: return (c.IsChecked, NameOf(c));
+                case Xamarin.Forms.CheckBox c: return (c.IsChecked, NameOf(c) ?? c.GetType().GetProperty("Text")?.GetValue(c) as string);
                 case RadioButton r: return (r.IsChecked, r.Content?.ToString() ?? NameOf(r));
             }
             var isChecked = e.GetType().GetProperty("IsChecked");
@@ -177,6 +190,7 @@ namespace TalroNor.Host
             if (IsToggle(e) is var t && t != null)
                 return $"{(e is Switch ? "Switch" : e is RadioButton ? "RadioButton" : "CheckBox")} {t.Value.label}: {(t.Value.on ? "on" : "off")}";
             if (e.GetType().GetProperty("ResourceId")?.GetValue(e) is string id && !string.IsNullOrEmpty(id)) return "Image: " + id;
+            if (CommandName(e) is string command && !Texts(e).Any()) return "Tap: " + command;
             return null;
         }
 

@@ -2,6 +2,7 @@
 // what it would open is written to the host's output.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
@@ -104,5 +105,26 @@ namespace Xamarin.Essentials
         // No identity provider is reachable from this device: the sign-in window is closed unanswered.
         public static Task<WebAuthenticatorResult> AuthenticateAsync(Uri url, Uri callbackUrl)
             => Task.FromException<WebAuthenticatorResult>(new TaskCanceledException("The sign-in window was closed."));
+    }
+}
+
+namespace Xamarin.Essentials
+{
+    public class ShareTextRequest
+    {
+        public string Title { get; set; }
+        public string Subject { get; set; }
+        public string Text { get; set; }
+        public string Uri { get; set; }
+    }
+
+    public static class Share
+    {
+        /// <summary>The share sheet: what would be shared is written to the host's output.</summary>
+        public static System.Threading.Tasks.Task RequestAsync(ShareTextRequest request)
+        {
+            Platform.Report("Share: " + string.Join(" ", new[] { request.Subject, request.Text, request.Uri }.Where(s => !string.IsNullOrEmpty(s))));
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
     }
 }

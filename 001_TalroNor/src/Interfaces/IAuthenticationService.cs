@@ -1,6 +1,5 @@
 using ZalteRio.Models.NonAuthentication;
 using ZalteRio.Models.RequestObjects;
-using ZalteRio.Services.Core;
 using Newtonsoft.Json;
 using Prism.Navigation;
 using Prism.Services;
@@ -14,6 +13,8 @@ namespace TalroNor.Interfaces
     /// </summary>
     public interface IAuthenticationService
     {
+        Task ExecuteLogin(INavigationService NavigationService, IPageDialogService PageDialogService);
+
         Task PushNotificationRegister();
 
         string CNSConverter(string Mail);

@@ -7,8 +7,8 @@ namespace TalroNor.Interfaces
     public interface ICameraRollService
     {
         /// <summary>
-        /// There is no error channel: callers must read the Validation flag before using the files.
+        /// There is no error channel: callers must read the two permission flags before using the files.
         /// </summary>
-        Task<(List<string> images, IList<MediaFile> file, bool isImage, bool Validation)> UploadByGallery();
+        Task<(List<string> imagesAndroid, IList<MediaFile> imagesIos, bool storageGranted, bool photosGranted)> UploadByGallery();
     }
 }

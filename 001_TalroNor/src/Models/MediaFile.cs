@@ -32,4 +32,9 @@ namespace TalroNor.Models
 
     }
 
+    public enum MediaFileType
+    {
+        Image,
+        Video
+    }
 }

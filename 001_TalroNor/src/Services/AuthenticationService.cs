@@ -4,7 +4,6 @@ namespace TalroNor.Services
     using Prism.Services;
     using System;
     using System.Threading.Tasks;
-    using TalroNor.Interfaces.Mocks;
     using Xamarin.Essentials;
     using ZalteRio.Models.NonAuthentication;
     using Prism.Unity;
@@ -19,7 +18,6 @@ namespace TalroNor.Services
     using TalroNor.CORE.Interfaces.Enrollment;
     using Newtonsoft.Json.Linq;
     using TalroNor.Resources;
-    using TalroNor.Interfaces.Cache;
     using Plugin.Fingerprint.Abstractions;
     using ZalteRio.Interfaces;
     using ZalteRio.Models.MyProfile;

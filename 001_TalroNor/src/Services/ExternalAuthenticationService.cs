@@ -9,7 +9,6 @@ using TalroNor.CORE.Interfaces.Enrollment;
 using TalroNor.CORE.Models.NonAuthentication;
 using TalroNor.Helpers;
 using TalroNor.Interfaces;
-using TalroNor.Strings;
 using TalroNor.Views;
 using Newtonsoft.Json;
 using TalroNor.Validations;
@@ -21,10 +20,6 @@ using Plugin.FacebookClient;
 using Newtonsoft.Json.Linq;
 using Acr.UserDialogs;
 using TalroNor.CORE.Interfaces.Storage;
-using TalroNor.CORE.Models.Storage;
-using TalroNor.CustomMessages;
-using TalroNor.Enums;
-using TalroNor.Interfaces.Login;
 using ZalteRio.Interfaces;
 using ZalteRio.Models.NonAuthentication;
 using IdentityModel.Client;
@@ -646,5 +641,33 @@ namespace TalroNor.Services
         public string First_Name { get; set; }
         public string Last_Name { get; set; }
         public string Email { get; set; }
+    }
+    public class SocialMediaUser
+    {
+        public string AuthToken { get; set; }
+        public string Email { get; set; }
+        public string Name { get; set; }
+        public string LastName { get; set; }
+        public DateTime Birthday { get; set; }
+    }
+    public class FBAccessToken
+    {
+        public string access_token { get; set; }
+    }
+    public class FBNameID
+    {
+        public string id { get; set; }
+    }
+    public class FBCompleteUserData
+    {
+        public string email { get; set; }
+        public string first_name { get; set; }
+        public string last_name { get; set; }
+    }
+    public class GoogleCompleteProfileClass
+    {
+        public string email { get; set; }
+        public string given_name { get; set; }
+        public string family_name { get; set; }
     }
 }

@@ -1504,14 +1504,11 @@ namespace TalroNor.Services
             // An empty PersonalInformationDTO has null members, so CheckPersonalInformationContent
             // returns true and the next getter reloads from the service.
             PersonalInformation = new PersonalInformationDTO();
-            // Resets to empty objects rather than null. GetMoreAboutMe reloads only when items is
-            // null, so these empty objects still trigger a reload. CommunicationPreferences is
-            // different: an empty list is not null, so SwitchStatus and
-            // UpdateCommunicationPreferences never refetch after a clear.
+            // Resets to an empty object rather than null. GetMoreAboutMe reloads only when items is
+            // null, so this empty object still triggers a reload.
             MoreAboutMe = new MoreAboutMeAttributes();
-            // Because this is an empty list and not null, later preference reads fall into
-            // SwitchStatus's catch and return true until the list is set to null again.
-            CommunicationPreferences = new List<PreferencesListResponse>();
+            // Null, so the next member's preferences are fetched again.
+            CommunicationPreferences = null;
 
             userPersonalInformation = null;
             userPhoneNumbers = null;

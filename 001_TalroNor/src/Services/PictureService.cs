@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using TalroNor.CORE.Enums;
-using TalroNor.CORE.Utilities;
 using TalroNor.Interfaces;
 using TalroNor.Models;
 using Plugin.Media.Abstractions;

@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using TalroNor.CORE.Enums;
-using TalroNor.Validators;
 using TalroNor.Views.Popups;
-using ZalteRio.Enums;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Acr.UserDialogs;
@@ -53,7 +51,7 @@ namespace TalroNor.Services
             Action cancelAction = null, string customDescription = "", string acceptButtonText = "", string cancelButtonText = "")
         {
             await PopupNavigation.Instance.PushAsync(new RedeemQuestion(points, certToChange, acceptAction,
-                       cancelAction, customDescription, acceptButtonText: acceptButtonText, cancelButtonText: cancelButtonText));
+                       cancelAction, customDescription, acceptButonText: acceptButtonText, cancelButtonText: cancelButtonText));
         }
 
         public async Task RedeemResult(bool success, Action acceptAction, string message = null, Action cancelAction = null)

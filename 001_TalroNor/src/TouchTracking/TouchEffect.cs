@@ -43,4 +43,16 @@ namespace TouchTracking
 
         public bool IsInContact { private set; get; }
     }
+
+    public delegate void TouchActionEventHandler(object sender, TouchActionEventArgs args);
+
+    public enum TouchActionType
+    {
+        Entered,
+        Pressed,
+        Moved,
+        Released,
+        Exited,
+        Cancelled
+    }
 }

@@ -245,7 +245,7 @@ namespace TalroNor.ViewModels
                     // To Clear all prism navigation history
                     DeleteFrom.DeleteAllCerts();
                     CustomEvents eventType = CustomEvents.info_SignOut;
-                    CustomParameters customParameter = CustomParameters.Click;
+                    var customParameter = CustomParameters.Click;
                     AppLogger.AddEvent(eventType, customParameter, "SignOut");
                     // Logout is awaited before the absolute "/Login" navigation, which replaces
                     // the whole stack, so no page from the signed-in session remains to go back

@@ -3,7 +3,6 @@ using TalroNor.CORE.Interfaces.Offers;
 using TalroNor.CORE.Models.EarnPoints;
 using TalroNor.CORE.Services;
 using TalroNor.Events;
-using TalroNor.Extensions;
 using TalroNor.Helpers;
 using TalroNor.Resources;
 using TalroNor.ViewModels.Interfaces;
@@ -25,7 +24,6 @@ using Acr.UserDialogs;
 using TalroNor.Interfaces;
 using System.ComponentModel;
 using Xamarin.Forms;
-using static TalroNor.Common.Enums.CustomExceptions;
 
 namespace TalroNor.ViewModels
 {

@@ -154,7 +154,9 @@ namespace TalroNor.ViewModels
             _registrationToken = token;
 
             parameters.TryGetValue("flowType", out FlowType flowType);
-            _flowType = flowType;
+            // The e-mailed links arrive as ForgotPassword (a reset) and ActivationLink (a first
+            // password, which also enrols), handled by the ResetPassword and PasswordChange branches.
+            _flowType = flowType == FlowType.ForgotPassword ? FlowType.ResetPassword : flowType == FlowType.ActivationLink ? FlowType.PasswordChange : flowType;
 
             switch (_flowType)
             {
@@ -536,7 +538,7 @@ namespace TalroNor.ViewModels
                 // the password entered on this page.
                 await _authenticationService.SaveData(_email, Password.Value, loginResponse);
                 await _authenticationService.PushNotificationRegister();
-                await _authenticationService.SaveDBKeys(isLogin: false);
+                await _authenticationService.SaveDBKeys(false);
             }
             catch (Exception)
             {

@@ -5,7 +5,6 @@ using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using TalroNor.Helpers;
 using TalroNor.Interfaces;
-using TalroNor.Models.Profile;
 using TalroNor.Services;
 using Prism.Commands;
 using Prism.Events;

@@ -47,7 +47,7 @@ namespace TalroNor.ViewModels
 
         public ObservableCollection<TalroNor.Models.Header> Headers { get; set; }
         public ObservableCollection<string> TreatmentDates { get; set; }
-        public ObservableCollection<TreatmentDetails> TreatmentData { get; set; }
+        public ObservableCollection<TreatmentProductName> TreatmentData { get; set; }
         public ObservableCollection<MediaFile> Media { get; set; } = new ObservableCollection<MediaFile>();
         public ObservableCollection<MediaFile> Imagenes { get; set; } = new ObservableCollection<MediaFile>();
         public ObservableCollection<ImageCropped> ImageCroppedsList { get; set; } = new ObservableCollection<ImageCropped>();
@@ -171,7 +171,7 @@ namespace TalroNor.ViewModels
             GoToMainPageGalleryCommand = new DelegateCommand(async () => await RunSafe(GoToRootMainPageGalleryTaskNavigation()))
                                          .ObservesCanExecute(() => ViewModelBaseAllowTap);
             TreatmentDates = new ObservableCollection<string>();
-            TreatmentData = new ObservableCollection<TreatmentDetails>();
+            TreatmentData = new ObservableCollection<TreatmentProductName>();
             Headers = new ObservableCollection<TalroNor.Models.Header>();
             this._appNavigationService = appNavigationService;
             _myRewards = myRewards;

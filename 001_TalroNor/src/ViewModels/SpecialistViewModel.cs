@@ -4,8 +4,6 @@ using TalroNor.CORE.Models;
 using TalroNor.Events;
 using TalroNor.Helpers;
 using TalroNor.Interfaces;
-using TalroNor.Pages;
-using TalroNor.Pages.PopUp;
 using TalroNor.Resources;
 using TalroNor.SQLite.Tables;
 using TalroNor.ViewModels;

@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TalroNor.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ActivitySummary : ContentPage
     {
-        public ActivitySummary()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the group header as a top divider line, then a tappable 50-unit row with date,
         /// title and chevron, then a bottom divider line.

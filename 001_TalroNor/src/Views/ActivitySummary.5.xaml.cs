@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TalroNor.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ActivitySummary : ContentPage
     {
         /// <summary>

@@ -15,6 +15,8 @@ namespace TalroNor.Views
         public ActivitySummary()
         {
             InitializeComponent();
+            ActivitySummaryList.GroupHeaderTemplate = new DataTemplate(CreateGroupHeaderCell);
+            ActivitySummaryList.ItemTemplate = CreateActivityDataTemplate();
 #pragma warning disable CS0618 // Type or member is obsolete
             this.On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
 #pragma warning restore CS0618 // Type or member is obsolete

@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TalroNor.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AvailableCetificates : ContentPage
     {
-        public AvailableCetificates()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the card shown for one certificate. The factory runs for each new cell, so every
         /// card gets its own views and bindings.

@@ -8,12 +8,10 @@ using TalroNor.Helpers;
 using Xamarin.Forms.PlatformConfiguration;
 using TalroNor.ViewModels;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using TalroNor.CustomEntry;
 
 namespace TalroNor.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/AvailableCetificates.xaml")]
     public partial class AvailableCetificates : ContentPage
     {
         public AvailableCetificates()
@@ -21,6 +19,7 @@ namespace TalroNor.Views
             try
             {
                 InitializeComponent();
+                collection1.ItemTemplate = CreateCertificateTemplate();
 
                 Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<iOS>(), true);
             }

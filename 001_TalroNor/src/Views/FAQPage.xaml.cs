@@ -22,7 +22,7 @@ namespace TalroNor.Views
                     return;
                 // Clearing the selection keeps a tapped row from staying highlighted; expanding
                 // and collapsing answers is handled by QuestionSelectedCommand instead.
-                if (sender is ListView listView)
+                if (sender is Xamarin.Forms.ListView listView)
                     listView.SelectedItem = null;
             };
         }

@@ -13,6 +13,8 @@ namespace TalroNor.Views
 		public Home()
 		{
 			InitializeComponent();
+			BindableLayout.SetItemTemplate(offerTiles, CreateOfferTileTemplate());
+			BindableLayout.SetEmptyViewTemplate(offerTiles, CreateEmptyOfferTemplate());
 			On<iOS>().SetUseSafeArea(true);
         }
 

@@ -21,7 +21,7 @@ namespace TalroNor.Views
             buttonStyle.Setters.Add(new Setter { Property = View.VerticalOptionsProperty, Value = LayoutOptions.CenterAndExpand });
             Resources.Add(buttonStyle);
 
-            var checkBoxStyle = new Style(typeof(CheckBox));
+            var checkBoxStyle = new Style(typeof(Xamarin.Forms.CheckBox));
             checkBoxStyle.Setters.Add(new Setter { Property = View.VerticalOptionsProperty, Value = LayoutOptions.FillAndExpand });
             checkBoxStyle.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.CenterAndExpand });
             checkBoxStyle.Setters.Add(new Setter
@@ -48,7 +48,7 @@ namespace TalroNor.Views
             Resources.Add("InformativeText", informativeTextStyle);
 
             var socialButtonStyle = new Style(typeof(Frame));
-            socialButtonStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0, 0) });
+            socialButtonStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0, 0) });
             socialButtonStyle.Setters.Add(new Setter { Property = Frame.BorderColorProperty, Value = GetStaticResource("InactiveGray") });
             socialButtonStyle.Setters.Add(new Setter { Property = Frame.CornerRadiusProperty, Value = 5f });
             socialButtonStyle.Setters.Add(new Setter { Property = Frame.HasShadowProperty, Value = false });

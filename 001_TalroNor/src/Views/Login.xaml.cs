@@ -1,7 +1,4 @@
 using System;
-using TalroNor.Common.Property;
-using TalroNor.Common.Utility;
-using TalroNor.ViewModels.Authentication;
 using Xamarin.Auth;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TalroNor.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Specialist : DarkModeRender
 	{
-		public Specialist ()
-		{
-			InitializeComponent ();
-		}
-
 		private DataTemplate CreateSpecialistItemTemplate ()
 		{
 			// The factory runs once per realised row, so every row gets its own grid, icon and
@@ -38,7 +32,7 @@ namespace TalroNor.Views
 				};
 				// Padding is set through the bindable property because it is not set in the
 				// initialiser.
-				icon.SetValue (Layout.PaddingProperty, new Thickness (10d, 0d));
+				icon.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (10d, 0d));
 				Grid.SetColumn (icon, 0);
 				grid.Children.Add (icon);
 

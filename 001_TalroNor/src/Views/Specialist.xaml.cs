@@ -10,7 +10,6 @@ using Xamarin.Essentials;
 using TalroNor.CustomRenders;
 using TalroNor.Controls;
 using TalroNor.Models;
-using Contentful.Core.Models.Management;
 using iOS = Xamarin.Forms.PlatformConfiguration.iOS;
 using static Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 
@@ -30,6 +29,7 @@ namespace TalroNor.Views
             try
             {
                 InitializeComponent();
+                SpecialistsListView.ItemTemplate = CreateSpecialistItemTemplate();
                 // Scrolls back to the first result when a new search is run; myItem is null on an
                 // empty list.
                 MessagingCenter.Subscribe<object>(this, "ScrollListWhereSearch", (sender) =>

@@ -6,7 +6,6 @@ using TalroNor.CORE.Commons.Pushwoosh;
 using TalroNor.CORE.Interfaces;
 using TalroNor.Dependencies;
 using TalroNorSQLite;
-using TalroNorSQLite.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using TalroNor.Common.Services.Utils;

@@ -163,6 +163,8 @@ namespace TalroNor.ViewModels.Gallery
         {
             TreatmentDates = new ObservableCollection<string>();
             SelectedImage = string.Empty;
+            // The pictures are kept per member, under this id.
+            PaxId = await GetPaxId();
 
             // A missing or unparsable "SeeAllPhotos" parameter leaves showProps false, which means
             // the staging mode.

@@ -128,6 +128,7 @@ namespace TalroNor.ViewModels.OneTimeVerification
         }
 
         public bool IsSocialLogin { get; set; }
+        public string MyHCPPracticeName => string.Empty;
 
         public OneTimeVerificationViewModel(
             INavigationService navigationService,
@@ -174,6 +175,8 @@ namespace TalroNor.ViewModels.OneTimeVerification
             _maxDate = DateTime.Today;
 
             IsSocialLogin = false;
+            // Submit and the PROFILE_VERIFIED attribute are for the signed-in member.
+            PaxId = await GetPaxId();
 
             // Validation rules are added only after the loaded values are in place, and
             // OnInitialized is raised after both.

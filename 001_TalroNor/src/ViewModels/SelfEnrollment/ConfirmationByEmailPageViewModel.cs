@@ -1,12 +1,10 @@
 using TalroNor.CORE.Commons;
 using TalroNor.CORE.Enums;
 using TalroNor.CORE.Models.NonAuthentication;
-using TalroNor.CORE.Models.Utils;
 using TalroNor.Interfaces;
 using TalroNor.Interfaces.CustomerJourney;
 using TalroNor.Resources;
 using TalroNor.Services.CustomerJourney;
-using TalroNor.ViewModels.SelfEnrollment.Services;
 using ZalteRio.Interfaces;
 using Newtonsoft.Json.Linq;
 using Prism.Commands;

@@ -5,10 +5,8 @@ using TalroNor.Interfaces.CustomerJourney;
 using TalroNor.Resources;
 using TalroNor.Services.CustomerJourney;
 using ZalteRio.Interfaces;
-using ZalteRio.Models.Authentication;
 using ZalteRio.Models.Errors;
 using ZalteRio.Models.NonAuthentication;
-using ZalteRio.Models.Wallet;
 using ZalteRio.Services;
 using Newtonsoft.Json.Linq;
 using Prism.Commands;
@@ -335,7 +333,7 @@ namespace TalroNor.ViewModels.SelfEnrollment
                 // exception in any step skips the ones after it.
                 await _authenticationService.SaveData(string.Empty, string.Empty, loginResponse);
                 await _authenticationService.PushNotificationRegister();
-                await _authenticationService.SaveDBKeys();
+                await _authenticationService.SaveDBKeys(false);
             }
             catch (Exception e)
             {

@@ -4,7 +4,6 @@ using TalroNor.Interfaces;
 using TalroNor.Resources;
 using ZalteRio.Interfaces;
 using ZalteRio.Models.Errors;
-using ZalteRio.Models.Members;
 using ZalteRio.Models.NonAuthentication;
 using Newtonsoft.Json.Linq;
 using Prism.Commands;

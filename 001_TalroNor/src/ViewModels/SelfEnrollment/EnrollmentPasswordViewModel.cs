@@ -4,7 +4,6 @@ using TalroNor.Interfaces;
 using TalroNor.Validations;
 using Acr.UserDialogs;
 using ZalteRio.Interfaces;
-using ZalteRio.Models.Authentication;
 using ZalteRio.Models.RequestObjects.NonAuthentication;
 using Prism.Commands;
 using Prism.Events;

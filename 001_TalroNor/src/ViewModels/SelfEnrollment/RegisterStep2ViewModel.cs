@@ -277,7 +277,7 @@ namespace TalroNor.ViewModels.SelfEnrollment
 
             // Subscriptions are keyed to this instance; they keep reacting as long as it stays
             // subscribed.
-            MessagingCenter.Subscribe<RedeemPointsResult>(this, "ReloadEverything", async sender =>
+            MessagingCenter.Subscribe<RedeemResult>(this, "ReloadEverything", async sender =>
             {
                 await RunSafe(Init());
             });
@@ -364,7 +364,7 @@ namespace TalroNor.ViewModels.SelfEnrollment
                     await RegisterSocialUser(submissionParameters);
                 else
                 {
-                    submissionParameters.Add("flowType", FlowType.Default);
+                    submissionParameters.Add("flowType", FlowType.NewEnrollment);
                     await _appNavigationService.NavigateTo(NavigationService, "/PasswordPage", submissionParameters);
                 }
             }

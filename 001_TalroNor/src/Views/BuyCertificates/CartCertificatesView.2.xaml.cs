@@ -5,13 +5,18 @@ using Xamarin.Forms;
 
 namespace TalroNor.Views.BuyCertificates
 {
-    [Xamarin.Forms.Xaml.XamlFilePath("Views/BuyCertificates/CartCertificatesView.xaml")]
     public partial class CartCertificatesView : ContentView
     {
+        private FlexLayout collection1;
+        private Frame DiscountFrm;
+        private Label TermsAndConditionsLbl;
+
         public CartCertificatesView()
         {
             InitializeComponent();
         }
+
+        private object LoadCartItemTemplate() => CreateCartItemView();
 
         private DataTemplate CreateCartItemTemplate()
         {

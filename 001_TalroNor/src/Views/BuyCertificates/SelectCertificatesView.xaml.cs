@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TalroNor.Views.BuyCertificates
 {
-    [XamlFilePath("Views/BuyCertificates/SelectCertificatesView.xaml")]
     public partial class SelectCertificatesView : ContentView
     {
         public SelectCertificatesView()

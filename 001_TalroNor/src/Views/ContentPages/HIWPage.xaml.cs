@@ -13,7 +13,7 @@ namespace TalroNor.Views.ContentPages
             InitializeComponent();
             this.On<iOS>().SetUseSafeArea(true);
             // The page has its own close button and title, so the navigation bar is hidden.
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
         /// <summary>
         /// Returning true swallows the hardware back button, so the page can only be left through

@@ -28,7 +28,7 @@ namespace TalroNor.Views.ContentPages {
 			if (e.SelectedItem == null)
 				return;
 			
-			((ListView)sender).SelectedItem = null;
+			((Xamarin.Forms.ListView)sender).SelectedItem = null;
 			
 			var model = (PrescribingPageModel) BindingContext;
 			var item = (PrescribingInformationDTO) e.SelectedItem;

@@ -5,7 +5,6 @@ namespace TalroNor.Views.EarnPointsSections {
     using Xamarin.Forms.Xaml;
     
     
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views/EarnPointsSections/AlastinSection.xaml")]
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class AlastinSection : global::Xamarin.Forms.ContentView {
         public AlastinSection()

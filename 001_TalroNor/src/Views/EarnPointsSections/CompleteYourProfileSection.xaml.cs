@@ -1,4 +1,3 @@
-using TalroNor.Behaviors;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -63,7 +63,7 @@ namespace TalroNor.Views.Gallery
                 }
 
                 await Task.Delay(0);
-                var cropper = new ImageCropper
+                var cropper = new Stormlion.ImageCropper.ImageCropper
                 {
                     AspectRatioX = 1,
                     AspectRatioY = 1,

@@ -148,13 +148,7 @@ namespace TalroNor.Views.Gallery
             beforeCollection.SetBinding(ItemsView.ItemsSourceProperty, "ImagenesBefore");
             beforeCollection.SetBinding(VisualElement.WidthRequestProperty, "WidthCollectionBefore");
             beforeCollection.SelectionChanged += SetCurrentBeforeImage;
-            var beforeTemplateLoader = new ct { root = this };
-            var beforeTemplate = new DataTemplate(beforeTemplateLoader.LoadDataTemplate);
-            beforeTemplateLoader.parentValues = new object[]
-            {
-                beforeTemplate, beforeCollection, photosStack, photosGrid, contentStack, scrollView, rootGrid, this
-            };
-            beforeCollection.ItemTemplate = beforeTemplate;
+            beforeCollection.ItemTemplate = CreatePhotoItemTemplate();
             photosStack.Children.Add(beforeCollection);
 
             var afterSeparator = new BoxView
@@ -227,13 +221,7 @@ namespace TalroNor.Views.Gallery
             afterCollection.SetBinding(ItemsView.ItemsSourceProperty, "ImagenesAfter");
             afterCollection.SetBinding(VisualElement.WidthRequestProperty, "WidthCollectionAfter");
             afterCollection.SelectionChanged += SetCurrentAfterImage;
-            var afterTemplateLoader = new cu { root = this };
-            var afterTemplate = new DataTemplate(afterTemplateLoader.LoadDataTemplate);
-            afterTemplateLoader.parentValues = new object[]
-            {
-                afterTemplate, afterCollection, afterCollectionStack, contentStack, scrollView, rootGrid, this
-            };
-            afterCollection.ItemTemplate = afterTemplate;
+            afterCollection.ItemTemplate = CreatePhotoItemTemplate();
             afterCollectionStack.Children.Add(afterCollection);
             contentStack.Children.Add(afterCollectionStack);
 

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TalroNor.Views.Gallery
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GalleryPage : ContentPage
     {
        
@@ -23,7 +22,7 @@ namespace TalroNor.Views.Gallery
 
                 // A 1:1 ratio forces a square crop. Picked photos are first scaled so their longer
                 // side is at most 2000 px.
-                var imageCropper = new ImageCropper
+                var imageCropper = new Stormlion.ImageCropper.ImageCropper
                 {
                     AspectRatioX = 1,
                     AspectRatioY = 1,

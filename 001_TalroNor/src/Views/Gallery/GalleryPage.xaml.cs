@@ -26,6 +26,8 @@ namespace TalroNor.Views.Gallery
             DisplayAlert("ASDA", e.CurrentPosition.ToString(), "OK");
         }
 
+        void TapGestureRecognizer_AddBeforePhotosTapped(object sender, EventArgs e) => loadbeforeImageSource();
+
         async void TapGestureRecognizer_AddAfterPhotosTapped(System.Object sender, System.EventArgs e)
         {
             try
@@ -40,7 +42,7 @@ namespace TalroNor.Views.Gallery
                     
                     // A 1:1 aspect ratio forces a square crop, and picked photos are capped at
                     // 2000 pixels on their longer side.
-                    new ImageCropper()
+                    new Stormlion.ImageCropper.ImageCropper()
                     {
                         AspectRatioX = 1,
                         AspectRatioY = 1,

@@ -27,7 +27,7 @@ namespace TalroNor.Views.Gallery
 
                 // Clearing the selection lets the same date be tapped again and still raise
                 // ItemSelected.
-                if (sender is ListView lv)
+                if (sender is Xamarin.Forms.ListView lv)
                     lv.SelectedItem = null;
             };
 
@@ -109,7 +109,7 @@ namespace TalroNor.Views.Gallery
 
                 // A 1:1 ratio crops the photo square; picked images are scaled so neither side
                 // exceeds 2000.
-                var cropper = new ImageCropper
+                var cropper = new Stormlion.ImageCropper.ImageCropper
                 {
                     AspectRatioX = 1,
                     AspectRatioY = 1,

@@ -1,22 +1,12 @@
-using TalroNor.Common.Model.Gallery;
-using TalroNor.Common.Resources;
 using TalroNor.Controls;
-using TalroNor.CORE.Constants;
-using TalroNor.CORE.Diagnostics;
-using TalroNor.CORE.Resources;
-using TalroNor.CORE.Utility;
 using TalroNor.Resources;
 using TalroNor.ViewModels.Gallery;
-using TalroNor.Views.Overlays;
-using TalroNor.Views.Patient;
-using Plugin.Media.Abstractions;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace TalroNor.Views.Gallery
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SkipAheadContent : ContentPage
     {
         /// <summary>
@@ -24,11 +14,6 @@ namespace TalroNor.Views.Gallery
         /// in this class can reach the treatment list.
         /// </summary>
         private ListView TreatmentList;
-
-        public SkipAheadContent()
-        {
-            InitializeComponent ();
-        }
 
         private static T GetResource<T>(string key)
         {
@@ -127,7 +112,7 @@ namespace TalroNor.Views.Gallery
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
                 HorizontalScrollBarVisibility = ScrollBarVisibility.Never,
                 ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Horizontal) { HorizontalItemSpacing = 1 },
-                ItemTemplate = new DataTemplate(new BeforeImageItemTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = CreateTreatmentItemTemplate()
             };
             beforeImages.SetBinding(ItemsView.ItemsSourceProperty, "ImagenesBefore");
             beforeImages.SelectionChanged += SetCurrentBeforeImage;
@@ -182,7 +167,7 @@ namespace TalroNor.Views.Gallery
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
                 HorizontalScrollBarVisibility = ScrollBarVisibility.Never,
                 ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Horizontal) { HorizontalItemSpacing = 1 },
-                ItemTemplate = new DataTemplate(new AfterImageItemTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = CreateTreatmentItemTemplate()
             };
             afterImages.SetBinding(ItemsView.ItemsSourceProperty, "ImagenesAfter");
             afterImages.SelectionChanged += SetCurrentAfterImage;
@@ -261,7 +246,7 @@ namespace TalroNor.Views.Gallery
                 SeparatorColor = GetResource<Color>("TransparentColor"),
                 RowHeight = 30,
                 HasUnevenRows = false,
-                ItemTemplate = new DataTemplate(new TreatmentDateItemTemplate { root = this }.LoadDataTemplate)
+                ItemTemplate = new DataTemplate(LoadDataTemplate)
             };
             TreatmentList.SetBinding(ListView.ItemsSourceProperty, "TreatmentDates");
             TreatmentList.SetBinding(HeightRequestProperty, "Heightlist");

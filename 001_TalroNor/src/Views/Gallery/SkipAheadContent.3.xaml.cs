@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TalroNor.Views.Gallery
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SkipAheadContent : ContentPage
     {
-        public SkipAheadContent()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one tile per item. The template expects the item to expose ImageUrl,
         /// BackgroundSelected and SelectedImage; a missing property leaves that binding at its

@@ -12,7 +12,6 @@ using Prism.Ioc;
 using Prism.Unity;
 
 using TalroNor.Models;
-using TalroNor.CORE.Auxiliares;
 
 
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 
 using TalroNor.Services;
+using TalroNor.ViewModels;
 
 using SkiaSharp;
 using SkiaSharp.Views.Forms;

@@ -9,7 +9,7 @@ namespace TalroNor.Views.OneTimeVerification
         {
             InitializeComponent();
             // Keeps the form inside the iOS safe area, clear of the notch and home indicator.
-            Page.SetUseSafeArea(this.On<iOS>(), true);
+            this.On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
         }
     }
 }

@@ -1,5 +1,6 @@
 using Rg.Plugins.Popup.Services;
 using System;
+using TalroNor.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -29,10 +30,10 @@ namespace TalroNor.Views.Popups
 
             // points fills the first placeholder of Redeem_Title and certToChange the second; the
             // result is uppercased.
-            QuestionLabel.Text = string.Format(Resources.TextResources.Redeem_Title, points, certToChange).ToUpper();
-            RedeemDescription.Text = string.IsNullOrWhiteSpace(customDescription) ? Resources.TextResources.Redeem_Note : customDescription;
-            AcceptButton.Text = string.IsNullOrWhiteSpace(acceptButonText) ? Resources.TextResources.Redeem_YesRedeemPoints.ToUpper() : acceptButonText;
-            DeclineButton.Text =string.IsNullOrWhiteSpace(cancelButtonText)? Resources.TextResources.Redeem_NoSaveThem.ToUpper():cancelButtonText;
+            QuestionLabel.Text = string.Format(TextResources.Redeem_Title, points, certToChange).ToUpper();
+            RedeemDescription.Text = string.IsNullOrWhiteSpace(customDescription) ? TextResources.Redeem_Note : customDescription;
+            AcceptButton.Text = string.IsNullOrWhiteSpace(acceptButonText) ? TextResources.Redeem_YesRedeemPoints.ToUpper() : acceptButonText;
+            DeclineButton.Text =string.IsNullOrWhiteSpace(cancelButtonText)? TextResources.Redeem_NoSaveThem.ToUpper():cancelButtonText;
         }
 
         public RedeemQuestion(string description,Action letsDoIt, Action letMeThinkAboutIt = null,string letsDoItText=null,string letMethinkAboutItText=null)
@@ -45,8 +46,8 @@ namespace TalroNor.Views.Popups
             RedeemDescription.Text = description;
             // Only null or empty falls back to the default, so a whitespace-only text is shown as
             // is; custom text is uppercased.
-            AcceptButton.Text =string.IsNullOrEmpty(letsDoItText)?Resources.TextResources.LetsDoIt.ToUpper():letsDoItText.ToUpper();
-            DeclineButton.Text =string.IsNullOrEmpty(letMethinkAboutItText)? Resources.TextResources.LetMeThinkAboutIt.ToUpper():letMethinkAboutItText.ToUpper();
+            AcceptButton.Text =string.IsNullOrEmpty(letsDoItText)?TextResources.LetsDoIt.ToUpper():letsDoItText.ToUpper();
+            DeclineButton.Text =string.IsNullOrEmpty(letMethinkAboutItText)? TextResources.LetMeThinkAboutIt.ToUpper():letMethinkAboutItText.ToUpper();
             isActionBusy = false;
         }
 
@@ -64,8 +65,8 @@ namespace TalroNor.Views.Popups
 
             QuestionLabel.Text = title;
             RedeemDescription.Text = description;
-            AcceptButton.Text = string.IsNullOrEmpty(acceptText) ? Resources.TextResources.LetsDoIt.ToUpper() : acceptText.ToUpper();
-            DeclineButton.Text = string.IsNullOrEmpty(cancelText) ? Resources.TextResources.LetMeThinkAboutIt.ToUpper() : cancelText.ToUpper();
+            AcceptButton.Text = string.IsNullOrEmpty(acceptText) ? TextResources.LetsDoIt.ToUpper() : acceptText.ToUpper();
+            DeclineButton.Text = string.IsNullOrEmpty(cancelText) ? TextResources.LetMeThinkAboutIt.ToUpper() : cancelText.ToUpper();
             AcceptButton.Clicked += AcceptButton_Clicked;
             DeclineButton.Clicked += DeclineButton_Clicked;
 

@@ -1,4 +1,8 @@
 using System;
+using System.Windows.Input;
+using Prism;
+using Prism.Ioc;
+using Prism.Navigation;
 using Rg.Plugins.Popup.Pages;
 using TalroNor.Helpers;
 using Rg.Plugins.Popup.Services;
@@ -22,8 +26,13 @@ namespace TalroNor.Views.Popups
             // whatever those commands do, so a command that also pops the popup would pop twice.
             AcceptButton.Clicked += AcceptBlue_Clicked;
             DeclineButton.Clicked += DeclineButton_Clicked;
-            
+            // Only the terms link is bound here; the other bindings find nothing on the popup.
+            BindingContext = this;
         }
+
+        /// <summary>Opens the terms page beneath; the popup stays on top for the answer.</summary>
+        public ICommand GoToTermsConditionsCommand => new Command(async () =>
+            await PrismApplicationBase.Current.Container.Resolve<INavigationService>().NavigateAsync("TermsAndConditionsPage", null, true));
 
         private async void DeclineButton_Clicked(object sender, EventArgs e)
         {

@@ -2,7 +2,6 @@ using TalroNor.CORE.Models.EarnPoints;
 using ZalteRio.Base;
 using ZalteRio.Commons;
 using ZalteRio.Interfaces;
-using ZalteRio.Models.Enum;
 using ZalteRio.Models.EarnPoints;
 using System.Collections.Generic;
 using System.Threading.Tasks;

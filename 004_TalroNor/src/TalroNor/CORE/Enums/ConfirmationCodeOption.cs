@@ -8,8 +8,9 @@ namespace TalroNor.CORE.Enums
         None,
         Text,
         Email,
-        NonSelected,
-        TextCode,
-        Link
+        // The names the confirmation view model uses for the same three choices.
+        NonSelected = None,
+        TextCode = Text,
+        Link = Email
     }
 }

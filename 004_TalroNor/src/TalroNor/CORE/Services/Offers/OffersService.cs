@@ -251,6 +251,7 @@ namespace TalroNor.CORE.Services.Offers
 				{
 					LastPromoId = CurrentPromoId;
 					CurrentPromoId = promoId;
+					CurrentOverview = CurrentRules = CurrentFaq = null;
 					var offersTabApiCall = await _earnPoints.OfferDetailTabs(promoId);
 					// Only tabs whose status is ACTIVE are kept, and their page names become the
 					// tab titles.
@@ -278,7 +279,7 @@ namespace TalroNor.CORE.Services.Offers
 
 						// The first tab loaded after a promo switch sets LastPromoId equal to
 						// CurrentPromoId. After that, the other tabs reload only when their own
-						// cache is empty, so they can still show the previous promo's content. The
+						// cache is empty, which OfferSelectedTabs leaves so at a promo switch. The
 						// promoId argument is used only for fetching, not for this check.
 						if (CurrentPromoId != LastPromoId || string.IsNullOrEmpty(CurrentOverview))
 						{

@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+
+namespace TalroNor.Interfaces.CustomerJourney
+{
+    public interface ICustomerMilestoneService
+    {
+        Task SetSuccessfulLoginRateMilestone();
+        Task InvokeSpecialistPreferredMilestone();
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalroNor.Interfaces
+{
+    public interface IAppSelectorDependency
+    {
+        void DisplayEmailClients();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace TalroNor.Services
+{
+    public interface IAppleSignInService
+    {
+        Task<AppleAccount> SignInAsync();
+    }
+}

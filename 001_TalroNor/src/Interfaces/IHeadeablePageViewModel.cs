@@ -1,0 +1,7 @@
+namespace TalroNor.ViewModels.Interfaces
+{
+    public interface IHeadeablePageViewModel
+    {
+        string MyHCPPracticeName { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalroNor.Interfaces
+{
+    public interface IKeyboardService
+    {
+        void ForceDissmiss();
+    }
+}

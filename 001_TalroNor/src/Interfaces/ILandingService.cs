@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace TalroNor.Interfaces
+{
+    public interface ILandingService
+    {
+        Task OnAppearingInstructions();
+    }
+}

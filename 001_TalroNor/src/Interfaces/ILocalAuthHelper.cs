@@ -1,0 +1,7 @@
+namespace TalroNor.Dependencies
+{
+    public interface ILocalAuthHelper
+    {
+        string GetLocalAuthLabelText();
+    }
+}

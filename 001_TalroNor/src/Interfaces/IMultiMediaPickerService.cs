@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using TalroNor.Models;
+
+namespace TalroNor.Interfaces
+{
+    public interface IMultiMediaPickerService
+    {
+        event EventHandler<MediaFile> OnMediaPicked;
+        Task<IList<MediaFile>> PickPhotosAsync();
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalroNor.Interfaces
+{
+    public interface IPictureService
+    {
+        void DeletePicture(string _myMergedPhoto, string paxId);
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalroNor.Interfaces
+{
+    public interface ISignatureDependency
+    {
+        string GetSHA1();
+    }
+}

@@ -1,0 +1,33 @@
+using Prism.Commands;
+using Prism.Navigation;
+using TalroNor.Interfaces;
+
+namespace TalroNor.ViewModels.SelfEnrollment
+{
+    /// <summary>
+    /// View model for the join-now screen: starts registration (RegisterStep1), opens the terms
+    /// through JoinNowService or returns to sign in.
+    /// </summary>
+    public class JoinNowViewModel : ViewModelBase
+    {
+        private readonly IAppNavigationService _appNavigationService;
+        private readonly IJoinNowService _joinNowService;
+
+        public DelegateCommand RegisterCommand { get; }
+        public DelegateCommand TermsConditionsCommand { get; }
+        public DelegateCommand BackToSignInCommand { get; }
+
+        public JoinNowViewModel(INavigationService navigationService, IAppNavigationService appNavigationService, IJoinNowService joinNowService)
+            : base(navigationService)
+        {
+            _appNavigationService = appNavigationService;
+            _joinNowService = joinNowService;
+            RegisterCommand = new DelegateCommand(async () => await RunSafe(_appNavigationService.NavigateTo(NavigationService, "RegisterStep1")))
+                .ObservesCanExecute(() => ViewModelBaseAllowTap);
+            TermsConditionsCommand = new DelegateCommand(async () => await RunSafe(_joinNowService.TermsConditionsCommand(NavigationService)))
+                .ObservesCanExecute(() => ViewModelBaseAllowTap);
+            BackToSignInCommand = new DelegateCommand(async () => await RunSafe(_appNavigationService.NavigateTo(NavigationService, "/Login")))
+                .ObservesCanExecute(() => ViewModelBaseAllowTap);
+        }
+    }
+}

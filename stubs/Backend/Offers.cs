@@ -1,0 +1,115 @@
+// The loyalty server's promotions (offers) and what earns points: the promotions' tiles by status
+// (ACTIVE, UPCOMING or ENDED by their dates), each promotion's website pages, the content manager's
+// texts (en|promotool|website|{overview|rules|faqs}|{promoId}), the portal's file system (tile
+// images, asked for with the session token as jwt), how complete a participant's profile is, and
+// the surveys open to a participant. Promotions, texts and files are seeded in data/promotions.json,
+// surveys in data/surveys.json.
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+namespace TalroNor.Backend;
+
+public record PromotionPage(string PageName, string StatusTypeCode);
+
+public record Promotion(int PromoId, string PromoName, string TileTitle, DateTime StartDate, DateTime? EndDate,
+    string TileBackgroundFilename, List<PromotionPage> Pages)
+{
+    public string Status => StartDate > DateTime.Now ? "UPCOMING" : EndDate < DateTime.Today ? "ENDED" : "ACTIVE";
+}
+
+public record Survey(int Id, string Name, string Description, string TypeCode, DateTime FromDate, DateTime ThruDate);
+
+public partial class Participant
+{
+    /// <summary>Survey id and the status of the participant's result (COMPLETE once submitted).</summary>
+    public Dictionary<int, string> TestResults { get; set; } = new();
+}
+
+public static partial class Server
+{
+    static readonly JsonSerializerOptions Web = new(JsonSerializerDefaults.Web);
+
+    static void MapOffers(WebApplication app, Store store)
+    {
+        List<Promotion> Promotions() => store.Seed("promotions.json")["promotions"].Deserialize<List<Promotion>>(Web);
+
+        // sort is "property,asc|desc"; page and size count from 1.
+        app.MapGet("/api/rest/promotions/tiles", (HttpRequest r, string status, int? page, int? size, string sort) =>
+        {
+            if (Auth(r, store) == null) return NotSignedIn();
+            var order = (sort ?? "startDate,desc").Split(',');
+            Func<Promotion, object> key = order[0] switch
+            {
+                "startDate" => p => p.StartDate, "endDate" => p => p.EndDate, "promoName" => p => p.PromoName, "promoId" => p => p.PromoId, _ => null
+            };
+            var ascending = order.Length < 2 || order[1] == "asc";
+            if (key == null || (!ascending && order[1] != "desc"))
+                return Errors(400, ("sort", "INVALID_SORT", "The list cannot be sorted so."));
+            if (page < 1 || size < 1)
+                return Errors(400, ("page", "INVALID_PAGE", "Page and size start at 1."));
+            var all = Promotions().Where(p => status == null || p.Status == status).ToList();
+            var sorted = ascending ? all.OrderBy(key) : all.OrderByDescending(key);
+            int pageNum = page ?? 1, pageSize = size ?? 10, pages = (all.Count + pageSize - 1) / pageSize;
+            var items = sorted.Skip((pageNum - 1) * pageSize).Take(pageSize).Select(p => new
+            {
+                p.PromoId, p.PromoName, p.StartDate, p.EndDate, p.TileTitle, p.TileBackgroundFilename,
+                tileBackgroundPath = $"promotool|images|tile|{p.PromoId}", statusTypeCode = p.Status, promotionTypeCode = "WEBSITE", gameBased = false
+            }).ToList();
+            return Results.Json(new
+            {
+                pageNum, pageSize, totalPages = pages, firstPage = pageNum == 1, lastPage = pageNum >= pages, totalItems = all.Count,
+                itemCount = items.Count, orderBys = new[] { new { property = order[0], ascending } }, items
+            });
+        });
+
+        app.MapGet("/api/rest/promotions/{promoId:int}/website", (HttpRequest r, int promoId) =>
+        {
+            if (Auth(r, store) == null) return NotSignedIn();
+            var promotion = Promotions().FirstOrDefault(p => p.PromoId == promoId);
+            return promotion == null ? Errors(404, ("promoId", "NOT_FOUND", "There is no such promotion."))
+                : Results.Json(promotion.Pages.Select((page, i) => new
+                {
+                    promoId, programActivityId = promoId * 10 + i, page.PageName, pageDescription = (string)null, fromDate = promotion.StartDate,
+                    thruDate = promotion.EndDate, page.StatusTypeCode, pagePath = (string)null, pageAttributes = Array.Empty<object>()
+                }));
+        });
+
+        // The content manager: a text by its path (segments joined by '|', written %7C by the app).
+        app.MapGet("/api/rest/content/{path}", (HttpRequest r, string path) =>
+        {
+            if (Auth(r, store) == null) return NotSignedIn();
+            var content = store.Seed("promotions.json")["content"].AsObject().Select((c, i) => (c.Key, Value: c.Value, Id: i + 1)).FirstOrDefault(c => c.Key == path);
+            return content.Key == null ? Errors(404, ("path", "NOT_FOUND", "There is no content at this path."))
+                : Results.Json(new { contentManagedId = content.Id, path, value = content.Value.ToString(), updateStatusTypeCode = (string)null, fromDate = new DateTime(2020, 1, 1) });
+        });
+
+        // The app writes this address with a doubled slash after the host ({BASE}//api/rest/...).
+        app.MapGet("/api/rest/filesystem/{folder}/{file}", (string folder, string file, string jwt) =>
+        {
+            if (store.ByToken(jwt) == null) return NotSignedIn();
+            var data = store.Seed("promotions.json")["files"][folder + "/" + file]?.ToString();
+            return data == null ? Errors(404, ("file", "NOT_FOUND", "There is no such file."))
+                : Results.Text(data, file.EndsWith(".svg") ? "image/svg+xml" : "application/octet-stream");
+        });
+
+        // What share of the profile is filled: names, e-mail, phone, ZIP code, date of birth, gender
+        // and the five "more about me" questions (PROFQ{n}_*, answered when one holds a value).
+        app.MapGet("/api/rest/participants/{paxId}/profile-completed-validation", (HttpRequest r, string paxId) => Own(r, store, paxId, p =>
+        {
+            string Attr(string name) => p.Attributes.FirstOrDefault(a => a.Name == name)?.Data;
+            var filled = new[] { p.FirstName, p.LastName, p.Email, p.Phones.FirstOrDefault()?.Phone, p.Addresses.FirstOrDefault()?["zip"]?.ToString(), Attr("DOB"), Attr("Gender") }
+                .Count(v => !string.IsNullOrWhiteSpace(v))
+                + Enumerable.Range(1, 5).Count(q => p.Attributes.Any(a => a.Name.StartsWith($"PROFQ{q}_") && !string.IsNullOrWhiteSpace(a.Data) && a.Data != "false"));
+            return Results.Json(filled * 100 / 12);
+        }));
+
+        // The surveys open today, less those the participant completed; or, with
+        // testResultStatusTypeCode, those whose result has that status.
+        app.MapGet("/api/rest/participants/{paxId}/tests", (HttpRequest r, string paxId, string testResultStatusTypeCode) => Own(r, store, paxId, p =>
+            Results.Json(store.Seed("surveys.json").Deserialize<List<Survey>>(Web)
+                .Select(s => (s, result: p.TestResults.GetValueOrDefault(s.Id)))
+                .Where(t => testResultStatusTypeCode == null ? t.result != "COMPLETE" && t.s.FromDate <= DateTime.Now && DateTime.Now <= t.s.ThruDate
+                    : testResultStatusTypeCode == "ALL" || t.result == testResultStatusTypeCode)
+                .Select(t => new { t.s.Id, t.s.Name, t.s.Description, t.s.TypeCode, t.s.FromDate, t.s.ThruDate, statusTypeCode = "ACTIVE", testResultStatusTypeCode = t.result, canResume = false }))));
+    }
+}
