@@ -24,6 +24,7 @@ using CheckBox = Plugin.InputKit.Shared.Controls.CheckBox;
 using Pushwoosh;
 using TalroNor.Interfaces;
 using Prism.Navigation;
+using Prism.Mvvm;
 
 namespace TalroNor
 {
@@ -93,19 +94,58 @@ namespace TalroNor
 
             containerRegistry.RegisterForNavigation<Landing>();
             containerRegistry.RegisterForNavigation<Views.Login>();
+            containerRegistry.RegisterForNavigation<ForgotPassword, ViewModels.ForgotPasswordViewModel>();
+            containerRegistry.RegisterForNavigation<ForgotPasswordResult, ViewModels.ForgotPasswordResultViewModel>();
+            containerRegistry.RegisterForNavigation<ResetPassword>();
+            containerRegistry.RegisterForNavigation<PasswordPage>();
+            containerRegistry.RegisterForNavigation<OneTimeLoginPage>();
+            containerRegistry.RegisterForNavigation<Views.OneTimeVerification.OneTimeVerificationContent, ViewModels.OneTimeVerification.OneTimeVerificationViewModel>();
+            containerRegistry.RegisterForNavigation<Views.SelfEnrollment.JoinNow>();
+            containerRegistry.RegisterForNavigation<Views.SelfEnrollment.RegisterStep1>();
+            containerRegistry.RegisterForNavigation<Views.SelfEnrollment.RegisterStep2>();
+            containerRegistry.RegisterForNavigation<Views.SelfEnrollment.RegistrationErrorPage>();
+            containerRegistry.RegisterForNavigation<Views.SelfEnrollment.ConfirmationPage>();
+            containerRegistry.RegisterForNavigation<Views.SelfEnrollment.ConfirmationCodePage>();
+            containerRegistry.RegisterForNavigation<Views.SelfEnrollment.ConfirmationByEmailPage>();
+            containerRegistry.RegisterForNavigation<Views.SelfEnrollment.EnrollmentPassword>();
             containerRegistry.RegisterForNavigation<HamburguerMenu>();
             containerRegistry.RegisterForNavigation<CustomNavigationPage>();
             containerRegistry.RegisterForNavigation<TabNavigator>();
+            containerRegistry.RegisterForNavigation<Home, ViewModels.HomeRewardsViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Rewards, ViewModels.HomeRewardsViewModel>();
             containerRegistry.RegisterForNavigation<Offers, ViewModels.OffersViewModel>();
+            containerRegistry.RegisterForNavigation<OfferDetails, ViewModels.OfferDetailsViewModel>();
             containerRegistry.RegisterForNavigation<Specialist>();
-            containerRegistry.RegisterForNavigation<Views.FAQPage, ViewModels.FAQViewModel>("FAQPage");
-            containerRegistry.RegisterForNavigation<Views.ContentPages.ISIPage, ViewModels.ContentPages.ISIViewModel>("ISIPage");
-            containerRegistry.RegisterForNavigation<Views.ContentPages.PrescribingPage, ViewModels.ContentPages.PrescribingPageModel>("PrescribingPage");
-            containerRegistry.RegisterForNavigation<Views.ContentPages.TermsAndConditionsPage, ViewModels.ContentPages.TermsAndConditionsViewModel>("TermsAndConditionsPage");
-            containerRegistry.RegisterForNavigation<Views.ContentPages.HIWPage, ViewModels.ContentPages.HIWPageViewModel>("HIWPage");
-            containerRegistry.RegisterForNavigation<Views.ContentPages.StaticContentPage, ViewModels.ContentPages.StaticContentPageViewModel>("StaticContentPage");
-            containerRegistry.RegisterForNavigation<Views.ContentPages.StaticContentPageIOS, ViewModels.ContentPages.StaticContentPageViewModel>("StaticContentPageIOS");
-            containerRegistry.RegisterForNavigation<Views.Inbox, ViewModels.InboxViewModel>("Inbox");
+            containerRegistry.RegisterForNavigation<Views.Gallery.GalleryPage, ViewModels.Gallery.GalleryViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Gallery.GalleryPage, ViewModels.Gallery.GalleryViewModel>("Gallery");
+            containerRegistry.RegisterForNavigation<Views.Gallery.AddBeforePhotosContent, ViewModels.Gallery.AddBeforePhotosViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Gallery.SelectTreatmentDate, ViewModels.SelectTreatmentDateViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Gallery.CreateYourBeforeAndAfterPhotosContent, ViewModels.Gallery.CreateYourBeforeAndAfterPhotosViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Gallery.SkipAheadContent, ViewModels.SkipAheadViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Gallery.ViewAllYourEnteryGalleryContent, ViewModels.Gallery.ViewAllYourEnteryGalleryViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Partial.HereYourBeforeAfterMergedPhotosContent, ViewModels.HereYourBeforeAfterMergedPhotosViewModel>();
+            containerRegistry.RegisterForNavigation<Views.ImageCropper.PhotoCroppingContent, ViewModels.PhotoCroppingViewModel>();
+            containerRegistry.RegisterForNavigation<ActivitySummary>();
+            containerRegistry.RegisterForNavigation<AvailableCetificates, ViewModels.AvailableCertificatesViewModel>();
+            containerRegistry.RegisterForNavigation<Views.BuyCertificates.PurchaseCertsPage, ViewModels.BuyCertificates.PurchaseCertsViewModel>();
+            containerRegistry.RegisterForNavigation<Views.BuyCertificates.CompletePurchaseWeb, ViewModels.BuyCertificates.CompletePurchaseViewModel>();
+            containerRegistry.RegisterForNavigation<ProfilePage, ViewModels.ProfileViewModel>();
+            containerRegistry.RegisterForNavigation<EarnPointsWays, ViewModels.EarnPointsWaysViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Surveys.SurveyPage, ViewModels.Surveys.SurveyViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Surveys.SurveyHistoryPage>();
+            containerRegistry.RegisterForNavigation<Views.FAQPage, ViewModels.FAQViewModel>();
+            containerRegistry.RegisterForNavigation<Views.ContentPages.ISIPage, ViewModels.ContentPages.ISIViewModel>();
+            containerRegistry.RegisterForNavigation<Views.ContentPages.PrescribingPage, ViewModels.ContentPages.PrescribingPageModel>();
+            containerRegistry.RegisterForNavigation<Views.ContentPages.TermsAndConditionsPage, ViewModels.ContentPages.TermsAndConditionsViewModel>();
+            containerRegistry.RegisterForNavigation<Views.ContentPages.HIWPage>();
+            containerRegistry.RegisterForNavigation<Views.ContentPages.StaticContentPage, ViewModels.ContentPages.StaticContentPageViewModel>();
+            containerRegistry.RegisterForNavigation<Views.ContentPages.StaticContentPageIOS, ViewModels.ContentPages.StaticContentPageViewModel>();
+            containerRegistry.RegisterForNavigation<Inbox, ViewModels.InboxViewModel>();
+            ViewModelLocationProvider.Register<Views.Partial.ChangeEmailView, ViewModels.Controls.ProfileChangeEmailViewModel>();
+            ViewModelLocationProvider.Register<Views.Partial.ChangePasswordContent, ViewModels.Controls.ProfileChangePasswordViewModel>();
+            ViewModelLocationProvider.Register<Views.Popups.PasswordConfirmationPopup, ViewModels.Controls.PasswordConfirmationPopupViewModel>();
+            ViewModelLocationProvider.Register<Views.Partial.MainTitleHeader, ViewModels.Controls.MainTitleHeaderViewModel>();
+            ViewModelLocationProvider.Register<Controls.SpecialistStripe, ViewModels.Controls.SpecialistStripeViewModel>();
         }
 
         protected override async void OnStart()

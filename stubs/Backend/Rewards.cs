@@ -4,6 +4,7 @@
 // left to buy, initiate and cancel a purchase) with the portal's web checkout (/data/iframe.html
 // and its /data/success.html). The card payment is a billing service that can't be had: it answers unpaid
 // until POST /billing/{token}/paid says the purchase was paid, which completes it.
+using System.Globalization;
 using System.Net;
 using Microsoft.AspNetCore.Mvc;
 using System.Text.Json.Nodes;
@@ -301,9 +302,12 @@ static class Rewards
     {
         id = c.Id, issuedToPaxId = p.PaxId, code = c.Code, categoryId = c.CategoryId, categoryCode = c.CategoryCode,
         description = c.Description, issuedDate = Day(c.IssuedDate), activationDate = Day(c.IssuedDate), expirationDate = Day(c.ExpirationDate),
-        amount = c.Amount, status = c.Status == "ACTIVE" && !Active(c) ? "INACTIVE" : c.Status, multipleVariantsExist = false, name = c.Name,
+        amount = Money(c.Amount), status = c.Status == "ACTIVE" && !Active(c) ? "INACTIVE" : c.Status, multipleVariantsExist = false, name = c.Name,
         purchasePrice = (int)Math.Round(c.PurchaseToken != null ? c.PurchasePrice : c.PointsRedeemed), transferable = false, certificateCategoryType = c.Type
     };
+
+    /// <summary>An amount with two decimals (25.00): the app reads certificate amounts as double.</summary>
+    internal static decimal Money(double amount) => decimal.Parse(amount.ToString("0.00", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
 
     /// <summary>The share of the face amount paid (the category's purchaseAmount, a percentage; 0 is full price).</summary>
     internal static double Price(JsonNode category)

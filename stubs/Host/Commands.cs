@@ -47,12 +47,6 @@ namespace TalroNor.Host
             return null;
         }
 
-        private static (string first, string rest) Split(string arg)
-        {
-            var i = arg.IndexOf(' ');
-            return i < 0 ? (arg, "") : (arg.Substring(0, i), arg.Substring(i + 1));
-        }
-
         private static bool Enabled(Element e)
         {
             for (; e != null; e = e.Parent)
@@ -102,15 +96,29 @@ namespace TalroNor.Host
         private T Find<T>(string name, Func<T, string[]> names) where T : Element
             => Screen.Elements(Screen.TopLayer()).OfType<T>().FirstOrDefault(e => names(e).Any(n => Same(n, name)));
 
+        /// <summary>Splits "NAME VALUE" where the name may hold spaces (a placeholder such as
+        /// "Email Address"): the longest leading words that name an element of the kind.</summary>
+        private (T element, string value) Named<T>(string arg, Func<T, string[]> names) where T : Element
+        {
+            var words = arg.Split(' ');
+            for (var n = words.Length; n >= 1; n--)
+            {
+                var element = Find(string.Join(" ", words.Take(n)), names);
+                if (element != null) return (element, string.Join(" ", words.Skip(n)));
+            }
+            return (null, null);
+        }
+
         private static void Focus(VisualElement e, bool focused) => e.SetValue(VisualElement.IsFocusedPropertyKey, focused);
 
         private string Type(string arg)
         {
-            var (name, text) = Split(arg);
-            var field = (InputView)Find<Entry>(name, e => new[] { Screen.NameOf(e), e.Placeholder })
-                        ?? Find<Editor>(name, e => new[] { Screen.NameOf(e), e.Placeholder });
-            if (field == null) return "no field named " + name;
-            if (!Enabled(field)) return name + " is disabled";
+            var (entry, text) = Named<Entry>(arg, e => new[] { Screen.NameOf(e), e.Placeholder });
+            var (editor, editorText) = Named<Editor>(arg, e => new[] { Screen.NameOf(e), e.Placeholder });
+            var field = (InputView)entry ?? editor;
+            text = entry != null ? text : editorText;
+            if (field == null) return "no field named in: " + arg;
+            if (!Enabled(field)) return "the field is disabled";
             Focus(field, true);
             field.Text = text;
             Focus(field, false);
@@ -119,19 +127,19 @@ namespace TalroNor.Host
 
         private string Pick(string arg)
         {
-            var (name, value) = Split(arg);
-            var picker = Find<Picker>(name, p => new[] { Screen.NameOf(p), p.Title });
+            var (picker, value) = Named<Picker>(arg, p => new[] { Screen.NameOf(p), p.Title });
             if (picker != null)
             {
                 var index = picker.Items.ToList().FindIndex(i => Same(i, value));
-                if (index < 0) return $"{name} has no item {value}: " + string.Join(", ", picker.Items);
+                if (index < 0) return $"no item {value}: " + string.Join(", ", picker.Items);
                 Focus(picker, true);
                 picker.SelectedIndex = index;
                 Focus(picker, false);
                 return null;
             }
-            var date = Find<DatePicker>(name, p => new[] { Screen.NameOf(p) });
-            if (date == null) return "no picker named " + name;
+            DatePicker date;
+            (date, value) = Named<DatePicker>(arg, p => new[] { Screen.NameOf(p) });
+            if (date == null) return "no picker named in: " + arg;
             if (!DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out var d)) return "not a date: " + value;
             Focus(date, true);
             date.Date = d;
@@ -169,7 +177,7 @@ namespace TalroNor.Host
                     else if (list is ListView lv)
                     {
                         lv.SelectedItem = item;
-                        var groupIndex = group == null ? -1 : IndexOf(lv.ItemsSource, group);
+                        var groupIndex = group == null ? 0 : IndexOf(lv.ItemsSource, group);
                         var index = IndexOf(group as IEnumerable ?? lv.ItemsSource, item);
                         lv.NotifyRowTapped(groupIndex, index, null);
                     }

@@ -195,13 +195,57 @@ namespace Prism.Navigation
             var previousShown = previous == null ? null : PageUtilities.GetCurrentPage(previous);
             var root = CreatePage(segments[0], ParametersFor(segments[0], parameters));
             await Initialize(root, ParametersFor(segments[0], parameters));
+            // What goes inside the new root (a flyout's detail, a navigation page's root, a tab) is
+            // put in place before the root is shown; the rest is pushed from it afterwards.
+            var composed = new List<(Page page, INavigationParameters parameters)> { (root, ParametersFor(segments[0], parameters)) };
+            var rest = segments.Skip(1).ToList();
+            while (rest.Count > 0 && await Compose(composed.Last().page, rest[0], parameters) is Page child)
+            {
+                composed.Add((child, ParametersFor(rest[0], parameters)));
+                rest.RemoveAt(0);
+            }
             var oldModals = previous?.Navigation.ModalStack.ToList() ?? new List<Page>();
-            while (previous != null && previous.Navigation.ModalStack.Count > 0) await previous.Navigation.PopModalAsync(false);
+            _resetting = true;
+            try { while (previous != null && previous.Navigation.ModalStack.Count > 0) await previous.Navigation.PopModalAsync(false); }
+            finally { _resetting = false; }
             NavigatedFrom(previousShown, parameters ?? new NavigationParameters());
             App.MainPage = root;
             foreach (var old in oldModals.Concat(new[] { previous }).Where(p => p != null)) Destroy(old);
-            NavigatedTo(root, ParametersFor(segments[0], parameters));
-            await Continue(root, segments.Skip(1).ToList(), parameters);
+            for (var i = 0; i < composed.Count; i++)
+            {
+                if (i < composed.Count - 1) Invoke<INavigatedAware>(composed[i].page, a => a.OnNavigatedTo(composed[i].parameters));
+                else NavigatedTo(composed[i].page, composed[i].parameters);
+            }
+            await NavigateFrom(PageUtilities.GetCurrentPage(root), rest, parameters, null);
+        }
+
+        private static bool _resetting;
+
+        /// <summary>Puts the page of the segment inside a container page: as a flyout's detail, as
+        /// the root of an empty navigation page, or by selecting the tab of that name; null when the
+        /// page is not a container that can take it.</summary>
+        private static async Task<Page> Compose(Page container, string segment, INavigationParameters parameters)
+        {
+            var segmentParameters = ParametersFor(segment, parameters);
+            switch (container)
+            {
+                case FlyoutPage flyout:
+                    var detail = CreatePage(segment, segmentParameters);
+                    await Initialize(detail, segmentParameters);
+                    flyout.Detail = detail;
+                    flyout.IsPresented = false;
+                    return detail;
+                case NavigationPage nav when nav.Navigation.NavigationStack.Count == 0:
+                    var first = CreatePage(segment, segmentParameters);
+                    await Initialize(first, segmentParameters);
+                    await nav.PushAsync(first);
+                    return first;
+                case TabbedPage tabs when FindChild(tabs, NameOf(segment)) is Page tab:
+                    tabs.CurrentPage = tab;
+                    return tab;
+                default:
+                    return null;
+            }
         }
 
         /// <summary>Places the remaining segments after a page just shown: into a flyout's detail,
@@ -209,27 +253,14 @@ namespace Prism.Navigation
         private async Task Continue(Page page, List<string> segments, INavigationParameters parameters)
         {
             if (segments.Count == 0) return;
-            var segment = segments[0];
-            var segmentParameters = ParametersFor(segment, parameters);
-            switch (page)
+            var child = await Compose(page, segments[0], parameters);
+            if (child != null)
             {
-                case FlyoutPage flyout:
-                    var detail = CreatePage(segment, segmentParameters);
-                    await Initialize(detail, segmentParameters);
-                    flyout.Detail = detail;
-                    flyout.IsPresented = false;
-                    NavigatedTo(detail, segmentParameters);
-                    await Continue(detail, segments.Skip(1).ToList(), parameters);
-                    break;
-                case TabbedPage tabs when FindChild(tabs, NameOf(segment)) is Page tab:
-                    tabs.CurrentPage = tab;
-                    NavigatedTo(tab, segmentParameters);
-                    await Continue(tab, segments.Skip(1).ToList(), parameters);
-                    break;
-                default:
-                    await NavigateFrom(page is NavigationPage nav && nav.CurrentPage != null ? nav.CurrentPage : page, segments, parameters, page is NavigationPage ? false : (bool?)null);
-                    break;
+                NavigatedTo(child, ParametersFor(segments[0], parameters));
+                await Continue(child, segments.Skip(1).ToList(), parameters);
             }
+            else
+                await NavigateFrom(page is NavigationPage nav && nav.CurrentPage != null ? nav.CurrentPage : page, segments, parameters, page is NavigationPage ? false : (bool?)null);
         }
 
         private async Task NavigateFrom(Page from, List<string> segments, INavigationParameters parameters, bool? useModalNavigation)
@@ -321,6 +352,7 @@ namespace Prism.Navigation
         /// navigated from and destroyed, the page now shown is navigated to.</summary>
         internal static void OnBack(Page popped)
         {
+            if (_resetting) return;
             var parameters = _backParameters ?? new NavigationParameters();
             NavigatedFrom(popped, parameters);
             var shown = PageUtilities.GetCurrentPage(App.MainPage);

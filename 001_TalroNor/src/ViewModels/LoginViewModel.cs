@@ -114,7 +114,8 @@ namespace TalroNor.ViewModels
         /// </summary>
         protected override async Task LoadElements()
         {
-            if (string.IsNullOrEmpty(Email) && await _authenticationService.IsRememberPasswordEnabled())
+            SaveCredentials = await _authenticationService.IsRememberPasswordEnabled();
+            if (SaveCredentials && string.IsNullOrEmpty(Email))
                 Email = await SecureStorage.GetAsync("User");
             UseBiometricsLabelText = await SystemSpecifications.GetBiometricTypeText();
             AreBiometricsAvailable = !string.IsNullOrEmpty(UseBiometricsLabelText);

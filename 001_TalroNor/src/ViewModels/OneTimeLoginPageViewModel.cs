@@ -154,7 +154,7 @@ namespace TalroNor.ViewModels
                             {
                                 { "otpMethods", otpMethods },
                                 { "email", Email.Value },
-                                {"flowType", FlowType.OneTimeLogin }
+                                {"flowType", FlowType.OnTimeSignIn }
                             };
                             await _appNavigationService.NavigateTo(NavigationService, "/ConfirmationPage", navParameter, false);
                             return;

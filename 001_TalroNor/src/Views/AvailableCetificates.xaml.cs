@@ -20,6 +20,9 @@ namespace TalroNor.Views
             {
                 InitializeComponent();
                 collection1.ItemTemplate = CreateCertificateTemplate();
+                // The XAML's template for this list binds members a certificate does not have;
+                // both tabs show the certificate card.
+                certificatesList.ItemTemplate = CreateCertificateTemplate();
 
                 Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<iOS>(), true);
             }

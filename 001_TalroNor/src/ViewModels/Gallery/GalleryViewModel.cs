@@ -10,13 +10,14 @@ using Prism.Events;
 using Prism.Navigation;
 using Prism.Services;
 using Rg.Plugins.Popup.Services;
+using TalroNor.Common.DTOs;
 using TalroNor.Common.Enums;
 using TalroNor.Common.Services.Utils;
+using TalroNor.CORE.Interfaces.Storage;
 using TalroNor.Interfaces;
 using TalroNor.Models;
 using TalroNor.Services;
 using TalroNor.Views.Popups;
-using TalroNorSQLite;
 using Xamarin.Forms;
 
 namespace TalroNor.ViewModels.Gallery
@@ -31,6 +32,7 @@ namespace TalroNor.ViewModels.Gallery
         private readonly IGalleryService _galleryService;
         private readonly IAppNavigationService _appNavigationService;
         private readonly IAppLoggerService _appLoggerService;
+        private readonly ILocalStorageService _localStorageService;
         private readonly IFileService _fileService;
         private bool _isThereMergedPhotos;
         private bool _isAfterPhotosEnabled;
@@ -71,12 +73,14 @@ namespace TalroNor.ViewModels.Gallery
             IEventAggregator eventAggregator,
             IGalleryService galleryService,
             IAppNavigationService appNavigationService,
+            ILocalStorageService localStorageService,
             IAppLoggerService appLoggerService)
             : base(navigationService, pageDialogService, eventAggregator)
         {
             _galleryService = galleryService;
             _appNavigationService = appNavigationService;
             _appLoggerService = appLoggerService;
+            _localStorageService = localStorageService;
             _fileService = DependencyService.Get<IFileService>();
             GoSkipAheadCommand = new DelegateCommand(async () => await RunSafe(GoTo("SkipAheadContent", CustomEvents.SkipAhead)))
                 .ObservesCanExecute(() => ViewModelBaseAllowTap);
@@ -125,7 +129,7 @@ namespace TalroNor.ViewModels.Gallery
             try
             {
                 await SaveCrops(false);
-                await Insert.SaveKey("IMAGES_CLASIFICATION", "Before");
+                await _localStorageService.Add(new StoredValueDTO { Key = "IMAGES_CLASIFICATION", Value = "Before" });
                 _appLoggerService.AddEvent(CustomEvents.AddBeforePhotos);
                 await _appNavigationService.NavigateTo(NavigationService, "AddBeforePhotosContent", true);
             }
@@ -146,9 +150,9 @@ namespace TalroNor.ViewModels.Gallery
             try
             {
                 var photoDates = await SaveCrops(true);
-                await Insert.SaveKey("IMAGES_CLASIFICATION", "After");
+                await _localStorageService.Add(new StoredValueDTO { Key = "IMAGES_CLASIFICATION", Value = "After" });
                 // No status: the treatment date page loads the new crops.
-                await DeleteFrom.DeleteKey("NAVIGATION_STATUS");
+                await _localStorageService.Delete<StoredValueDTO, string>("NAVIGATION_STATUS");
                 _appLoggerService.AddEvent(CustomEvents.AddAfterPhotos);
                 await _appNavigationService.NavigateTo(NavigationService, "/SelectTreatmentDate",
                     new Dictionary<string, object> { { "MyAfterListDates", photoDates } }, false);

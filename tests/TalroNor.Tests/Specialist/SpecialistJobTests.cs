@@ -1,0 +1,106 @@
+using System.Linq;
+using Prism.Navigation;
+using TalroNor.Backend;
+using TalroNor.Host;
+using TalroNorSQLite;
+using Xamarin.Essentials;
+using Xunit;
+using ZalteRio.Commons;
+
+namespace TalroNor.Tests.Specialist
+{
+    // Jobs 17 and 18 through the host: find a specialist, keep a favourite.
+    public class SpecialistJobTests
+    {
+        /// <summary>The app on the Specialist tab of a signed-in participant (the session is made on
+        /// the server and the device, as a sign-in leaves it).</summary>
+        private static HostApp OnSpecialistTab(string device = null)
+        {
+            var store = Phone.Server;
+            var p = new Participant { PaxId = ++store.LastId, Email = $"finder{store.LastId}@example.com" };
+            lock (store) store.Participants.Add(p);
+            var phone = device == null ? Phone.Open() : HostApp.Start(Api.BASE_URL, device);
+            Api.FindYourSpecialist.GOOGLE_MAPS_BASE_URL = Api.BASE_URL + "/google-maps";
+            SecureStorage.SetAsync("authToken", store.NewToken(p)).Wait();
+            SecureStorage.SetAsync("paxId", p.PaxId.ToString()).Wait();
+            phone.Ui.Invoke(() => phone.App.Container.Resolve<INavigationService>().NavigateAsync("/HamburguerMenu/TabNavigator?selectedTab=Specialist"));
+            phone.Ui.WaitIdle();
+            return phone;
+        }
+
+        private static string[] Items(string screen) => screen.Split('\n').Where(l => l.StartsWith("Item: ")).ToArray();
+
+        [Fact]
+        public void A_ZIP_search_lists_the_practices_inside_the_radius_and_filters_narrow_them()
+        {
+            var phone = OnSpecialistTab();
+            try
+            {
+                Assert.Contains("Find a specialist is disabled", phone.Run("tap Find a specialist"));
+                phone.Run("type entryZipCode 78701");
+                phone.Run("pick RangePckr 1 mile");
+                var near = Items(phone.Run("tap Find a specialist"));
+                Assert.Equal(2, near.Length);
+                Assert.StartsWith("Item: Red River Facial Plastics | Dr. Owen Park | 801 Red River St | Austin | 0.49 | (512) 555-0102", near[0]);
+                phone.Run("pick RangePckr 25 miles");
+                Assert.Equal(6, Items(phone.Run("tap Find a specialist")).Length);
+                Assert.Contains(">> Dial: (512) 555-0102", phone.Run("tap (512) 555-0102"));
+
+                phone.Run("tap AdvSeachButtonStckLy");
+                phone.Run("pick SpecialtyPckr Dermatology");
+                var skin = Items(phone.Run("tap Update"));
+                Assert.Equal(new[] { "Congress Avenue Dermatology", "South Lamar Skin Studio" }, skin.Select(i => i.Substring(6).Split(" | ")[0]));
+
+                phone.Run("type entryCityStateZIPCode Atlantis");
+                Assert.Contains("Label: No results found. Please check the entered location.", phone.Run("tap Find a specialist"));
+            }
+            finally { phone.Stop(); }
+        }
+
+        [Fact]
+        public void A_favourite_is_kept_across_a_restart_until_it_is_removed()
+        {
+            var phone = OnSpecialistTab();
+            var device = phone.DeviceFolder;
+            try
+            {
+                DeleteFrom.DeleteFavoriteHCP();
+                phone.Run("type entryCityStateZIPCode Denver, CO");
+                phone.Run("tap Find a specialist");
+                Assert.Contains("Label: Larimer Square Face Center", phone.Run("tap FavoriteIcon"));
+                Assert.Equal(10202, SelectFrom.GetFavoriteHCP().Id);
+            }
+            finally { phone.Stop(); }
+
+            phone = OnSpecialistTab(device);
+            try
+            {
+                Assert.Contains("Label: Larimer Square Face Center", phone.Run("show"));
+                var details = phone.Run("tap Larimer Square Face Center");
+                Assert.Contains("Label: Isaac Reed", details);
+                Assert.Contains(">> Open: https://larimer-face.example", phone.Run("tap https://larimer-face.example"));
+                Assert.DoesNotContain("Larimer", phone.Run("tap Remove"));
+                Assert.Null(SelectFrom.GetFavoriteHCP());
+            }
+            finally { phone.Stop(); }
+        }
+
+        [Fact]
+        public void An_old_favourite_kept_in_HCP_keys_is_found_again_by_widening_the_radius()
+        {
+            var phone = OnSpecialistTab();
+            try
+            {
+                DeleteFrom.DeleteFavoriteHCP();
+                DeleteFrom.DeleteKey("FavHCPUpdated").Wait();
+                foreach (var (key, value) in new[] { ("HCP_Id", "10104"), ("HCP_City", "Austin"), ("HCP_Latitude", "30.2711"), ("HCP_Longitude", "-97.7437"), ("HCP_Favorited", "true") })
+                    Insert.SaveKey(key, value).Wait();
+                Assert.Contains("Label: NORTHWEST HILLS PLASTIC SURGERY", phone.Run("tap NavToHomeCommand") + phone.Run("tap NavToSpecialistCommand"));
+                Assert.Equal("5.4", SelectFrom.GetFavoriteHCP().Distance);
+                Assert.Equal("", SelectFrom.GetKey("HCP_Id").Result);
+                Assert.Equal("true", SelectFrom.GetKey("FavHCPUpdated").Result);
+            }
+            finally { phone.Stop(); }
+        }
+    }
+}
