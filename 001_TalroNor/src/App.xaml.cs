@@ -125,6 +125,7 @@ namespace TalroNor
             containerRegistry.RegisterForNavigation<Views.Gallery.ViewAllYourEnteryGalleryContent, ViewModels.Gallery.ViewAllYourEnteryGalleryViewModel>();
             containerRegistry.RegisterForNavigation<Views.Partial.HereYourBeforeAfterMergedPhotosContent, ViewModels.HereYourBeforeAfterMergedPhotosViewModel>();
             containerRegistry.RegisterForNavigation<Views.ImageCropper.PhotoCroppingContent, ViewModels.PhotoCroppingViewModel>();
+            containerRegistry.RegisterForNavigation<Views.Partial.ItemTreatmentDetails, ViewModels.Gallery.ItemTreatmentDetailsViewModel>();
             containerRegistry.RegisterForNavigation<ActivitySummary>();
             containerRegistry.RegisterForNavigation<AvailableCetificates, ViewModels.AvailableCertificatesViewModel>();
             containerRegistry.RegisterForNavigation<Views.BuyCertificates.PurchaseCertsPage, ViewModels.BuyCertificates.PurchaseCertsViewModel>();

@@ -1,9 +1,8 @@
 // The loyalty server's promotions (offers) and what earns points: the promotions' tiles by status
 // (ACTIVE, UPCOMING or ENDED by their dates), each promotion's website pages, the content manager's
 // texts (en|promotool|website|{overview|rules|faqs}|{promoId}), the portal's file system (tile
-// images, asked for with the session token as jwt), how complete a participant's profile is, and
-// the surveys open to a participant. Promotions, texts and files are seeded in data/promotions.json,
-// surveys in data/surveys.json.
+// images, asked for with the session token as jwt) and how complete a participant's profile is.
+// Promotions, texts and files are seeded in data/promotions.json.
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -15,14 +14,6 @@ public record Promotion(int PromoId, string PromoName, string TileTitle, DateTim
     string TileBackgroundFilename, List<PromotionPage> Pages)
 {
     public string Status => StartDate > DateTime.Now ? "UPCOMING" : EndDate < DateTime.Today ? "ENDED" : "ACTIVE";
-}
-
-public record Survey(int Id, string Name, string Description, string TypeCode, DateTime FromDate, DateTime ThruDate);
-
-public partial class Participant
-{
-    /// <summary>Survey id and the status of the participant's result (COMPLETE once submitted).</summary>
-    public Dictionary<int, string> TestResults { get; set; } = new();
 }
 
 public static partial class Server
@@ -102,14 +93,5 @@ public static partial class Server
                 + Enumerable.Range(1, 5).Count(q => p.Attributes.Any(a => a.Name.StartsWith($"PROFQ{q}_") && !string.IsNullOrWhiteSpace(a.Data) && a.Data != "false"));
             return Results.Json(filled * 100 / 12);
         }));
-
-        // The surveys open today, less those the participant completed; or, with
-        // testResultStatusTypeCode, those whose result has that status.
-        app.MapGet("/api/rest/participants/{paxId}/tests", (HttpRequest r, string paxId, string testResultStatusTypeCode) => Own(r, store, paxId, p =>
-            Results.Json(store.Seed("surveys.json").Deserialize<List<Survey>>(Web)
-                .Select(s => (s, result: p.TestResults.GetValueOrDefault(s.Id)))
-                .Where(t => testResultStatusTypeCode == null ? t.result != "COMPLETE" && t.s.FromDate <= DateTime.Now && DateTime.Now <= t.s.ThruDate
-                    : testResultStatusTypeCode == "ALL" || t.result == testResultStatusTypeCode)
-                .Select(t => new { t.s.Id, t.s.Name, t.s.Description, t.s.TypeCode, t.s.FromDate, t.s.ThruDate, statusTypeCode = "ACTIVE", testResultStatusTypeCode = t.result, canResume = false }))));
     }
 }

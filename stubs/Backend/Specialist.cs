@@ -41,7 +41,7 @@ public static partial class Server
 
         // Geocoding as Google answers it (status OK or ZERO_RESULTS; REQUEST_DENIED without a key):
         // a ZIP code gives its point, a city ("Austin, TX" or "Austin") the middle of its ZIP codes.
-        app.MapPost("/google-maps/maps/api/geocode/json", (string address, string key) =>
+        app.MapMethods("/google-maps/maps/api/geocode/json", new[] { "GET", "POST" }, (string address, string key) =>
         {
             if (string.IsNullOrEmpty(key))
                 return Results.Json(new { results = new object[0], status = "REQUEST_DENIED", error_message = "You must use an API key to authenticate each request." });

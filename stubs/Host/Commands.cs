@@ -171,7 +171,7 @@ namespace TalroNor.Host
             {
                 foreach (var (group, item, view) in Screen.Items(list).Where(i => i.item != null))
                 {
-                    if (!string.Join(" | ", Screen.Texts(view)).Contains(text, StringComparison.OrdinalIgnoreCase)) continue;
+                    if (!Screen.ItemText(view).Contains(text, StringComparison.OrdinalIgnoreCase)) continue;
                     if (view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
                         tap.SendTapped(view);
                     else if (list is ListView lv)

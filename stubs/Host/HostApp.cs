@@ -46,6 +46,9 @@ namespace TalroNor.Host
             ZalteRio.Commons.Api.BASE_URL = host.BackendUrl;
             TalroNor.CORE.Commons.PushwooshApi.BASE_URL = host.BackendUrl + "/pushwoosh";
             Contentful.Core.ContentfulClient.BaseUrl = host.BackendUrl + "/contentful";
+            ZalteRio.Commons.Api.FindYourSpecialist.GOOGLE_MAPS_BASE_URL = host.BackendUrl + "/google-maps";
+            ZalteRio.Commons.Api.PurchaseCerts.BUY_CERTIFICATES_BASE_URL = host.BackendUrl;
+            Xamarin.Essentials.Geocoding.ServiceUrl = host.BackendUrl + "/google-maps/maps/api/geocode/json";
 
             host.Ui = new UiThread { Crashed = ex => host._deviceLines.Add("! the app crashed: " + ex) };
             host.Ui.WaitingForUser = () => host.Screen.DialogOpen || PopupNavigation.Instance.PopupStack.Count > 0;
@@ -53,6 +56,8 @@ namespace TalroNor.Host
             Device.Info = new PhoneInfo();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+            DeviceServices.Register();
+            PopupNavigation.Instance.PopAllAsync().Wait();
             Xamarin.Essentials.Platform.Init("TalroNor", "1.0.0", "1");
 
             MessagingCenter.Subscribe<Page, AlertArguments>(host, Page.AlertSignalName, (p, a) => host.Screen.Alerts.Add(a));

@@ -99,10 +99,12 @@ namespace TalroNor.Host
             if (e is VisualElement v && !v.IsVisible) return;
             var line = Describe(e);
             if (line != null) sb.AppendLine(line);
+            if (e is Xamarin.Forms.Maps.Map map)
+                foreach (var pin in map.Pins) sb.AppendLine($"Pin: {pin.Label} | {pin.Address}");
             if (e is ItemsView || e is ListView)
             {
                 foreach (var (group, item, view) in Items(e))
-                    sb.AppendLine((item == null ? "Group: " : "Item: ") + string.Join(" | ", Texts(view)));
+                    sb.AppendLine((item == null ? "Group: " : "Item: ") + ItemText(view));
                 return;
             }
             if (e is Picker || e is DatePicker || IsToggle(e) != null || e is Button) return;
@@ -226,14 +228,18 @@ namespace TalroNor.Host
             return view;
         }
 
-        /// <summary>The visible texts inside a view, depth-first.</summary>
-        public static IEnumerable<string> Texts(Element e)
+        /// <summary>An item's texts joined by " | "; an item without text shows its images.</summary>
+        public static string ItemText(View view)
+            => string.Join(" | ", Texts(view).DefaultIfEmpty(null).First() == null ? Texts(view, true) : Texts(view));
+
+        /// <summary>The visible texts inside a view, depth-first (image sources too when asked).</summary>
+        public static IEnumerable<string> Texts(Element e, bool images = false)
         {
             if (e is VisualElement v && !v.IsVisible) yield break;
-            var text = e is Label l ? TextOf(l) : e is Button b ? b.Text : null;
+            var text = e is Label l ? TextOf(l) : e is Button b ? b.Text : images && e is Image i ? Source(i.Source) : null;
             if (!string.IsNullOrWhiteSpace(text)) yield return Flat(text);
             foreach (var child in Children(e))
-                foreach (var t in Texts(child)) yield return t;
+                foreach (var t in Texts(child, images)) yield return t;
         }
 
         /// <summary>All visible elements of a layer, item views included, depth-first.</summary>

@@ -88,9 +88,18 @@ namespace Xamarin.Essentials
 
     public static class Geocoding
     {
-        // The phone's geocoder is a platform service this device does not have.
-        public static Task<IEnumerable<Location>> GetLocationsAsync(string address)
-            => throw new FeatureNotSupportedException("Geocoding is not supported on this device.");
+        /// <summary>The geocoding service the phone's geocoder asks (Google's, on Android); the host
+        /// points it at the backend stand-in.</summary>
+        public static string ServiceUrl = "https://maps.googleapis.com/maps/api/geocode/json";
+
+        public static async Task<IEnumerable<Location>> GetLocationsAsync(string address)
+        {
+            using (var client = new System.Net.Http.HttpClient())
+            {
+                var json = Newtonsoft.Json.Linq.JObject.Parse(await client.GetStringAsync($"{ServiceUrl}?address={Uri.EscapeDataString(address)}&key=device"));
+                return json["results"].Select(r => new Location((double)r["geometry"]["location"]["lat"], (double)r["geometry"]["location"]["lng"])).ToList();
+            }
+        }
     }
 
     public enum PermissionStatus { Unknown, Denied, Disabled, Granted, Restricted }

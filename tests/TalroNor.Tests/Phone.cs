@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using TalroNor.Backend;
 using TalroNor.Host;
 
@@ -27,7 +28,13 @@ namespace TalroNor.Tests
             }
         }
 
-        /// <summary>Starts the app on a phone with a fresh device folder; shows its first screen.</summary>
-        public static HostApp Open() => HostApp.Start(Start(), Directory.CreateTempSubdirectory("talronor-phone-").FullName);
+        /// <summary>Starts the app on a new phone (a fresh device folder; the app's static caches of
+        /// its database path and participant, which a new process would not have, cleared).</summary>
+        public static HostApp Open()
+        {
+            foreach (var field in new[] { "_paxId", "_databasePath" })
+                typeof(TalroNor.SQLite.Utils).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            return HostApp.Start(Start(), Directory.CreateTempSubdirectory("talronor-phone-").FullName);
+        }
     }
 }

@@ -9,5 +9,7 @@ namespace TalroNor.Interfaces
         Task AcceptTermsAndConditions(Action acceptedAction, Action declinedAction = null);
         Task WarningMessage(string message, string buttonText = "Accept", Action action = null);
         Task ShowLoading(Task task, string LoadingMessage = null);
+        Task RedeemPointsMessage(string points, string certToChange, Action acceptAction, Action cancelAction = null, string customDescription = "", string acceptButtonText = "", string cancelButtonText = "");
+        Task RedeemResult(bool success, Action acceptAction, string message = null, Action cancelAction = null);
     }
 }

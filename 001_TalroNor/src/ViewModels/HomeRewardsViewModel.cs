@@ -20,7 +20,7 @@ using TalroNor.CORE.Models.RedeemPoints;
 using TalroNor.Events;
 using TalroNor.ViewModels.Interfaces;
 using TalroNor.Resources;
-using TalroNor.Services;
+using TalroNor.Interfaces;
 using TalroNorSQLite;
 using ZalteRio.Exceptions;
 using ZalteRio.Interfaces;
@@ -45,7 +45,7 @@ namespace TalroNor.ViewModels
         private readonly IRewardsCertificatesService _certificatesService;
         private readonly IOffersService _offersService;
         private readonly IRedeemPoints _redeemPoints;
-        private readonly PopupMessageService _popupMessageService;
+        private readonly IPopupMessageService _popupMessageService;
         private readonly IAppLoggerService _appLoggerService;
         private readonly IAppNotificationsService _appNotificationsService;
 
@@ -115,7 +115,7 @@ namespace TalroNor.ViewModels
         public HomeRewardsViewModel(INavigationService navigationService, IPageDialogService pageDialogService,
             IEventAggregator eventAggregator, IMyProfileService myProfileService, IRewardsPointsService pointsService,
             IRewardsCertificatesService certificatesService, IOffersService offersService, IRedeemPoints redeemPoints,
-            PopupMessageService popupMessageService, IAppLoggerService appLoggerService,
+            IPopupMessageService popupMessageService, IAppLoggerService appLoggerService,
             IAppNotificationsService appNotificationsService)
             : base(navigationService, pageDialogService, eventAggregator)
         {
@@ -141,11 +141,12 @@ namespace TalroNor.ViewModels
         public override async void OnNavigatedTo(INavigationParameters parameters)
         {
             base.OnNavigatedTo(parameters);
-            // AppNavigationService opens Home with the page a link names.
+            // AppNavigationService opens Home over Login with the page a link names; the menu and
+            // tabs are built under it, so closing that page lands on the Home tab.
             if (parameters.TryGetValue("deeplink", out string deeplink))
             {
                 if (deeplink == "ActivitySummary")
-                    await RunSafe(NavToPath("ActivitySummary"));
+                    await RunSafe(NavToPath("/HamburguerMenu/TabNavigator/ActivitySummary"));
                 else if (deeplink == "PurchaseCertsPage")
                     await RunSafe(NavToPath("/HamburguerMenu/CustomNavigationPage/PurchaseCertsPage"));
             }

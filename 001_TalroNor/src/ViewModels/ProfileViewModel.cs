@@ -10,7 +10,6 @@ using TalroNor.Resources;
 using TalroNor.Validations;
 using TalroNor.Views.Partial;
 using TalroNor.Views.Popups;
-using ZalteRio.Models.Errors;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Navigation;

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace TalroNor.Tests.Offers
 {
-    // The backend's promotions (promotions.json), profile completeness and open surveys (surveys.json).
+    // The backend's promotions (promotions.json) and profile completeness.
     public class OffersBackendTests
     {
         private static readonly Lazy<(string url, Store store)> Backend = new Lazy<(string, Store)>(() =>
@@ -37,7 +37,7 @@ namespace TalroNor.Tests.Offers
 
         private static JsonNode Json(HttpClient client, string path) => JsonNode.Parse(Get(client, path).body);
 
-        private static int[] Ids(JsonNode items, string id = "promoId") => items.AsArray().Select(i => (int)i[id]).ToArray();
+        private static int[] Ids(JsonNode items) => items.AsArray().Select(i => (int)i["promoId"]).ToArray();
 
         [Fact]
         public void Tiles_list_the_promotions_of_a_status_sorted_and_paged()
@@ -92,16 +92,6 @@ namespace TalroNor.Tests.Offers
             p.Attributes.Add(new ProfileAttribute { Name = "PROFQ2_A2", Data = "true" });
             Assert.Equal("50", Percent());
             Assert.Equal(HttpStatusCode.Forbidden, Get(client, $"/api/rest/participants/{p.PaxId + 1000}/profile-completed-validation").status);
-        }
-
-        [Fact]
-        public void The_surveys_open_today_until_completed()
-        {
-            var (client, p, _) = SignedIn();
-            Assert.Equal(new[] { 7, 8 }, Ids(Json(client, $"/api/rest/participants/{p.PaxId}/tests"), "id"));
-            p.TestResults[7] = "COMPLETE";
-            Assert.Equal(new[] { 8 }, Ids(Json(client, $"/api/rest/participants/{p.PaxId}/tests"), "id"));
-            Assert.Equal(new[] { 7 }, Ids(Json(client, $"/api/rest/participants/{p.PaxId}/tests?testResultStatusTypeCode=COMPLETE"), "id"));
         }
     }
 }

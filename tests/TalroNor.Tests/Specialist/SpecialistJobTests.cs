@@ -1,4 +1,5 @@
 using System.Linq;
+using Prism.Ioc;
 using Prism.Navigation;
 using TalroNor.Backend;
 using TalroNor.Host;

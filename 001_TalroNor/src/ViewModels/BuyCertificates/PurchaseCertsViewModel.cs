@@ -67,7 +67,7 @@ namespace TalroNor.ViewModels.BuyCertificates
             SelectOrCartCommand = new DelegateCommand<string>(SelectOrCart);
             QuantityAddCommand = new DelegateCommand(() => ChangeQuantity(1));
             QuantitySubstractCommand = new DelegateCommand(() => ChangeQuantity(-1));
-            AddToCartCommand = new DelegateCommand(async () => await RunSafe(AddToCart())).ObservesCanExecute(() => ViewModelBaseAllowTap);
+            AddToCartCommand = new DelegateCommand(async () => await RunSafe(AddToCart()), () => IsAddToCartEnabled).ObservesProperty(() => IsAddToCartEnabled);
             DeleteItemCommand = new DelegateCommand<PurchaseCertCart>(async item => await RunSafe(DeleteItem(item)));
             MinusItemCommand = new DelegateCommand<PurchaseCertCart>(async item => await RunSafe(ChangeItemQuantity(item, -1)));
             PlusItemCommand = new DelegateCommand<PurchaseCertCart>(async item => await RunSafe(ChangeItemQuantity(item, 1)));
@@ -248,12 +248,12 @@ namespace TalroNor.ViewModels.BuyCertificates
                 foreach (var category in categories.Distinct().Where(c => !_certsLeft.ContainsKey(c)).ToList())
                     _certsLeft[category] = await _purchaseCertsServices.CertQuantityAvailable(PaxId ?? await GetPaxId(), category.ToString());
 
-                PurchaseCertsCollection = new ObservableCollection<PurchaseCertCart>(cart);
                 foreach (var item in cart)
                 {
                     item.MinusIcon = Icon("minus", item.Quantity > 1);
-                    item.PlusIcon = Icon("plus", Left(item.certificateCategoryId) > 0);
+                    item.PlusIcon = Icon("plus", Left(cart, item.certificateCategoryId) > 0);
                 }
+                PurchaseCertsCollection = new ObservableCollection<PurchaseCertCart>(cart);
                 TotalCartItems = cart.Sum(c => c.Quantity);
                 SubtotalCount = cart.Sum(c => c.Amount * c.Quantity);
                 TotalDiscount = cart.Sum(c => c.DiscountAmount * c.Quantity);
@@ -272,9 +272,10 @@ namespace TalroNor.ViewModels.BuyCertificates
 
         private static string Icon(string name, bool active) => IconPath + name + (active ? ".svg" : "_inactive.svg");
 
-        private int Left(int categoryId)
-            => (_certsLeft.TryGetValue(categoryId, out var left) ? left : 0)
-               - PurchaseCertsCollection.Where(c => c.certificateCategoryId == categoryId).Sum(c => c.Quantity);
+        private int Left(int categoryId) => Left(PurchaseCertsCollection, categoryId);
+
+        private int Left(IEnumerable<PurchaseCertCart> cart, int categoryId)
+            => (_certsLeft.TryGetValue(categoryId, out var left) ? left : 0) - cart.Where(c => c.certificateCategoryId == categoryId).Sum(c => c.Quantity);
 
         private void RefreshSelection()
         {

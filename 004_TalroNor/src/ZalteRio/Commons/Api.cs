@@ -345,13 +345,18 @@ namespace ZalteRio.Commons
                 return string.Format("/api/rest/certificates/{0}/purchasable-certs-left?categoryId={1}", paxid, categoryid);
             }
 
+            /// <summary>
+            /// Host of the web checkout; a setting can point it elsewhere (null: chosen from BASE_URL).
+            /// </summary>
+            public static string BUY_CERTIFICATES_BASE_URL;
+
             public static string URLBuySource(string url)
             {
 
                 // Any BASE_URL containing "-u" counts as UAT and goes to the UAT2 host, and "-u"
                 // already matches "-u2". Every other host goes to production. The url argument is
                 // appended without encoding.
-                return (BASE_URL.Contains("-u") || BASE_URL.Contains("-u2") ? "https://portal-u2.loyalty.example": "https://www.loyalty.example") + "/data/iframe.html?url=" + url;
+                return (BUY_CERTIFICATES_BASE_URL ?? (BASE_URL.Contains("-u") || BASE_URL.Contains("-u2") ? "https://portal-u2.loyalty.example": "https://www.loyalty.example")) + "/data/iframe.html?url=" + url;
             }
 
         }

@@ -134,10 +134,9 @@ namespace TalroNor.CORE.Services.Offers
 		{
 			try
 			{
-				// The token is read once and cached for the life of the service. .Result blocks
-				// the caller until storage returns, and any failure yields an empty image URL.
-				if (CurrentJwtToken == null)
-					CurrentJwtToken = _secureStorageService.GetAsync("authToken").Result;
+				// The current session's token is read on each call. .Result blocks the caller
+				// until storage returns, and any failure yields an empty image URL.
+				CurrentJwtToken = _secureStorageService.GetAsync("authToken").Result;
 				return ZalteRio.Commons.Api.EarnPoints.OfferImageFullUrl(tileBackgroundFilename, promoId, CurrentJwtToken);
 			}
 			catch (Exception)

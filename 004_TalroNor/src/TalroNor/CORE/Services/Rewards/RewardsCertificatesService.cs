@@ -128,9 +128,8 @@ namespace TalroNor.CORE.Services.Rewards
                 var data = await _myRewards.Certificates(_myProfileService.PaxId);
                 var items = data?.items;
 
-                // When there are no items, both amounts keep their previous values instead of
-                // being reset to zero.
-                if (data.totalItems > 0)
+                // When the reply has no item list, both amounts keep their previous values.
+                if (items != null)
                 {
 
                     double _totAmount = data.items.Sum(i => (double)i.amount);

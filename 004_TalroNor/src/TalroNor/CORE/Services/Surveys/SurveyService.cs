@@ -17,7 +17,7 @@ namespace TalroNor.CORE.Services.Surveys
             await GetAsync<TestDTO>(Api.Surveys.GetByAttemptId(paxId, surveyId, attemptId));
 
         public async Task<List<TestItemDTO>> GetAll(string paxId) =>
-            await GetAsync<List<TestItemDTO>>(Api.HomePage.AvailableSurveys(paxId));
+            await GetAsync<List<TestItemDTO>>(Api.EarnPoints.TakeASurveyWidget(paxId));
 
         public async Task<List<TestItemDTO>> GetHistory(string paxId) =>
             await GetAsync<List<TestItemDTO>>(Api.Surveys.GetByResultStatus(paxId, SurveyStatusValues.Complete));
