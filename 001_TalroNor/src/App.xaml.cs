@@ -133,7 +133,7 @@ namespace TalroNor
             containerRegistry.RegisterForNavigation<ProfilePage, ViewModels.ProfileViewModel>();
             containerRegistry.RegisterForNavigation<EarnPointsWays, ViewModels.EarnPointsWaysViewModel>();
             containerRegistry.RegisterForNavigation<Views.Surveys.SurveyPage, ViewModels.Surveys.SurveyViewModel>();
-            containerRegistry.RegisterForNavigation<Views.Surveys.SurveyHistoryPage>();
+            containerRegistry.RegisterForNavigation<Views.Surveys.SurveyHistoryPage, ViewModels.Surveys.SurveyHistoryPageViewModel>();
             containerRegistry.RegisterForNavigation<Views.FAQPage, ViewModels.FAQViewModel>();
             containerRegistry.RegisterForNavigation<Views.ContentPages.ISIPage, ViewModels.ContentPages.ISIViewModel>();
             containerRegistry.RegisterForNavigation<Views.ContentPages.PrescribingPage, ViewModels.ContentPages.PrescribingPageModel>();
@@ -204,6 +204,7 @@ namespace TalroNor
             }
 
             PushManager.Instance.Register();
+            await Container.Resolve<Common.Services.Utils.IAppLoggerService>().LogAppOpen();
         }
 
         private void HandleTracking(PermissionStatus status)

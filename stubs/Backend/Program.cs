@@ -1,6 +1,7 @@
 // Backend stand-in: one minimal-API program serving the endpoints the app calls, bound to 127.0.0.1.
 // Each area of endpoints is a Map* method of Server in its own file; Build maps them all.
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace TalroNor.Backend;
 
@@ -23,6 +24,9 @@ public static partial class Server
         builder.WebHost.UseUrls(url);
         builder.Logging.ClearProviders();
         var app = builder.Build();
+        // As a web server does, repeated slashes in a path count as one (the app writes {BASE}//api/...).
+        app.Use((context, next) => { context.Request.Path = new PathString(Regex.Replace(context.Request.Path.Value, "//+", "/")); return next(); });
+        app.UseRouting();
         store = Store.Load(stateFile, Path.Combine(AppContext.BaseDirectory, "data"));
         app.MapGet("/", () => "TalroNor backend stand-in");
         var kept = store;

@@ -1,5 +1,5 @@
 // Touches and typing, one command a line: show, tap, type, pick, toggle, select, back, answer, link,
-// photo, finger, where, outbox, quit. Each runs on the UI thread as the phone would deliver it.
+// photo, finger, where, identity, outbox, quit. Each runs on the UI thread as the phone would deliver it.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -33,6 +33,7 @@ namespace TalroNor.Host
                 case "link": Application.Current.SendOnAppLinkRequestReceived(new Uri(arg)); return null;
                 case "photo": return HostFile("next-photo", Path.GetFullPath(arg), File.Exists(arg) ? null : "no such file: " + arg);
                 case "finger": return HostFile("finger", arg, arg == "yes" || arg == "no" ? null : "finger yes|no");
+                case "identity": return HostFile("identity", arg, arg.Split(' ').Length >= 4 ? null : "identity PROVIDER EMAIL FIRST LAST [BIRTHDAY]");
                 case "where": return HostFile("location", arg, arg.Split(' ').Length == 2 ? null : "where LAT LNG");
                 default: return "unknown command: " + verb;
             }
@@ -59,7 +60,7 @@ namespace TalroNor.Host
             if (Screen.DialogOpen) return "a dialog is open: answer it";
             var elements = Screen.Elements(Screen.TopLayer()).ToList();
             var button = elements.FirstOrDefault(e => (e is Button b && (Same(b.Text, target) || Same(Screen.NameOf(b), target)))
-                                                     || (e is ImageButton ib && Same(Screen.NameOf(ib), target)));
+                                                     || (e is ImageButton ib && (Same(Screen.NameOf(ib), target) || Same(Screen.Source(ib.Source), target))));
             if (button != null)
             {
                 if (!Enabled(button)) return target + " is disabled";
@@ -149,7 +150,7 @@ namespace TalroNor.Host
 
         private string Toggle(string name)
         {
-            var element = Screen.Elements(Screen.TopLayer()).FirstOrDefault(e => Screen.IsToggle(e) is var t && t != null && Same(t.Value.label, name));
+            var element = Screen.Elements(Screen.TopLayer()).FirstOrDefault(e => Screen.IsToggle(e) is var t && t != null && (Same(t.Value.label, name) || Same(t.Value.path, name)));
             if (element == null) return "nothing to toggle: " + name;
             if (!Enabled(element)) return name + " is disabled";
             switch (element)
@@ -176,7 +177,6 @@ namespace TalroNor.Host
                         tap.SendTapped(view);
                     else if (list is ListView lv)
                     {
-                        lv.SelectedItem = item;
                         var groupIndex = group == null ? 0 : IndexOf(lv.ItemsSource, group);
                         var index = IndexOf(group as IEnumerable ?? lv.ItemsSource, item);
                         lv.NotifyRowTapped(groupIndex, index, null);

@@ -49,6 +49,12 @@ namespace TalroNor.Host
             ZalteRio.Commons.Api.FindYourSpecialist.GOOGLE_MAPS_BASE_URL = host.BackendUrl + "/google-maps";
             ZalteRio.Commons.Api.PurchaseCerts.BUY_CERTIFICATES_BASE_URL = host.BackendUrl;
             Xamarin.Essentials.Geocoding.ServiceUrl = host.BackendUrl + "/google-maps/maps/api/geocode/json";
+            TalroNor.Services.ExternalAuthenticationService.GoogleAccountsUrl = host.BackendUrl + "/google-accounts";
+            TalroNor.Services.ExternalAuthenticationService.GoogleOAuth2Url = host.BackendUrl + "/google-oauth2";
+            TalroNor.Services.ExternalAuthenticationService.GoogleApisUrl = host.BackendUrl + "/google-apis";
+            TalroNor.Services.ExternalAuthenticationService.FacebookGraphUrl = host.BackendUrl + "/facebook-graph";
+            TalroNor.Services.AppleOAuth2Authenticator.AppleIdUrl = host.BackendUrl + "/apple";
+            TalroNor.Services.WebAppleSignInService.SignInCallbackUrl = host.BackendUrl + "/apple-callback/signin_callback";
 
             host.Ui = new UiThread { Crashed = ex => host._deviceLines.Add("! the app crashed: " + ex) };
             host.Ui.WaitingForUser = () => host.Screen.DialogOpen || PopupNavigation.Instance.PopupStack.Count > 0;
@@ -63,6 +69,7 @@ namespace TalroNor.Host
             MessagingCenter.Subscribe<Page, AlertArguments>(host, Page.AlertSignalName, (p, a) => host.Screen.Alerts.Add(a));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(host, Page.ActionSheetSignalName, (p, a) => host.Screen.Sheets.Add(a));
             PageNavigationService.NavigationFailed += (name, ex) => host._deviceLines.Add($"! navigation to {name} failed: {ex.Message}");
+            Acr.UserDialogs.UserDialogs.Instance.ToastShown += host.Screen.Toasts.Add;
 
             var baseline = host.Ui.Outstanding;
             host.Ui.Invoke(() =>
@@ -76,6 +83,7 @@ namespace TalroNor.Host
 
         public void Stop()
         {
+            Acr.UserDialogs.UserDialogs.Instance.ToastShown -= Screen.Toasts.Add;
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
         }
@@ -128,6 +136,7 @@ namespace TalroNor.Host
                 _deviceLines.Clear();
             }
             if (error != null) output.AppendLine("! " + error);
+            Screen.Loading = Acr.UserDialogs.UserDialogs.Instance.LoadingTitle;
             Ui.Invoke(() => output.Append(Screen.Render()));
             return output.ToString();
         }

@@ -26,7 +26,7 @@ namespace TalroNor.Host
         /// <summary>A key the host has not set has the type's default value.</summary>
         public Task<T> GetAsync<T>(string key)
         {
-            var file = Path.Combine(Environment.GetEnvironmentVariable("TALRONOR_DEVICE") ?? "", "host", "remote-config");
+            var file = Path.Combine(Xamarin.Essentials.Platform.DeviceFolder, "host", "remote-config");
             var value = (File.Exists(file) ? File.ReadAllLines(file) : new string[0])
                 .Select(line => line.Trim().Split(new[] { ' ' }, 2)).Where(kv => kv.Length == 2 && kv[0] == key)
                 .Select(kv => kv[1].Trim()).LastOrDefault();

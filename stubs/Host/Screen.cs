@@ -86,8 +86,11 @@ namespace TalroNor.Host
             return sb.ToString();
         }
 
+        private HashSet<string> _sharedLabels = new HashSet<string>();
+
         private void RenderPage(StringBuilder sb, string kind, Page page)
         {
+            _sharedLabels = new HashSet<string>(Elements(page).OfType<RadioButton>().GroupBy(r => r.Content?.ToString()).Where(g => g.Count() > 1).Select(g => g.Key ?? ""));
             sb.AppendLine($"== {kind} {page.GetType().Name}" + (string.IsNullOrEmpty(page.Title) ? "" : $" \"{Flat(page.Title)}\""));
             foreach (var child in Children(page)) RenderElement(sb, child);
         }
@@ -103,8 +106,10 @@ namespace TalroNor.Host
                 foreach (var pin in map.Pins) sb.AppendLine($"Pin: {pin.Label} | {pin.Address}");
             if (e is ItemsView || e is ListView)
             {
+                if ((e as ListView)?.Header is View header) RenderElement(sb, header);
                 foreach (var (group, item, view) in Items(e))
                     sb.AppendLine((item == null ? "Group: " : "Item: ") + ItemText(view));
+                if ((e as ListView)?.Footer is View footer) RenderElement(sb, footer);
                 return;
             }
             if (e is Picker || e is DatePicker || IsToggle(e) != null || e is Button) return;
@@ -138,9 +143,14 @@ namespace TalroNor.Host
         public static string CommandName(Element e)
         {
             var tap = (e as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
-            if (tap == null) return null;
+            return tap == null ? null : BindingPath(tap, TapGestureRecognizer.CommandProperty);
+        }
+
+        /// <summary>The last part of the path a property is bound to (e.g. SwitchOffers), or null.</summary>
+        public static string BindingPath(BindableObject target, BindableProperty property)
+        {
             var context = typeof(BindableObject).GetMethod("GetContext", BindingFlags.NonPublic | BindingFlags.Instance)
-                ?.Invoke(tap, new object[] { TapGestureRecognizer.CommandProperty });
+                ?.Invoke(target, new object[] { property });
             var binding = context?.GetType().GetField("Binding")?.GetValue(context);
             var path = (binding as Binding)?.Path ?? (binding as TemplateBinding)?.Path;
             return path?.Split('.').Last();
@@ -149,7 +159,7 @@ namespace TalroNor.Host
         public static string TextOf(Label label)
             => label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
 
-        private static string Source(ImageSource source)
+        public static string Source(ImageSource source)
         {
             switch (source)
             {
@@ -161,18 +171,23 @@ namespace TalroNor.Host
         }
 
         /// <summary>A toggle's state and label: switches, check boxes (any IsChecked view), radio buttons.</summary>
-        public static (bool on, string label)? IsToggle(Element e)
+        /// <summary>A toggle's state, label (its x:Name or text, else the path its state is bound
+        /// to) and that path, which tells apart radio buttons that share a text.</summary>
+        public static (bool on, string label, string path)? IsToggle(Element e)
         {
             switch (e)
             {
-                case Switch s: return (s.IsToggled, NameOf(s));
-                case Xamarin.Forms.CheckBox c: return (c.IsChecked, NameOf(c) ?? c.GetType().GetProperty("Text")?.GetValue(c) as string);
-                case RadioButton r: return (r.IsChecked, r.Content?.ToString() ?? NameOf(r));
+                case Switch s:
+                    var switchPath = BindingPath(s, Switch.IsToggledProperty);
+                    return (s.IsToggled, NameOf(s) ?? switchPath, switchPath);
+                case Xamarin.Forms.CheckBox c:
+                    var checkPath = BindingPath(c, Xamarin.Forms.CheckBox.IsCheckedProperty);
+                    return (c.IsChecked, NameOf(c) ?? c.GetType().GetProperty("Text")?.GetValue(c) as string ?? checkPath, checkPath);
+                case RadioButton r: return (r.IsChecked, r.Content?.ToString() ?? NameOf(r), BindingPath(r, RadioButton.IsCheckedProperty));
             }
             var isChecked = e.GetType().GetProperty("IsChecked");
             if (isChecked?.PropertyType != typeof(bool) || !(e is View)) return null;
-            var text = e.GetType().GetProperty("Text")?.GetValue(e) as string;
-            return ((bool)isChecked.GetValue(e), NameOf(e) ?? text);
+            return ((bool)isChecked.GetValue(e), NameOf(e) ?? e.GetType().GetProperty("Text")?.GetValue(e) as string, null);
         }
 
         private string Describe(Element e)
@@ -190,7 +205,9 @@ namespace TalroNor.Host
                 case WebView w: return "Web: " + (w.Source is UrlWebViewSource u ? u.Url : Flat(Regex.Replace((w.Source as HtmlWebViewSource)?.Html ?? "", "<[^>]+>", " ")));
             }
             if (IsToggle(e) is var t && t != null)
-                return $"{(e is Switch ? "Switch" : e is RadioButton ? "RadioButton" : "CheckBox")} {t.Value.label}: {(t.Value.on ? "on" : "off")}";
+                return $"{(e is Switch ? "Switch" : e is RadioButton ? "RadioButton" : "CheckBox")} {t.Value.label}"
+                       + (e is RadioButton && t.Value.path != null && _sharedLabels.Contains(t.Value.label) ? $" [{t.Value.path}]" : "")
+                       + $": {(t.Value.on ? "on" : "off")}";
             if (e.GetType().GetProperty("ResourceId")?.GetValue(e) is string id && !string.IsNullOrEmpty(id)) return "Image: " + id;
             if (CommandName(e) is string command && !Texts(e).Any()) return "Tap: " + command;
             return null;
@@ -249,6 +266,8 @@ namespace TalroNor.Host
             yield return root;
             if (root is ItemsView || root is ListView)
             {
+                foreach (var end in new[] { (root as ListView)?.Header, (root as ListView)?.Footer }.OfType<View>())
+                    foreach (var e in Elements(end)) yield return e;
                 foreach (var (_, _, view) in Items(root))
                     foreach (var e in Elements(view)) yield return e;
                 yield break;

@@ -21,6 +21,7 @@ namespace Prism.Navigation
         public static void Register(string name, Type pageType) => Pages[name] = pageType;
         public static Type GetPageType(string name) => Pages.TryGetValue(name, out var t) ? t : null;
         public static IEnumerable<string> GetNames(Type pageType) => Pages.Where(p => p.Value == pageType).Select(p => p.Key);
+        public static IEnumerable<string> Names => Pages.Keys.ToList();
     }
 
     internal class NavigationResult : INavigationResult

@@ -1,8 +1,11 @@
 // Stand-in for Xamarin.Auth (Authenticator, OAuth2Authenticator, Account, AuthenticatorCompletedEventArgs, OAuthLoginPresenter).
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
-using Xamarin.Forms;
+using Newtonsoft.Json.Linq;
+using Xamarin.Essentials;
 
 namespace Xamarin.Auth
 {
@@ -29,11 +32,12 @@ namespace Xamarin.Auth
 
         // The account signed in, or null when the user closed the sign-in window.
         protected internal void OnCompleted(Account account) => Completed?.Invoke(this, new AuthenticatorCompletedEventArgs(account));
+
+        protected internal abstract Task<Account> SignInAsync();
     }
 
     public class OAuth2Authenticator : Authenticator
     {
-        // Kept for the sign-in through the provider's endpoints, which is not done here yet.
         readonly string clientId, clientSecret, scope;
         readonly Uri authorizeUrl, redirectUrl, accessTokenUrl;
 
@@ -47,6 +51,37 @@ namespace Xamarin.Auth
             this.redirectUrl = redirectUrl;
             this.accessTokenUrl = accessTokenUrl;
         }
+
+        // The authorization code flow: the browser at the authorize address, then the code exchanged
+        // at the token address; the account holds the token answer's fields.
+        protected internal override async Task<Account> SignInAsync()
+        {
+            var state = Guid.NewGuid().ToString("N");
+            WebAuthenticatorResult result;
+            try
+            {
+                result = await WebAuthenticator.AuthenticateAsync(new Uri($"{authorizeUrl}?client_id={Uri.EscapeDataString(clientId)}&redirect_uri={Uri.EscapeDataString(redirectUrl.OriginalString)}&response_type=code&scope={Uri.EscapeDataString(scope)}&state={state}"), redirectUrl);
+            }
+            catch (TaskCanceledException)
+            {
+                return null;
+            }
+            if (!result.Properties.TryGetValue("code", out var code) || !result.Properties.TryGetValue("state", out var returned) || returned != state)
+                return null;
+            var form = new Dictionary<string, string> { ["grant_type"] = "authorization_code", ["code"] = code, ["redirect_uri"] = redirectUrl.OriginalString, ["client_id"] = clientId };
+            if (!string.IsNullOrEmpty(clientSecret))
+                form["client_secret"] = clientSecret;
+            using (var client = new HttpClient())
+            {
+                var response = await client.PostAsync(accessTokenUrl, new FormUrlEncodedContent(form));
+                if (!response.IsSuccessStatusCode)
+                    return null;
+                var account = new Account();
+                foreach (var field in JObject.Parse(await response.Content.ReadAsStringAsync()).Properties())
+                    account.Properties[field.Name] = field.Value.ToString();
+                return account;
+            }
+        }
     }
 }
 
@@ -54,10 +89,13 @@ namespace Xamarin.Auth.Presenters
 {
     public class OAuthLoginPresenter
     {
-        // The sign-in window would open here; signing in through a provider is not done yet, so
-        // the user closes it and Completed reports no account. It is raised on the UI thread
-        // after Login returns, as a window closed later would.
-        public void Login(Authenticator authenticator) =>
-            Device.BeginInvokeOnMainThread(() => authenticator.OnCompleted(null));
+        // The sign-in window: Completed is raised on the UI thread once it closes, after Login returns.
+        public void Login(Authenticator authenticator) => Complete(authenticator);
+
+        private async void Complete(Authenticator authenticator)
+        {
+            await Task.Yield();
+            authenticator.OnCompleted(await authenticator.SignInAsync());
+        }
     }
 }

@@ -111,9 +111,29 @@ namespace Xamarin.Essentials
 
     public static class WebAuthenticator
     {
-        // No identity provider is reachable from this device: the sign-in window is closed unanswered.
-        public static Task<WebAuthenticatorResult> AuthenticateAsync(Uri url, Uri callbackUrl)
-            => Task.FromException<WebAuthenticatorResult>(new TaskCanceledException("The sign-in window was closed."));
+        /// <summary>The browser: the provider's page (its address names the provider) is signed in to
+        /// with the account the host names in host/identity ("google EMAIL FIRST LAST [BIRTHDAY]";
+        /// used once), and followed until it sends the browser to the callback, whose query and
+        /// fragment are the result. With no account there for this provider the user closes the window.</summary>
+        public static async Task<WebAuthenticatorResult> AuthenticateAsync(Uri url, Uri callbackUrl)
+        {
+            Platform.Report("Sign-in: " + url.AbsoluteUri);
+            var file = System.IO.Path.Combine(Platform.DeviceFolder, "host", "identity");
+            var id = (System.IO.File.Exists(file) ? System.IO.File.ReadAllText(file).Trim() : "").Split(' ').Concat(new[] { "", "", "", "" }).ToArray();
+            if (id[0] != "") System.IO.File.Delete(file);
+            Uri back = null;
+            if (id[1] != "" && url.AbsoluteUri.IndexOf(id[0], StringComparison.OrdinalIgnoreCase) >= 0)
+                using (var client = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false }))
+                    for (back = new Uri(url.AbsoluteUri + string.Concat(new[] { "login_hint", "given_name", "family_name", "birthdate" }
+                        .Select((name, i) => $"&{name}={Uri.EscapeDataString(id[i + 1])}"))); back?.Scheme.StartsWith("http") == true;)
+                        back = (await client.GetAsync(back)).Headers.Location;
+            if (back == null || back.Scheme != callbackUrl.Scheme)
+                throw new TaskCanceledException("The sign-in window was closed.");
+            var result = new WebAuthenticatorResult();
+            foreach (var pair in (back.Query.TrimStart('?') + "&" + back.Fragment.TrimStart('#')).Split('&').Where(p => p.Contains("=")))
+                result.Properties[Uri.UnescapeDataString(pair.Substring(0, pair.IndexOf('=')))] = Uri.UnescapeDataString(pair.Substring(pair.IndexOf('=') + 1).Replace('+', ' '));
+            return result;
+        }
     }
 }
 

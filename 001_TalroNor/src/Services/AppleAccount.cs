@@ -23,6 +23,7 @@ namespace TalroNor.Services
                 UserId = jwtIdToken.Subject,
                 Email = jwtIdToken.Payload.ContainsKey("email") ? jwtIdToken.Payload["email"]?.ToString() : null,
                 GivenName = jwtIdToken.Payload.ContainsKey("name") ? jwtIdToken.Payload["name"]?.ToString() : null,
+                FamilyName = jwtIdToken.Payload.ContainsKey("family_name") ? jwtIdToken.Payload["family_name"]?.ToString() : null,
                 AccessToken = parameters.ContainsKey("id_token") ? parameters["id_token"] : null,
                 RefreshToken = parameters.ContainsKey("refresh_token") ? parameters["refresh_token"] : null
             };

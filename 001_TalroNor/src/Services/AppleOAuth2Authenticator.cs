@@ -14,6 +14,9 @@ namespace TalroNor.Services
     /// </summary>
     public class AppleOAuth2Authenticator
     {
+        // Apple's host; a setting can point it elsewhere.
+        public static string AppleIdUrl = "https://appleid.apple.com";
+
         public string ClientId { get; set; }
         /// <summary>
         /// With the "form_post" response mode set below, the result is posted to the redirect
@@ -31,7 +34,7 @@ namespace TalroNor.Services
             ClientId = clientId;
             RedirectUrl = redirectUrl;
             CallbackUrl = callbackUrl;
-            InitialUrl = new Uri("https://appleid.apple.com/auth/authorize");
+            InitialUrl = new Uri(AppleIdUrl + "/auth/authorize");
         }
 
         /// <summary>

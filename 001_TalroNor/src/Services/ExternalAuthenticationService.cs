@@ -35,6 +35,10 @@ namespace TalroNor.Services
 {
     public class ExternalAuthenticationService : IExternalAuthenticationService
     {
+        // The providers' hosts; settings can point them elsewhere.
+        public static string GoogleAccountsUrl = "https://accounts.google.com", GoogleOAuth2Url = "https://oauth2.googleapis.com",
+            GoogleApisUrl = "https://www.googleapis.com", FacebookGraphUrl = "https://graph.facebook.com";
+
         private int _tempPaxId;
         private int _tempNumberTermsAndConditions;
         private string _socialMediaType;
@@ -107,14 +111,14 @@ namespace TalroNor.Services
                 string access_token_fb = string.Empty;
 
                 string fbState = CreateState();
-                WebAuthenticatorResult result = await Xamarin.Essentials.WebAuthenticator.AuthenticateAsync(new Uri($"https://graph.facebook.com/oauth/authorize?client_id=YOUR-FACEBOOK-APP-ID&redirect_uri=fbYOUR-FACEBOOK-APP-ID://authorize/&scope=email&state={fbState}"), new Uri("fbYOUR-FACEBOOK-APP-ID://authorize/"));
+                WebAuthenticatorResult result = await Xamarin.Essentials.WebAuthenticator.AuthenticateAsync(new Uri($"{FacebookGraphUrl}/oauth/authorize?client_id=YOUR-FACEBOOK-APP-ID&redirect_uri=fbYOUR-FACEBOOK-APP-ID://authorize/&scope=email&state={fbState}"), new Uri("fbYOUR-FACEBOOK-APP-ID://authorize/"));
 
                 if (!IsExpectedState(result, fbState))
                 {
                     return;
                 }
 
-                var stringTokenData = await _clientData.GetStringAsync($"https://graph.facebook.com/v7.0/oauth/access_token?client_id=YOUR-FACEBOOK-APP-ID&redirect_uri=fbYOUR-FACEBOOK-APP-ID://authorize/&client_secret=YOUR-FACEBOOK-APP-SECRET&code={result.Properties["code"]}");
+                var stringTokenData = await _clientData.GetStringAsync($"{FacebookGraphUrl}/v7.0/oauth/access_token?client_id=YOUR-FACEBOOK-APP-ID&redirect_uri=fbYOUR-FACEBOOK-APP-ID://authorize/&client_secret=YOUR-FACEBOOK-APP-SECRET&code={result.Properties["code"]}");
 
                 FBAccessToken objTokenData = JsonConvert.DeserializeObject<FBAccessToken>(stringTokenData, _settings);
                 access_token_fb = objTokenData.access_token;
@@ -122,11 +126,11 @@ namespace TalroNor.Services
                 AnalyticsSender.LogEvent(ZalteRio.Commons.Strings.AppleFBTestAppCenterKey, "Facebook Access Token", string.IsNullOrEmpty(access_token_fb) ? "Empty" : "Received");
 
                 //Get the id for the name
-                var stringNameIdData = await _clientData.GetStringAsync($"https://graph.facebook.com/me?access_token={access_token_fb}");
+                var stringNameIdData = await _clientData.GetStringAsync($"{FacebookGraphUrl}/me?access_token={access_token_fb}");
                 FBNameID NameObject = JsonConvert.DeserializeObject<FBNameID>(stringNameIdData, _settings);
 
                 //Get the email_address
-                var stringEmailData = await _clientData.GetStringAsync($"https://graph.facebook.com/{NameObject.id}?fields=first_name,gender,last_name,email&access_token={access_token_fb}");
+                var stringEmailData = await _clientData.GetStringAsync($"{FacebookGraphUrl}/{NameObject.id}?fields=first_name,gender,last_name,email&access_token={access_token_fb}");
                 FBCompleteUserData objEmailData = JsonConvert.DeserializeObject<FBCompleteUserData>(stringEmailData.Replace("\\u0040", "@"), _settings);
 
                 AnalyticsSender.LogEvent(ZalteRio.Commons.Strings.AppleFBTestAppCenterKey, "Facebook Email", objEmailData.email);
@@ -240,9 +244,9 @@ namespace TalroNor.Services
                 {
                     string clientId = "YOUR-GOOGLE-ANDROID-CLIENT-ID.apps.googleusercontent.com";
                     string scope = "email profile openid";
-                    Uri authorizeUri = new Uri("https://accounts.google.com/o/oauth2/auth");
+                    Uri authorizeUri = new Uri(GoogleAccountsUrl + "/o/oauth2/auth");
                     Uri redirectUri = new Uri("com.googleusercontent.apps.YOUR-GOOGLE-ANDROID-CLIENT-ID:/oauthcallback");
-                    Uri accessTokenUri = new Uri("https://oauth2.googleapis.com/token");
+                    Uri accessTokenUri = new Uri(GoogleOAuth2Url + "/token");
 
                     var auth = new OAuth2Authenticator(
                        clientId: clientId,
@@ -275,7 +279,7 @@ namespace TalroNor.Services
                 }
                 else {
                     string googleState = CreateState();
-                    authResult = await Xamarin.Essentials.WebAuthenticator.AuthenticateAsync(new Uri(URLCreator("https://accounts.google.com/o/oauth2/v2/auth", "YOUR-GOOGLE-IOS-CLIENT-ID.apps.googleusercontent.com", Util.GenerateNonce(), "code", "com.googleusercontent.apps.YOUR-GOOGLE-IOS-CLIENT-ID:/authorize/", "email profile openid") + "&state=" + googleState), new Uri("com.googleusercontent.apps.YOUR-GOOGLE-IOS-CLIENT-ID:/authorize/"));
+                    authResult = await Xamarin.Essentials.WebAuthenticator.AuthenticateAsync(new Uri(URLCreator(GoogleAccountsUrl + "/o/oauth2/v2/auth", "YOUR-GOOGLE-IOS-CLIENT-ID.apps.googleusercontent.com", Util.GenerateNonce(), "code", "com.googleusercontent.apps.YOUR-GOOGLE-IOS-CLIENT-ID:/authorize/", "email profile openid") + "&state=" + googleState), new Uri("com.googleusercontent.apps.YOUR-GOOGLE-IOS-CLIENT-ID:/authorize/"));
                     if (!IsExpectedState(authResult, googleState))
                     {
                         return;
@@ -298,7 +302,7 @@ namespace TalroNor.Services
                 var savedToken = await TalroNorSQLite.SelectFrom.GetKey("SocialMediaTokenRevoke");
                 HttpClient httpClient = new HttpClient();
 
-                await httpClient.PostAsync("https://accounts.google.com/o/oauth2/revoke?token=" + savedToken, null);
+                await httpClient.PostAsync(GoogleAccountsUrl + "/o/oauth2/revoke?token=" + savedToken, null);
             }
             catch (Exception exc)
             {
@@ -320,13 +324,13 @@ namespace TalroNor.Services
                 var clientId = "YOUR-GOOGLE-IOS-CLIENT-ID.apps.googleusercontent.com";
 
                 string authcode = authResult?.Properties["code"];
-                string tokenRequestURI = $"https://accounts.google.com/o/oauth2/token?code={authcode}&client_id={clientId}&redirect_uri={redirectUri}&grant_type=authorization_code";
+                string tokenRequestURI = $"{GoogleAccountsUrl}/o/oauth2/token?code={authcode}&client_id={clientId}&redirect_uri={redirectUri}&grant_type=authorization_code";
                 HttpResponseMessage responseMessage = await _clientData.PostAsync(tokenRequestURI, null);
 
                 string tokenResponse = await responseMessage.Content.ReadAsStringAsync();
                 tokens = JsonConvert.DeserializeObject<GoogleTokens>(tokenResponse, _settings);
 
-                HttpResponseMessage _response = await _clientData.GetAsync($"https://www.googleapis.com/oauth2/v3/userinfo?access_token={tokens.access_token}&scope=https://www.googleapis.com/auth/userinfo.email https://www.googleapis.com/auth/userinfo.profile");
+                HttpResponseMessage _response = await _clientData.GetAsync($"{GoogleApisUrl}/oauth2/v3/userinfo?access_token={tokens.access_token}&scope=https://www.googleapis.com/auth/userinfo.email https://www.googleapis.com/auth/userinfo.profile");
                 _responseGoogle = _response;
 
                 var stringData = await _responseGoogle.Content.ReadAsStringAsync();
@@ -355,7 +359,7 @@ namespace TalroNor.Services
             id_token_google = authResult?.Properties["id_token"];
             _clientData = new HttpClient();
 
-            _responseGoogle = await _clientData.GetAsync($"https://www.googleapis.com/oauth2/v3/userinfo?access_token={access_token_google}&scope=email profile openid");
+            _responseGoogle = await _clientData.GetAsync($"{GoogleApisUrl}/oauth2/v3/userinfo?access_token={access_token_google}&scope=email profile openid");
             var stringData = await _responseGoogle.Content.ReadAsStringAsync();
             _googleCompletedData = JsonConvert.DeserializeObject<GoogleCompleteProfileClass>(stringData);
             _socialMediaUser = new SocialMediaUser

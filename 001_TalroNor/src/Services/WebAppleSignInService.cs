@@ -7,6 +7,9 @@ namespace TalroNor.Services
 {
     public class WebAppleSignInService : IAppleSignInService
     {
+        // The site Apple posts the result to, which sends it on to the app; a setting can point it elsewhere.
+        public static string SignInCallbackUrl = "https://signin.example/signin_callback";
+
         TaskCompletionSource<AppleAccount> tcsAccount;
         public async Task<AppleAccount> SignInAsync()
         {
@@ -17,7 +20,7 @@ namespace TalroNor.Services
             // Generates the nonce that the returned id token must echo.
             var appleAuth = new AppleOAuth2Authenticator(
                 "YOUR_APPLE_SERVICES_ID",
-                new Uri("https://signin.example/signin_callback"),
+                new Uri(SignInCallbackUrl),
                 callbackUrl);
 
             // Blocks on the initial URL before starting the browser flow.

@@ -127,6 +127,8 @@ namespace TalroNor.ViewModels
             _popupMessageService = popupMessageService;
             _appLoggerService = appLoggerService;
             _appNotificationsService = appNotificationsService;
+            // The header's inbox badge follows the inbox as the menu loads it.
+            _appNotificationsService.PropertyChanged += (s, e) => InboxBadgeNumber = _appNotificationsService.MessagesCount;
 
             // Disabled while a load runs, so the picker's own reset to the balance asks nothing.
             PickerPropertyChangedCommand = new DelegateCommand(async () => await RunSafe(AskRedeem())).ObservesCanExecute(() => ViewModelBaseAllowTap);

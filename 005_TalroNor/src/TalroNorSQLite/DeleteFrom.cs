@@ -69,8 +69,6 @@ namespace TalroNorSQLite
                 // This path skips the table-exists check; a missing table raises an exception,
                 // which is caught below.
                 await asyncConnection.DeleteAsync<ValidationKeys>(key);
-
-                await asyncConnection.CloseAsync();
             }
             catch (Exception e)
             { }

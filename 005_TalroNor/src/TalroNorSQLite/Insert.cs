@@ -5,8 +5,9 @@ using Tables = TalroNor.SQLite.Tables;
 namespace TalroNorSQLite
 {
     /// <summary>
-    /// Static helpers that create tables on demand and write rows; each method opens and closes its
-    /// own connection.
+    /// Static helpers that create tables on demand and write rows; each method opens its own
+    /// connection (the asynchronous ones share sqlite-net's pooled connection to the file, which
+    /// stays open, since the repositories use it at the same time).
     /// </summary>
     public static class Insert
     {
@@ -31,8 +32,6 @@ namespace TalroNorSQLite
                 // KeyID is the primary key, so saving an existing key overwrites its value instead
                 // of adding a row.
                 await asyncConnection.InsertOrReplaceAsync(model);
-
-                await asyncConnection.CloseAsync();
             }
             catch (Exception ex)
             {
@@ -57,8 +56,6 @@ namespace TalroNorSQLite
                 await asyncConnection.CreateTableAsync<Tables.FavoriteHCP>();
 
                 await asyncConnection.InsertOrReplaceAsync(favHCP);
-
-                await asyncConnection.CloseAsync();
             }
             catch (Exception ex)
             {

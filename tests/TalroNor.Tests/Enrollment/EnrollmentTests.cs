@@ -29,7 +29,7 @@ namespace TalroNor.Tests.Enrollment
         }
 
         private static string[] Step1(string last, string birthday = "1988-03-14") => new[]
-            { "show", "tap JOIN NOW", "tap Join now", "type First name Dana", "type Last name " + last, "pick Birthday " + birthday, "toggle Female", "toggle", "tap Next" };
+            { "show", "tap JOIN NOW", "tap Join now", "type First name Dana", "type Last name " + last, "pick Birthday " + birthday, "toggle Female", "toggle HasAcceptedTermsAndConditions", "tap Next" };
 
         private static string[] Step2(string email, string confirm = null, string mobile = "212-555-1234") => new[]
             { "type Email address " + email, "type Confirm email address " + (confirm ?? email), "type ZIP code 10001", "type Mobile number " + mobile, "tap Next" };

@@ -107,6 +107,7 @@ namespace TalroNor.Tests.Gallery
                 host.Run("tap " + Day(30));
                 Assert.Contains("== Dialog \"No Photos\"", host.Run("select " + Day(30)));
                 host.Run("answer OK");
+                host.Run("tap " + Day(30));
                 host.Run("select " + Day(150));
                 Assert.Contains("Fenvenor 20 Units", host.Run("tap Save"));
             }

@@ -59,11 +59,9 @@ namespace TalroNor.Tests.Profile
             => Web.PostAsync(Api.BASE_URL + "/api/rest/authenticate/login", new StringContent($"{{\"userName\":\"CNS:{email}\",\"password\":\"{password}\"}}", Encoding.UTF8, "application/json")).Result.IsSuccessStatusCode;
 
         /// <summary>The communication switches (the unnamed ones, in their order), as a tap turns them.</summary>
-        private static void Turn(HostApp phone, int index)
-        {
-            phone.Ui.Invoke(() => { var s = phone.Screen.Elements(phone.Screen.TopLayer()).OfType<Switch>().Where(x => Screen.NameOf(x) == null).ElementAt(index); s.IsToggled = !s.IsToggled; });
-            phone.Ui.WaitIdle();
-        }
+        private static readonly string[] Preferences = { "SwitchTreatment", "SwitchOffers", "SwitchRewards" };
+
+        private static void Turn(HostApp phone, int index) => phone.Run("toggle " + Preferences[index]);
 
         [Fact]
         public void Personal_information_is_checked_saved_and_read_back_and_the_picture_uploaded_is_served()
@@ -151,7 +149,7 @@ namespace TalroNor.Tests.Profile
                 phone.Run("tap TapOnCommPrefCommand");
                 Turn(phone, 1);
                 Turn(phone, 2);
-                Assert.Equal(3, phone.Run("tap Cancel").Split('\n').Count(l => l.Trim() == "Switch : on"));
+                Assert.Equal(3, phone.Run("tap Cancel").Split('\n').Count(l => l.StartsWith("Switch Switch") && l.EndsWith(": on")));
                 Turn(phone, 1);
                 Assert.Contains("Label: Your communication preferences have been saved.", phone.Run("tap Save"));
                 phone.Run("tap CLOSE");
@@ -167,8 +165,8 @@ namespace TalroNor.Tests.Profile
             phone = Open(p);
             try
             {
-                var switches = phone.Run("tap TapOnCommPrefCommand").Split('\n').Where(l => l.StartsWith("Switch : ")).Select(l => l.Trim());
-                Assert.Equal(new[] { "Switch : off", "Switch : off", "Switch : on" }, switches);
+                var switches = phone.Run("tap TapOnCommPrefCommand").Split('\n').Where(l => l.StartsWith("Switch Switch")).Select(l => l.Trim());
+                Assert.Equal(new[] { "Switch SwitchTreatment: off", "Switch SwitchOffers: off", "Switch SwitchRewards: on" }, switches);
             }
             finally { phone.Stop(); }
         }

@@ -96,6 +96,10 @@ namespace TalroNor.Services.CustomerJourney
             else
                 await Insert.SaveKey("IsUserLoginSuccessfullyNTimesFlagged", "false");
             
+            // Called once a sign-in is counted: the open count is checked too, and the prompt
+            // shown when both flags hold.
+            await SetAppOpenedRateMilestone();
+            await InvokeRateMilestone();
             return;
         }
         

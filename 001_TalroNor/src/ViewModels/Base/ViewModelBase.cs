@@ -33,7 +33,7 @@ namespace TalroNor.ViewModels
         private string _profilePictureUrl;
         private BottomTabBarViewModel _tabBar;
 
-        protected INavigationService NavigationService { get; }
+        public INavigationService NavigationService { get; }
         protected IPageDialogService PageDialogService { get; }
         protected IEventAggregator EventAggregator { get; }
 
