@@ -44,61 +44,7 @@ public static partial class Server
             return id == null ? Errors(404, ("programCode", "NOT_FOUND", "There is no such programme.")) : Results.Json((int)id);
         });
 
-        app.MapPost("/api/rest/users/gal-self-enrollment", (JsonObject body) =>
-        {
-            string Text(JsonNode node) => node?.ToString()?.Trim() ?? "";
-            var email = Text(body["emailDTO"]?["emailAddress"]);
-            var password = Text(body["sysUserDTO"]?["password"]);
-            var phone = Regex.Replace(Text(body["phoneDTOList"]?[0]?["phone"]), @"\D", "");
-            var address = body["addressDTOList"]?[0]?.DeepClone() as JsonObject ?? new JsonObject();
-            var attributes = (body["attributeDTOList"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().ToList();
-            string first = Text(body["paxDTO"]?["firstName"]), last = Text(body["paxDTO"]?["lastName"]);
-            var dob = Text(attributes.FirstOrDefault(a => Text(a["name"]) == "DOB")?["data"]);
-            var enrolment = body["programEnrollmentDTOList"]?[0];
-
-            var errors = new List<(string, string, string)>();
-            if (first.Length == 0) errors.Add(("firstName", "REQUIRED", "Please provide your first name."));
-            if (last.Length == 0) errors.Add(("lastName", "REQUIRED", "Please provide your last name."));
-            if (!EmailAddress.IsMatch(email) || Text(body["sysUserDTO"]?["sysUserName"]) != "CNS:" + email)
-                errors.Add(("emailAddress", "INVALID_EMAIL", "Please enter a valid email address."));
-            else if (store.ByEmail(email) != null)
-                errors.Add(("emailAddress", "EMAIL_IN_USE", "This email address is already registered."));
-            if (password.Length < 10 || !password.Any(char.IsUpper) || !password.Any(char.IsLower) || !password.Any(char.IsDigit) || password.All(char.IsLetterOrDigit))
-                errors.Add(("password", "INVALID_PASSWORD", "The password needs at least 10 characters, an uppercase and a lowercase letter, a number and a special character."));
-            if (!UsMobile.IsMatch(phone))
-                errors.Add(("phone", "INVALID_PHONE", "Please enter a valid US mobile number."));
-            if (!FiveDigits.IsMatch(Text(address["zip"])))
-                errors.Add(("zipCode", "INVALID_ZIP", "Please enter a valid 5-digit ZIP code."));
-            if (errors.Count > 0)
-                return Errors(400, errors.ToArray());
-
-            lock (store)
-            {
-                // Not of age, the terms not accepted for the consumer programme, or a person already
-                // enrolled (same names and date of birth): the enrolment itself is refused.
-                var same = store.Participants.Any(p => string.Equals(p.FirstName, first, StringComparison.OrdinalIgnoreCase)
-                    && string.Equals(p.LastName, last, StringComparison.OrdinalIgnoreCase)
-                    && p.Attributes.Any(a => a.Name == "DOB" && a.Data == dob));
-                if (DateOfBirthError(dob) != null || same || enrolment?["hasAcceptedTermsAndConditions"]?.GetValue<bool>() != true
-                    || Text(enrolment["programId"]) != Text(store.Seed("programs.json")["consumer"]))
-                    return Errors(400, ("enrollment", "INVALID", "We were unable to complete your registration."));
-
-                var participant = new Participant
-                {
-                    PaxId = ++store.LastId, ControlNum = "CNS:" + email, Email = email, Password = password,
-                    FirstName = first, LastName = last, PendingConfirmation = true, EnrollDate = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ")
-                };
-                participant.Phones.Add(new ProfilePhone { PhoneId = (int)++store.LastId, PaxId = participant.PaxId, Phone = phone, PhoneTypeCode = "HOME", Preferred = "Y" });
-                address["addressId"] = (int)++store.LastId;
-                address["paxId"] = participant.PaxId;
-                participant.Addresses.Add(address);
-                foreach (var a in attributes)
-                    SetAttribute(store, participant, new ProfileAttribute { Name = Text(a["name"]), Data = a["data"]?.ToString(), Date = a["date"]?.ToString() }, "Enrollment");
-                store.Participants.Add(participant);
-                store.Save();
-                return Results.Json(Pax(participant));
-            }
-        });
+        app.MapPost("/api/rest/users/gal-self-enrollment", (JsonObject body) => Enrol(store, body, p => Results.Json(Pax(p))));
 
         // The e-mail goes into the path as the app writes it; an unknown address is an error array.
         app.MapGet("/api/rest/otp/methods/{email}", (string email, string requestFrom) =>
@@ -127,6 +73,69 @@ public static partial class Server
 
         app.MapPost("/api/rest/verify-login-sms", (string token, long phoneId) => Verify(store, token, phoneId, ("token", "INVALID_CODE", "The code is not valid or has expired.")));
         app.MapPost("/api/rest/verify-login", (string token, long tvid) => Verify(store, token, tvid, ("token", "INVALID_LINK", "The link is not valid or has expired.")));
+    }
+
+    /// <summary>
+    /// A self-enrolment (gal-self-enrollment, or with a provider's account: then no password and the
+    /// account given, e.g. "Google:123"): the fields checked as the server checks them, then the new
+    /// participant handed to answer, or the error answer.
+    /// </summary>
+    static IResult Enrol(Store store, JsonObject body, Func<Participant, IResult> answer, string socialAccount = null)
+    {
+        string Text(JsonNode node) => node?.ToString()?.Trim() ?? "";
+        var email = Text(body["emailDTO"]?["emailAddress"]);
+        var password = socialAccount == null ? Text(body["sysUserDTO"]?["password"]) : null;
+        var phone = Regex.Replace(Text(body["phoneDTOList"]?[0]?["phone"]), @"\D", "");
+        var address = body["addressDTOList"]?[0]?.DeepClone() as JsonObject ?? new JsonObject();
+        var attributes = (body["attributeDTOList"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().ToList();
+        string first = Text(body["paxDTO"]?["firstName"]), last = Text(body["paxDTO"]?["lastName"]);
+        var dob = Text(attributes.FirstOrDefault(a => Text(a["name"]) == "DOB")?["data"]);
+        var enrolment = body["programEnrollmentDTOList"]?[0];
+
+        var errors = new List<(string, string, string)>();
+        if (first.Length == 0) errors.Add(("firstName", "REQUIRED", "Please provide your first name."));
+        if (last.Length == 0) errors.Add(("lastName", "REQUIRED", "Please provide your last name."));
+        if (!EmailAddress.IsMatch(email) || (socialAccount == null && Text(body["sysUserDTO"]?["sysUserName"]) != "CNS:" + email))
+            errors.Add(("emailAddress", "INVALID_EMAIL", "Please enter a valid email address."));
+        else if (store.ByEmail(email) != null)
+            errors.Add(("emailAddress", "EMAIL_IN_USE", "This email address is already registered."));
+        if (password != null && (password.Length < 10 || !password.Any(char.IsUpper) || !password.Any(char.IsLower) || !password.Any(char.IsDigit) || password.All(char.IsLetterOrDigit)))
+            errors.Add(("password", "INVALID_PASSWORD", "The password needs at least 10 characters, an uppercase and a lowercase letter, a number and a special character."));
+        if (!UsMobile.IsMatch(phone))
+            errors.Add(("phone", "INVALID_PHONE", "Please enter a valid US mobile number."));
+        if (!FiveDigits.IsMatch(Text(address["zip"])))
+            errors.Add(("zipCode", "INVALID_ZIP", "Please enter a valid 5-digit ZIP code."));
+        if (errors.Count > 0)
+            return Errors(400, errors.ToArray());
+
+        lock (store)
+        {
+            // Not of age, the terms not accepted for the consumer programme, or a person already
+            // enrolled (same names and date of birth; with a provider: its account): refused.
+            var same = store.Participants.Any(p => socialAccount != null ? p.SocialAccounts.Contains(socialAccount)
+                : string.Equals(p.FirstName, first, StringComparison.OrdinalIgnoreCase)
+                  && string.Equals(p.LastName, last, StringComparison.OrdinalIgnoreCase)
+                  && p.Attributes.Any(a => a.Name == "DOB" && a.Data == dob));
+            if (DateOfBirthError(dob) != null || same || enrolment?["hasAcceptedTermsAndConditions"]?.GetValue<bool>() != true
+                || Text(enrolment["programId"]) != Text(store.Seed("programs.json")["consumer"]))
+                return Errors(400, ("enrollment", "INVALID", "We were unable to complete your registration."));
+
+            var participant = new Participant
+            {
+                PaxId = ++store.LastId, ControlNum = Text(body["paxDTO"]?["controlNum"]), Email = email, Password = password,
+                FirstName = first, LastName = last, PendingConfirmation = socialAccount == null, EnrollDate = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ")
+            };
+            if (socialAccount != null) participant.SocialAccounts.Add(socialAccount);
+            participant.Phones.Add(new ProfilePhone { PhoneId = (int)++store.LastId, PaxId = participant.PaxId, Phone = phone, PhoneTypeCode = "HOME", Preferred = "Y" });
+            address["addressId"] = (int)++store.LastId;
+            address["paxId"] = participant.PaxId;
+            participant.Addresses.Add(address);
+            foreach (var a in attributes)
+                SetAttribute(store, participant, new ProfileAttribute { Name = Text(a["name"]), Data = a["data"]?.ToString(), Date = a["date"]?.ToString() }, "Enrollment");
+            store.Participants.Add(participant);
+            store.Save();
+            return answer(participant);
+        }
     }
 
     /// <summary>The host of the links the server e-mails (the app opens links of this host).</summary>

@@ -101,53 +101,9 @@ public static partial class Server
 
         // As gal-self-enrollment, without a password: the provider account signs the member in.
         app.MapPost("/api/rest/social-media/{provider}/self-enrollment", (string provider, HttpRequest r, JsonObject body) =>
-        {
-            if (ByToken(store, provider, r.Headers["Auth-Token"]) is not SocialAccount a)
-                return SocialTokenError(provider);
-            string Text(JsonNode node) => node?.ToString()?.Trim() ?? "";
-            var email = Text(body["emailDTO"]?["emailAddress"]);
-            var phone = Regex.Replace(Text(body["phoneDTOList"]?[0]?["phone"]), @"\D", "");
-            var address = body["addressDTOList"]?[0]?.DeepClone() as JsonObject ?? new JsonObject();
-            var attributes = (body["attributeDTOList"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().ToList();
-            string first = Text(body["paxDTO"]?["firstName"]), last = Text(body["paxDTO"]?["lastName"]);
-            var dob = Text(attributes.FirstOrDefault(x => Text(x["name"]) == "DOB")?["data"]);
-            var enrolment = body["programEnrollmentDTOList"]?[0];
-
-            var errors = new List<(string, string, string)>();
-            if (first.Length == 0) errors.Add(("firstName", "REQUIRED", "Please provide your first name."));
-            if (last.Length == 0) errors.Add(("lastName", "REQUIRED", "Please provide your last name."));
-            if (!EmailAddress.IsMatch(email))
-                errors.Add(("emailAddress", "INVALID_EMAIL", "Please enter a valid email address."));
-            else if (store.ByEmail(email) != null)
-                errors.Add(("emailAddress", "EMAIL_IN_USE", "This email address is already registered."));
-            if (!UsMobile.IsMatch(phone))
-                errors.Add(("phone", "INVALID_PHONE", "Please enter a valid US mobile number."));
-            if (!FiveDigits.IsMatch(Text(address["zip"])))
-                errors.Add(("zipCode", "INVALID_ZIP", "Please enter a valid 5-digit ZIP code."));
-            if (errors.Count > 0)
-                return Errors(400, errors.ToArray());
-
-            Participant p;
-            lock (store)
-            {
-                if (DateOfBirthError(dob) != null || store.Participants.Any(x => x.SocialAccounts.Contains(a.Provider + ":" + a.Id))
-                    || enrolment?["hasAcceptedTermsAndConditions"]?.GetValue<bool>() != true || Text(enrolment["programId"]) != Text(store.Seed("programs.json")["consumer"]))
-                    return Errors(400, ("enrollment", "INVALID", "We were unable to complete your registration."));
-                p = new Participant
-                {
-                    PaxId = ++store.LastId, ControlNum = Text(body["paxDTO"]?["controlNum"]), Email = email, FirstName = first, LastName = last,
-                    EnrollDate = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), SocialAccounts = { a.Provider + ":" + a.Id }
-                };
-                p.Phones.Add(new ProfilePhone { PhoneId = (int)++store.LastId, PaxId = p.PaxId, Phone = phone, PhoneTypeCode = "HOME", Preferred = "Y" });
-                address["addressId"] = (int)++store.LastId;
-                address["paxId"] = p.PaxId;
-                p.Addresses.Add(address);
-                foreach (var x in attributes)
-                    SetAttribute(store, p, new ProfileAttribute { Name = Text(x["name"]), Data = x["data"]?.ToString(), Date = x["date"]?.ToString() }, "Enrollment");
-                store.Participants.Add(p);
-            }
-            return Results.Json(SignIn(store, p));
-        });
+            ByToken(store, provider, r.Headers["Auth-Token"]) is SocialAccount a
+                ? Enrol(store, body, p => Results.Json(SignIn(store, p)), a.Provider + ":" + a.Id)
+                : SocialTokenError(provider));
     }
 
     /// <summary>The provider's sign-in page, signed in to with the named account (made on first use):
