@@ -2,8 +2,9 @@
 // enrolment (gal-self-enrollment: a new participant, pending until confirmed), the confirmation
 // methods of an e-mail address (otp/methods), a code by SMS (otp-sms) or a link by e-mail
 // (magic-link) sent to the outbox, and their checks (verify-login-sms, verify-login), which
-// confirm the participant and answer a token for login?jwt. Sign-in with a password is refused
-// while PendingConfirmation is set. Refused values are answered with the error array.
+// confirm the participant and answer a token for login?jwt. While PendingConfirmation is set, a
+// sign-in with the password answers newUser (the app then asks for the confirmation). Refused values
+// are answered with the error array.
 using System.Security.Cryptography;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;

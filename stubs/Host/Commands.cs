@@ -69,6 +69,7 @@ namespace TalroNor.Host
             }
             var hit = elements.FirstOrDefault(e => Same(Screen.NameOf(e), target) || Same(Screen.CommandName(e), target))
                       ?? elements.FirstOrDefault(e => e is Label l && Same(Screen.TextOf(l), target))
+                      ?? elements.FirstOrDefault(e => e is Label l && l.FormattedText != null && l.FormattedText.Spans.Any(s => s.GestureRecognizers.Any() && Screen.Flat(s.Text).IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0))
                       ?? elements.FirstOrDefault(e => e is Label l && Screen.Flat(Screen.TextOf(l)).IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0);
             if (hit == null) return "nothing to tap: " + target;
             if (hit is Label label && label.FormattedText != null)
