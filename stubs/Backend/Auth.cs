@@ -37,7 +37,7 @@ public static partial class Server
     {
         lock (store)
             if (store.Participants.Count == 0)
-                store.Participants.AddRange(store.Seed("participants.json").Deserialize<List<Participant>>(new JsonSerializerOptions(JsonSerializerDefaults.Web)));
+                store.Participants.AddRange(store.Seed("participants.json").Deserialize<List<Participant>>(Web));
 
         app.MapPost("/api/rest/authenticate/login", (string jwt, JsonObject body) =>
         {
@@ -89,8 +89,7 @@ public static partial class Server
         // The same answer whether or not the address is registered; only a registered one gets the link.
         app.MapPost("/api/rest/users/gal-password-reset", (JsonObject body) =>
         {
-            var email = body["userName"]?.ToString()?.Trim() ?? "";
-            email = email.StartsWith("CNS:", StringComparison.OrdinalIgnoreCase) ? email[4..] : email;
+            var email = Unprefixed(Text(body["userName"]));
             if (!EmailAddress.IsMatch(email))
                 return Errors(400, ("userName", "INVALID_EMAIL", "Please enter a valid email address."));
             var p = store.ByEmail(email);
@@ -117,10 +116,10 @@ public static partial class Server
             var p = ResetOwner(store, token);
             if (p == null)
                 return Errors(400, ("resetToken", "INVALID_TOKEN", "This link has expired or was already used. Please ask for a new one."));
-            if (userName != null && !string.Equals(userName.StartsWith("CNS:", StringComparison.OrdinalIgnoreCase) ? userName[4..] : userName, p.Email, StringComparison.OrdinalIgnoreCase))
+            if (userName != null && !string.Equals(Unprefixed(userName), p.Email, StringComparison.OrdinalIgnoreCase))
                 return Errors(400, ("userName", "INVALID_USER", "This link was sent for another account."));
-            if (password.Length < 10 || !password.Any(char.IsUpper) || !password.Any(char.IsLower) || !password.Any(char.IsDigit) || password.All(char.IsLetterOrDigit))
-                return Errors(400, ("newPassword", "INVALID_PASSWORD", "The password needs at least 10 characters, an uppercase and a lowercase letter, a number and a special character."));
+            if (WeakPassword(password))
+                return Errors(400, ("newPassword", "INVALID_PASSWORD", PasswordRule));
             lock (store)
             {
                 p.Password = password;
@@ -132,13 +131,12 @@ public static partial class Server
         });
     }
 
+    /// <summary>The e-mail of a user name, which the app writes "CNS:" + e-mail.</summary>
+    static string Unprefixed(string userName) => userName.StartsWith("CNS:", StringComparison.OrdinalIgnoreCase) ? userName[4..] : userName;
+
     static Participant ResetOwner(Store store, string token)
     {
-        lock (store)
-        {
-            var reset = store.ResetTokens.FirstOrDefault(t => t.Token == token && t.Expires > DateTime.UtcNow);
-            return reset == null ? null : store.Participants.FirstOrDefault(p => p.PaxId == reset.PaxId);
-        }
+        lock (store) return store.ById(store.ResetTokens.FirstOrDefault(t => t.Token == token && t.Expires > DateTime.UtcNow)?.PaxId);
     }
 
     /// <summary>

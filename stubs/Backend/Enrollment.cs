@@ -83,7 +83,6 @@ public static partial class Server
     /// </summary>
     static IResult Enrol(Store store, JsonObject body, Func<Participant, IResult> answer, string socialAccount = null)
     {
-        string Text(JsonNode node) => node?.ToString()?.Trim() ?? "";
         var email = Text(body["emailDTO"]?["emailAddress"]);
         var password = socialAccount == null ? Text(body["sysUserDTO"]?["password"]) : null;
         var phone = Regex.Replace(Text(body["phoneDTOList"]?[0]?["phone"]), @"\D", "");
@@ -100,8 +99,8 @@ public static partial class Server
             errors.Add(("emailAddress", "INVALID_EMAIL", "Please enter a valid email address."));
         else if (store.ByEmail(email) != null)
             errors.Add(("emailAddress", "EMAIL_IN_USE", "This email address is already registered."));
-        if (password != null && (password.Length < 10 || !password.Any(char.IsUpper) || !password.Any(char.IsLower) || !password.Any(char.IsDigit) || password.All(char.IsLetterOrDigit)))
-            errors.Add(("password", "INVALID_PASSWORD", "The password needs at least 10 characters, an uppercase and a lowercase letter, a number and a special character."));
+        if (password != null && WeakPassword(password))
+            errors.Add(("password", "INVALID_PASSWORD", PasswordRule));
         if (!UsMobile.IsMatch(phone))
             errors.Add(("phone", "INVALID_PHONE", "Please enter a valid US mobile number."));
         if (!FiveDigits.IsMatch(Text(address["zip"])))
@@ -132,7 +131,7 @@ public static partial class Server
             address["paxId"] = participant.PaxId;
             participant.Addresses.Add(address);
             foreach (var a in attributes)
-                SetAttribute(store, participant, new ProfileAttribute { Name = Text(a["name"]), Data = a["data"]?.ToString(), Date = a["date"]?.ToString() }, "Enrollment");
+                SetAttribute(store, participant, Attribute(a), "Enrollment");
             store.Participants.Add(participant);
             store.Save();
             return answer(participant);
@@ -145,15 +144,14 @@ public static partial class Server
     // Before sign-in only the masked recipient is given out; codes go to what the server keeps.
     static object Method(Participant p, long id, string type, string masked, string requestFrom) => new
     {
-        methodId = id, paxId = p.PaxId, recipient = masked, maskedRecipient = masked, type, utmCampaign = (string)null, utmId = (string)null, requestFrom
+        methodId = id, paxId = p.PaxId, maskedRecipient = masked, type, requestFrom
     };
 
     /// <summary>Sends a new code or link for the participant's method named in the body (earlier
     /// ones of that method stop working) to the outbox.</summary>
     static IResult SendCode(Store store, JsonObject body, string type, Func<Participant, (string token, string to, string text, TimeSpan life)> make)
     {
-        Participant p;
-        lock (store) p = store.Participants.FirstOrDefault(x => x.PaxId == ((long?)body["paxId"] ?? 0));
+        var p = store.ById((long?)body["paxId"]);
         var methodId = (long?)body["methodId"] ?? 0;
         if (p == null || (type == "email" ? methodId != p.PaxId : p.Phones.All(x => x.PhoneId != methodId)))
             return Errors(400, ("methodId", "INVALID_METHOD", "There is no such confirmation method."));
@@ -175,7 +173,7 @@ public static partial class Server
         lock (store)
         {
             var code = store.OneTimeCodes.FirstOrDefault(c => c.Token == token && c.MethodId == methodId && c.Expires > DateTime.UtcNow);
-            p = code == null ? null : store.Participants.FirstOrDefault(x => x.PaxId == code.PaxId);
+            p = store.ById(code?.PaxId);
             if (p == null)
                 return Errors(400, error);
             store.OneTimeCodes.Remove(code);

@@ -33,46 +33,28 @@ public static partial class Server
         var sources = typeof(Server).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)
             .Where(m => m.Name.StartsWith("Activity") && m.ReturnType == typeof(IEnumerable<ActivityHeader>)).ToList();
 
-        app.MapGet("/api/rest/patients/{paxId}/activity-headers", (HttpRequest r, string paxId) =>
+        app.MapGet("/api/rest/patients/{paxId}/activity-headers", (HttpRequest r, string paxId) => Own(r, store, paxId, p =>
         {
-            var p = Auth(r, store);
-            if (p == null) return NotSignedIn();
-            if (paxId != p.PaxId.ToString()) return Errors(403, ("paxId", "FORBIDDEN", "You can only see your own activity."));
             if (!Day(r.Query["start-date"], out var start) || !Day(r.Query["end-date"], out var end))
                 return Errors(400, ("start-date", "INVALID_DATE", "Dates must be given as yyyy-MM-dd."));
-            List<ActivityHeader> headers;
-            lock (store)
-                headers = sources.SelectMany(m => (IEnumerable<ActivityHeader>)m.Invoke(null, new object[] { store, p }))
-                    .Where(h => h.Date.Date >= start && h.Date.Date <= end).OrderByDescending(h => h.Date).ToList();
+            var headers = sources.SelectMany(m => (IEnumerable<ActivityHeader>)m.Invoke(null, new object[] { store, p }))
+                .Where(h => h.Date.Date >= start && h.Date.Date <= end).OrderByDescending(h => h.Date).ToList();
             // Without page and size the whole range is one page.
             var size = int.TryParse(r.Query["size"], out var s) && s > 0 ? s : Math.Max(1, headers.Count);
             var page = int.TryParse(r.Query["page"], out var n) && n > 0 ? n : 1;
-            var pages = Math.Max(1, (headers.Count + size - 1) / size);
-            var items = headers.Skip((page - 1) * size).Take(size).Select(h => new
-            {
-                date = h.Date.ToString("yyyy-MM-dd"), type = h.Type,
-                links = new[] { new { rel = "detail", type = "GET", href = h.Href } }
-            }).ToList();
-            return Results.Json(new
-            {
-                pageNum = page, pageSize = size, totalPages = pages, firstPage = page == 1, lastPage = page >= pages,
-                totalItems = headers.Count, itemCount = items.Count, orderBys = new string[0], items
-            });
-        });
+            var items = headers.Skip((page - 1) * size).Take(size)
+                .Select(h => new { date = h.Date.ToString("yyyy-MM-dd"), type = h.Type, links = new[] { new { href = h.Href } } });
+            return Results.Json(new { lastPage = page * size >= headers.Count, totalItems = headers.Count, items });
+        }));
 
-        app.MapGet("/api/rest/treatments/{id}", (HttpRequest r, long id) =>
+        app.MapGet("/api/rest/treatments/{id}", (HttpRequest r, long id) => Own(r, store, "~", p =>
         {
-            var p = Auth(r, store);
-            if (p == null) return NotSignedIn();
-            lock (store)
-            {
-                var treatment = SeedTreatments(store, p).FirstOrDefault(t => t.Id == id);
-                if (treatment == null) return Errors(404, ("id", "NOT_FOUND", "No such treatment."));
-                var detail = (JsonObject)treatment.Detail.DeepClone();
-                detail["id"] = treatment.Id;
-                return Results.Text(detail.ToJsonString(), "application/json");
-            }
-        });
+            var treatment = SeedTreatments(store, p).FirstOrDefault(t => t.Id == id);
+            if (treatment == null) return Errors(404, ("id", "NOT_FOUND", "No such treatment."));
+            var detail = (JsonObject)treatment.Detail.DeepClone();
+            detail["id"] = treatment.Id;
+            return Results.Text(detail.ToJsonString(), "application/json");
+        }));
     }
 
     static IEnumerable<ActivityHeader> ActivityTreatments(Store store, Participant p)

@@ -41,16 +41,8 @@ public static partial class Server
             var all = Promotions().Where(p => status == null || p.Status == status).ToList();
             var sorted = ascending ? all.OrderBy(key) : all.OrderByDescending(key);
             int pageNum = page ?? 1, pageSize = size ?? 10, pages = (all.Count + pageSize - 1) / pageSize;
-            var items = sorted.Skip((pageNum - 1) * pageSize).Take(pageSize).Select(p => new
-            {
-                p.PromoId, p.PromoName, p.StartDate, p.EndDate, p.TileTitle, p.TileBackgroundFilename,
-                tileBackgroundPath = $"promotool|images|tile|{p.PromoId}", statusTypeCode = p.Status, promotionTypeCode = "WEBSITE", gameBased = false
-            }).ToList();
-            return Results.Json(new
-            {
-                pageNum, pageSize, totalPages = pages, firstPage = pageNum == 1, lastPage = pageNum >= pages, totalItems = all.Count,
-                itemCount = items.Count, orderBys = new[] { new { property = order[0], ascending } }, items
-            });
+            var items = sorted.Skip((pageNum - 1) * pageSize).Take(pageSize).Select(p => new { p.PromoId, p.PromoName, p.StartDate, p.EndDate, p.TileTitle, p.TileBackgroundFilename });
+            return Results.Json(new { totalPages = pages, lastPage = pageNum >= pages, items });
         });
 
         app.MapGet("/api/rest/promotions/{promoId:int}/website", (HttpRequest r, int promoId) =>
@@ -58,20 +50,15 @@ public static partial class Server
             if (Auth(r, store) == null) return NotSignedIn();
             var promotion = Promotions().FirstOrDefault(p => p.PromoId == promoId);
             return promotion == null ? Errors(404, ("promoId", "NOT_FOUND", "There is no such promotion."))
-                : Results.Json(promotion.Pages.Select((page, i) => new
-                {
-                    promoId, programActivityId = promoId * 10 + i, page.PageName, pageDescription = (string)null, fromDate = promotion.StartDate,
-                    thruDate = promotion.EndDate, page.StatusTypeCode, pagePath = (string)null, pageAttributes = Array.Empty<object>()
-                }));
+                : Results.Json(promotion.Pages);
         });
 
         // The content manager: a text by its path (segments joined by '|', written %7C by the app).
         app.MapGet("/api/rest/content/{path}", (HttpRequest r, string path) =>
         {
             if (Auth(r, store) == null) return NotSignedIn();
-            var content = store.Seed("promotions.json")["content"].AsObject().Select((c, i) => (c.Key, Value: c.Value, Id: i + 1)).FirstOrDefault(c => c.Key == path);
-            return content.Key == null ? Errors(404, ("path", "NOT_FOUND", "There is no content at this path."))
-                : Results.Json(new { contentManagedId = content.Id, path, value = content.Value.ToString(), updateStatusTypeCode = (string)null, fromDate = new DateTime(2020, 1, 1) });
+            var value = store.Seed("promotions.json")["content"][path]?.ToString();
+            return value == null ? Errors(404, ("path", "NOT_FOUND", "There is no content at this path.")) : Results.Json(new { path, value });
         });
 
         // The app writes this address with a doubled slash after the host ({BASE}//api/rest/...).
@@ -87,8 +74,7 @@ public static partial class Server
         // and the five "more about me" questions (PROFQ{n}_*, answered when one holds a value).
         app.MapGet("/api/rest/participants/{paxId}/profile-completed-validation", (HttpRequest r, string paxId) => Own(r, store, paxId, p =>
         {
-            string Attr(string name) => p.Attributes.FirstOrDefault(a => a.Name == name)?.Data;
-            var filled = new[] { p.FirstName, p.LastName, p.Email, p.Phones.FirstOrDefault()?.Phone, p.Addresses.FirstOrDefault()?["zip"]?.ToString(), Attr("DOB"), Attr("Gender") }
+            var filled = new[] { p.FirstName, p.LastName, p.Email, p.Phones.FirstOrDefault()?.Phone, p.Addresses.FirstOrDefault()?["zip"]?.ToString(), Attr(p, "DOB"), Attr(p, "Gender") }
                 .Count(v => !string.IsNullOrWhiteSpace(v))
                 + Enumerable.Range(1, 5).Count(q => p.Attributes.Any(a => a.Name.StartsWith($"PROFQ{q}_") && !string.IsNullOrWhiteSpace(a.Data) && a.Data != "false"));
             return Results.Json(filled * 100 / 12);

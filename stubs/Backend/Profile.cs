@@ -146,8 +146,7 @@ public static partial class Server
         app.MapGet(pax + "/attributes", (string paxId, string search, HttpRequest r) => Own(r, store, paxId, p =>
         {
             var name = search?.StartsWith("vfName==") == true ? search.Substring(8) : null;
-            var items = p.Attributes.Where(a => name == null || a.Name == name).ToList();
-            return Results.Json(new { pageNum = 1, pageSize = items.Count, totalPages = 1, firstPage = true, lastPage = true, totalItems = items.Count, itemCount = items.Count, items });
+            return Results.Json(new { items = p.Attributes.Where(a => name == null || a.Name == name) });
         }));
         app.MapPost(pax + "/attributes", (string paxId, ProfileAttribute body, HttpRequest r) => Own(r, store, paxId, p =>
             string.IsNullOrEmpty(body.Name) ? Errors(400, ("name", "REQUIRED", "The attribute needs a name.")) : Results.Json(SetAttribute(store, p, body, body.Type))));
@@ -225,8 +224,7 @@ public static partial class Server
         });
         app.MapGet(pax + "/profile-picture", (long paxId) =>
         {
-            Participant p;
-            lock (store) p = store.Participants.FirstOrDefault(x => x.PaxId == paxId);
+            var p = store.ById(paxId);
             return p?.Picture == null ? Errors(404, ("paxId", "NOT_FOUND", "There is no picture.")) : Results.File(p.Picture, p.PictureType);
         });
 
@@ -234,29 +232,28 @@ public static partial class Server
         app.MapGet("/api/rest/consumer-verify-profile/~", (HttpRequest r) => Own(r, store, "~", VerifyProfile));
         app.MapPut("/api/rest/consumer-verify-profile/~", (JsonObject body, HttpRequest r) => Own(r, store, "~", p =>
         {
-            string Text(string key) => body[key]?.ToString()?.Trim() ?? "";
             var errors = new List<(string, string, string)>();
-            if (Text("firstName").Length == 0) errors.Add(("firstName", "REQUIRED", "Please enter your first name."));
-            if (Text("lastName").Length == 0) errors.Add(("lastName", "REQUIRED", "Please enter your last name."));
-            if (!FiveDigits.IsMatch(Text("zipCode"))) errors.Add(("zipCode", "INVALID_ZIP", "Please enter a valid 5-digit ZIP code."));
-            if (!TenDigits.IsMatch(Text("mobilePhone"))) errors.Add(("mobilePhone", "INVALID_PHONE", "Please enter a valid 10-digit mobile number."));
-            var dobError = DateOfBirthError(Text("dobData"));
+            if (Text(body["firstName"]).Length == 0) errors.Add(("firstName", "REQUIRED", "Please enter your first name."));
+            if (Text(body["lastName"]).Length == 0) errors.Add(("lastName", "REQUIRED", "Please enter your last name."));
+            if (!FiveDigits.IsMatch(Text(body["zipCode"]))) errors.Add(("zipCode", "INVALID_ZIP", "Please enter a valid 5-digit ZIP code."));
+            if (!TenDigits.IsMatch(Text(body["mobilePhone"]))) errors.Add(("mobilePhone", "INVALID_PHONE", "Please enter a valid 10-digit mobile number."));
+            var dobError = DateOfBirthError(Text(body["dobData"]));
             if (dobError != null) errors.Add(("dobData", "INVALID_DOB", dobError));
             if (errors.Count > 0)
                 return Errors(400, errors.ToArray());
 
-            (p.FirstName, p.LastName) = (Text("firstName"), Text("lastName"));
+            (p.FirstName, p.LastName) = (Text(body["firstName"]), Text(body["lastName"]));
             var phone = p.Phones.FirstOrDefault();
             if (phone == null)
                 p.Phones.Add(phone = new ProfilePhone { PhoneId = (int)++store.LastId, PaxId = p.PaxId, PhoneTypeCode = "HOME", Preferred = "Y" });
-            phone.Phone = Text("mobilePhone");
+            phone.Phone = Text(body["mobilePhone"]);
             if (p.Addresses.Count == 0)
                 p.Addresses.Add(new JsonObject { ["addressId"] = (int)++store.LastId, ["paxId"] = p.PaxId, ["countryCode"] = "US", ["addressTypeCode"] = "HOME" });
-            p.Addresses[0]["zip"] = Text("zipCode");
-            var dob = DateTime.Parse(Text("dobData"));
+            p.Addresses[0]["zip"] = Text(body["zipCode"]);
+            var dob = DateTime.Parse(Text(body["dobData"]));
             SetAttribute(store, p, new ProfileAttribute { Name = "DOB", Data = dob.ToString("yyyy-MM-dd"), Date = dob.ToString("yyyy-MM-dd'T'00:00:00.000'Z'") }, "Enrollment");
-            SetAttribute(store, p, new ProfileAttribute { Name = "Gender", Data = Text("gender") }, "Enrollment");
-            SetAttribute(store, p, new ProfileAttribute { Name = "Authorize_SMS", Data = Text("authorizeSms").ToLowerInvariant() }, "Enrollment");
+            SetAttribute(store, p, new ProfileAttribute { Name = "Gender", Data = Text(body["gender"]) }, "Enrollment");
+            SetAttribute(store, p, new ProfileAttribute { Name = "Authorize_SMS", Data = Text(body["authorizeSms"]).ToLowerInvariant() }, "Enrollment");
             return VerifyProfile(p);
         }));
 
@@ -266,8 +263,8 @@ public static partial class Server
             string old = body["oldPassword"]?.ToString(), password = body["newPassword"]?.ToString() ?? "";
             if (old != p.Password)
                 return Errors(400, ("oldPassword", "INVALID_PASSWORD", "The current password is not correct."));
-            if (password.Length < 10 || !password.Any(char.IsUpper) || !password.Any(char.IsLower) || !password.Any(char.IsDigit) || password.All(char.IsLetterOrDigit))
-                return Errors(400, ("newPassword", "INVALID_PASSWORD", "The password needs at least 10 characters, an uppercase and a lowercase letter, a number and a special character."));
+            if (WeakPassword(password))
+                return Errors(400, ("newPassword", "INVALID_PASSWORD", PasswordRule));
             if (password == old)
                 return Errors(400, ("newPassword", "SAME_PASSWORD", "The new password must differ from the current one."));
             p.Password = password;
@@ -337,20 +334,29 @@ public static partial class Server
     /// <summary>Fields the participant lacks are left out (the app reads dobDate as a date).</summary>
     static IResult VerifyProfile(Participant p)
     {
-        string Attr(string name) => p.Attributes.FirstOrDefault(a => a.Name == name)?.Data;
         var dob = p.Attributes.FirstOrDefault(a => a.Name == "DOB");
         return Results.Json(new
         {
             id = p.PaxId,
             firstName = p.FirstName,
             lastName = p.LastName,
-            gender = Attr("Gender"),
+            gender = Attr(p, "Gender"),
             emailAddress = p.Email,
             zipCode = p.Addresses.FirstOrDefault()?["zip"]?.ToString(),
             mobilePhone = p.Phones.FirstOrDefault()?.Phone,
             dobDate = dob?.Date,
             dobData = dob?.Data,
-            authorizeSms = Attr("Authorize_SMS") ?? "false"
-        }, new System.Text.Json.JsonSerializerOptions(System.Text.Json.JsonSerializerDefaults.Web) { DefaultIgnoreCondition = System.Text.Json.Serialization.JsonIgnoreCondition.WhenWritingNull });
+            authorizeSms = Attr(p, "Authorize_SMS") ?? "false"
+        }, new System.Text.Json.JsonSerializerOptions(Web) { DefaultIgnoreCondition = System.Text.Json.Serialization.JsonIgnoreCondition.WhenWritingNull });
     }
+
+    /// <summary>The data of the participant's attribute of that name, or null.</summary>
+    static string Attr(Participant p, string name) => p.Attributes.FirstOrDefault(a => a.Name == name)?.Data;
+
+    static string Text(JsonNode node) => node?.ToString()?.Trim() ?? "";
+
+    static bool WeakPassword(string password)
+        => password.Length < 10 || !password.Any(char.IsUpper) || !password.Any(char.IsLower) || !password.Any(char.IsDigit) || password.All(char.IsLetterOrDigit);
+
+    const string PasswordRule = "The password needs at least 10 characters, an uppercase and a lowercase letter, a number and a special character.";
 }

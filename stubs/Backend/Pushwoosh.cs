@@ -1,5 +1,5 @@
 // Pushwoosh API stand-in (/pushwoosh): the devices and users registered, each user's inbox and the
-// messages' read and deleted statuses, events and tags, as the app's PushwooshService posts them
+// messages' read and deleted statuses and the events, as the app's PushwooshService posts them
 // ({"request": {...}}, answered {status_code, status_message, response}; 210 is an argument error).
 // POST /pushwoosh/campaign stands in for a campaign: {email or userId, title, text, link, days}
 // puts a message in that participant's inbox.
@@ -10,11 +10,8 @@ namespace TalroNor.Backend;
 public class PushDevice
 {
     public string Hwid { get; set; }
-    public string Application { get; set; }
     public string PushToken { get; set; }
-    public int DeviceType { get; set; }
     public string UserId { get; set; }
-    public long FirstInstall { get; set; }
 }
 
 public class PushMessage
@@ -52,27 +49,18 @@ public static partial class Server
             if (user == null)
                 return Push(210, "userId or a registered hwid is required");
             var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            var count = int.TryParse(Field(r, "count"), out var c) && c > 0 ? c : int.MaxValue;
             lock (store)
-            {
-                var mine = store.PushMessages.Where(m => m.UserId == user && m.Expires > now).OrderByDescending(m => m.Order).ToList();
-                var shown = mine.Where(m => m.Status != 3).ToList();
-                var count = int.TryParse(Field(r, "count"), out var c) && c > 0 ? c : shown.Count;
-                // last_code is the newest message the device has seen; what came after it is new.
-                var seen = mine.FirstOrDefault(m => m.Code == Field(r, "last_code"))?.Order ?? 0;
                 return Push(200, "OK", new
                 {
-                    messages = shown.Take(count).Select(m => new
+                    messages = store.PushMessages.Where(m => m.UserId == user && m.Expires > now && m.Status != 3).OrderByDescending(m => m.Order).Take(count).Select(m => new
                     {
                         inbox_id = m.Code, rt = m.Expires.ToString(), send_date = m.SendDate.ToString(), order = m.Order.ToString("D12"),
                         title = m.Title, text = m.Text, action_type = m.Link == null ? 0 : 1,
                         action_params = m.Link == null ? "{}" : new JsonObject { ["rm"] = m.Link }.ToJsonString(),
                         image = "", status = m.Status, hash = m.Hash
-                    }),
-                    next = shown.Count > count ? shown[count - 1].Code : "",
-                    deleted = mine.Where(m => m.Status == 3).Select(m => m.Code),
-                    new_inbox = shown.Count(m => m.Order > seen && m.Status == 1)
+                    }).ToList()
                 });
-            }
         });
         app.MapPost("/pushwoosh/inboxStatus", (JsonObject body) =>
         {
@@ -99,25 +87,19 @@ public static partial class Server
                 return Push(210, "event and userId or hwid are required");
             lock (store) store.PushEvents.Add($"{who}: {Field(r, "event")} {r["attributes"]?.ToJsonString() ?? "{}"}");
             store.Save();
-            return Push(200, "OK", new { code = Guid.NewGuid().ToString("N")[..16] });
-        });
-        app.MapPost("/pushwoosh/getTags", (JsonObject body) =>
-        {
-            var device = Device(store, Field(Request(body), "hwid"));
-            return device == null ? Push(210, "device not found")
-                : Push(200, "OK", new { result = new Dictionary<string, string> { ["hwid"] = device.Hwid, ["userId"] = device.UserId ?? "", ["First Install"] = device.FirstInstall.ToString() } });
+            return Push(200, "OK");
         });
         app.MapPost("/pushwoosh/campaign", (JsonObject body) =>
         {
-            var user = Field(body, "userId") ?? store.ByEmail(Field(body, "email"))?.PaxId.ToString();
-            if (user == null || !store.Participants.Any(p => p.PaxId.ToString() == user))
+            var p = long.TryParse(Field(body, "userId"), out var id) ? store.ById(id) : store.ByEmail(Field(body, "email"));
+            if (p == null)
                 return Results.Json(new { error = "no such participant" }, statusCode: 404);
             if (string.IsNullOrWhiteSpace(Field(body, "text")))
                 return Results.Json(new { error = "text is required" }, statusCode: 400);
             var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             var message = new PushMessage
             {
-                Code = Guid.NewGuid().ToString("N")[..12], UserId = user, Title = Field(body, "title") ?? "", Text = Field(body, "text"),
+                Code = Guid.NewGuid().ToString("N")[..12], UserId = p.PaxId.ToString(), Title = Field(body, "title") ?? "", Text = Field(body, "text"),
                 Link = Field(body, "link"), SendDate = now, Expires = now + 86400L * (int.TryParse(Field(body, "days"), out var d) ? d : 30),
                 Hash = Guid.NewGuid().ToString("N")[..8]
             };
@@ -153,10 +135,8 @@ public static partial class Server
         {
             var device = Device(store, hwid);
             if (device == null)
-                store.PushDevices.Add(device = new PushDevice { Hwid = hwid, FirstInstall = DateTimeOffset.UtcNow.ToUnixTimeSeconds() });
-            device.Application = Field(r, "application") ?? device.Application;
+                store.PushDevices.Add(device = new PushDevice { Hwid = hwid });
             device.PushToken = Field(r, "push_token") ?? device.PushToken;
-            device.DeviceType = int.TryParse(Field(r, "device_type"), out var type) ? type : device.DeviceType;
             device.UserId = Field(r, "userId") ?? device.UserId;
         }
         store.Save();

@@ -91,9 +91,7 @@ public static partial class Server
             {
                 int n = size ?? 100, at = Math.Max(1, page ?? 1);
                 var all = p.Certificates.OrderByDescending(c => c.ExpirationDate).ToList();
-                var items = all.Skip((at - 1) * n).Take(n).Select(c => Rewards.Json(p, c)).ToList();
-                var pages = (all.Count + n - 1) / n;
-                return Results.Json(new { pageNum = at, pageSize = n, totalPages = pages, firstPage = at == 1, lastPage = at >= pages, totalItems = all.Count, itemCount = items.Count, orderBys = new[] { new { property = "expirationDate", ascending = false } }, items });
+                return Results.Json(new { totalItems = all.Count, items = all.Skip((at - 1) * n).Take(n).Select(Rewards.Json) });
             }));
 
         app.MapGet("/api/rest/participants/{paxId}/certificates-total", (HttpRequest r, string paxId) =>
@@ -137,12 +135,12 @@ public static partial class Server
 
         const string activities = "/api/rest/patients/{paxId}/activities/";
         app.MapGet(activities + "point-redemptions", (HttpRequest r, string paxId, [FromQuery(Name = "activity-date")] DateTime day) =>
-            OwnRewards(r, store, paxId, p => Results.Json(p.Certificates.Where(c => c.PointsRedeemed > 0 && c.IssuedDate == day.Date).Select(c => Rewards.Json(p, c)))));
+            OwnRewards(r, store, paxId, p => Results.Json(p.Certificates.Where(c => c.PointsRedeemed > 0 && c.IssuedDate == day.Date).Select(Rewards.Json))));
         app.MapGet(activities + "bonus-awards", (HttpRequest r, string paxId, [FromQuery(Name = "activity-date")] DateTime day) =>
             OwnRewards(r, store, paxId, p => Results.Json(p.Bonuses.Where(b => b.Date == day.Date)
                 .Select(b => new { description = b.Description, amount = b.Amount, expirationDate = Rewards.Day(b.Date.AddYears(1)) }))));
         app.MapGet(activities + "certificate-purchases", (HttpRequest r, string paxId, [FromQuery(Name = "activity-date")] DateTime day) =>
-            OwnRewards(r, store, paxId, p => Results.Json(p.Certificates.Where(c => c.PurchaseToken != null && c.IssuedDate == day.Date).Select(c => Rewards.Json(p, c)))));
+            OwnRewards(r, store, paxId, p => Results.Json(p.Certificates.Where(c => c.PurchaseToken != null && c.IssuedDate == day.Date).Select(Rewards.Json))));
 
         app.MapGet("/api/rest/certificates/available-for-purchase", (HttpRequest r) =>
             Auth(r, store) == null ? NotSignedIn() : Results.Json(Rewards.OnSale()));
@@ -170,20 +168,14 @@ public static partial class Server
                 return Results.Json(purchase.Token);
             }));
 
-        app.MapPost("/api/rest/certificates/cancel-purchase/{token}", (HttpRequest r, string token) =>
+        app.MapPost("/api/rest/certificates/cancel-purchase/{token}", (HttpRequest r, string token) => Own(r, store, "~", p =>
         {
-            var p = Auth(r, store);
-            if (p == null) return NotSignedIn();
-            lock (store)
-            {
-                var purchase = store.Purchases.FirstOrDefault(x => x.Token == token && x.PaxId == p.PaxId);
-                if (purchase == null) return Errors(404, ("purchaseToken", "NOT_FOUND", "There is no such purchase."));
-                if (purchase.Status == "PAID") return Errors(400, ("purchaseToken", "ALREADY_PAID", "This purchase is already paid."));
-                purchase.Status = "CANCELLED";
-            }
-            store.Save();
+            var purchase = store.Purchases.FirstOrDefault(x => x.Token == token && x.PaxId == p.PaxId);
+            if (purchase == null) return Errors(404, ("purchaseToken", "NOT_FOUND", "There is no such purchase."));
+            if (purchase.Status == "PAID") return Errors(400, ("purchaseToken", "ALREADY_PAID", "This purchase is already paid."));
+            purchase.Status = "CANCELLED";
             return Results.Json("CANCELLED");
-        });
+        }));
 
         // The portal's checkout page; it sends a paid purchase on to the success page, which completes it in the app.
         app.MapGet("/data/iframe.html", (string url) => Rewards.Checkout(store, url, null));
@@ -199,7 +191,7 @@ public static partial class Server
             lock (store)
             {
                 var purchase = store.Purchases.FirstOrDefault(x => x.Token == token);
-                var p = store.Participants.FirstOrDefault(x => x.PaxId == purchase?.PaxId);
+                var p = store.ById(purchase?.PaxId);
                 if (p == null) return Errors(404, ("purchaseToken", "NOT_FOUND", "There is no such purchase."));
                 if (purchase.Status != "PENDING") return Errors(409, ("purchaseToken", purchase.Status, "This purchase is " + purchase.Status.ToLowerInvariant() + "."));
                 if (purchase.Items.GroupBy(i => i.CertificateCategoryId).Any(g => g.Sum(i => i.Quantity) > Rewards.Left(p, g.Key)))
@@ -224,21 +216,9 @@ public static partial class Server
         });
     }
 
-    /// <summary>Runs the action, under the store's lock, for the signed-in participant named in the path; saves after.</summary>
+    /// <summary>Own, with the participant's rewards seeded first.</summary>
     static IResult OwnRewards(HttpRequest r, Store store, string paxId, Func<Participant, IResult> action)
-    {
-        var p = Auth(r, store);
-        if (p == null) return NotSignedIn();
-        if (paxId != p.PaxId.ToString()) return Errors(403, ("paxId", "FORBIDDEN", "You can only see your own rewards."));
-        IResult result;
-        lock (store)
-        {
-            SeedRewards(store, p);
-            result = action(p);
-        }
-        store.Save();
-        return result;
-    }
+        => Own(r, store, paxId, p => { SeedRewards(store, p); return action(p); });
 
     /// <summary>On first use (call under lock): the certificates the participant's treatments' promotions
     /// awarded, and the certificates and bonuses rewards.json seeds for the participant's e-mail.</summary>
@@ -264,6 +244,7 @@ public static partial class Server
             });
         foreach (var b in seed?["bonuses"]?.AsArray() ?? new JsonArray())
             p.Bonuses.Add(new Bonus { Date = DateTime.Today.AddDays(-(int)b["daysAgo"]), Description = (string)b["description"], Amount = (int)b["amount"] });
+        store.Save();
     }
 
     static IEnumerable<ActivityHeader> ActivityRewards(Store store, Participant p)
@@ -298,12 +279,12 @@ static class Rewards
 
     internal static bool Active(Certificate c) => c.Status == "ACTIVE" && c.ExpirationDate >= DateTime.Today;
 
-    internal static object Json(Participant p, Certificate c) => new
+    internal static object Json(Certificate c) => new
     {
-        id = c.Id, issuedToPaxId = p.PaxId, code = c.Code, categoryId = c.CategoryId, categoryCode = c.CategoryCode,
+        id = c.Id, code = c.Code, categoryCode = c.CategoryCode,
         description = c.Description, issuedDate = Day(c.IssuedDate), activationDate = Day(c.IssuedDate), expirationDate = Day(c.ExpirationDate),
         amount = Money(c.Amount), status = c.Status == "ACTIVE" && !Active(c) ? "INACTIVE" : c.Status, multipleVariantsExist = false, name = c.Name,
-        purchasePrice = (int)Math.Round(c.PurchaseToken != null ? c.PurchasePrice : c.PointsRedeemed), transferable = false, certificateCategoryType = c.Type
+        purchasePrice = (int)Math.Round(c.PurchaseToken != null ? c.PurchasePrice : c.PointsRedeemed), certificateCategoryType = c.Type
     };
 
     /// <summary>An amount with two decimals (25.00): the app reads certificate amounts as double.</summary>

@@ -64,12 +64,7 @@ public static partial class Server
     static object Place(string name, string type, JsonNode[] points) => new
     {
         formatted_address = name + ", USA",
-        geometry = new
-        {
-            location = new { lat = Math.Round(points.Average(p => (double)p["lat"]), 6), lng = Math.Round(points.Average(p => (double)p["lng"]), 6) },
-            location_type = "APPROXIMATE"
-        },
-        place_id = type + ":" + Words(name).Replace(' ', '-'),
+        geometry = new { location = new { lat = Math.Round(points.Average(p => (double)p["lat"]), 6), lng = Math.Round(points.Average(p => (double)p["lng"]), 6) } },
         types = new[] { type }
     };
 

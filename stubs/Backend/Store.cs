@@ -52,7 +52,12 @@ public partial class Store
 
     public Participant ByToken(string token)
     {
-        lock (this) return token != null && Tokens.TryGetValue(token, out var id) ? Participants.FirstOrDefault(p => p.PaxId == id) : null;
+        lock (this) return token != null && Tokens.TryGetValue(token, out var id) ? ById(id) : null;
+    }
+
+    public Participant ById(long? id)
+    {
+        lock (this) return Participants.FirstOrDefault(p => p.PaxId == id);
     }
 
     public Participant ByEmail(string email)

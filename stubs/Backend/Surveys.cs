@@ -11,7 +11,7 @@ namespace TalroNor.Backend;
 public record SurveyChoice(int Id, string Text, bool Selected, bool UserSelected, string UserResponse);
 public record SurveyQuestion(int Id, string QuestionTypeCode, string Text, int RequiredAnswers, int MaxAnswers, List<SurveyChoice> Answers);
 public record SurveySection(int Id, string Name, bool ShowName, List<SurveyQuestion> Questions);
-public record SurveyTest(int Id, string Name, string Description, string TypeCode, DateTime FromDate, DateTime ThruDate, int Points, string Group, List<SurveySection> Sections);
+public record SurveyTest(int Id, string Name, string Description, DateTime FromDate, DateTime ThruDate, int Points, string Group, List<SurveySection> Sections);
 
 /// <summary>A participant's attempt at a survey: IN_PROGRESS until submitted (COMPLETE); Answers maps
 /// each chosen answer to its typed response ("" for a choice).</summary>
@@ -50,8 +50,7 @@ public static partial class Server
                 .Where(t => testResultStatusTypeCode == null ? t.result != "COMPLETE" && Open(p, t.s) : t.result != null && (testResultStatusTypeCode == "ALL" || t.result == testResultStatusTypeCode))
                 .Select(t => new
                 {
-                    t.s.Id, attemptId = t.a?.Id ?? 0, t.s.TypeCode, t.s.Name, t.s.Description, canResume = false, t.s.FromDate, t.s.ThruDate, t.a?.TakenDate, t.a?.CompletionDate,
-                    numberQuestions = t.s.Sections.Sum(x => x.Questions.Count), statusTypeCode = "ACTIVE", testResultStatusTypeCode = t.result
+                    t.s.Id, attemptId = t.a?.Id ?? 0, t.s.Name, t.s.Description, t.s.FromDate, t.s.ThruDate, t.a?.TakenDate, t.a?.CompletionDate, testResultStatusTypeCode = t.result
                 }))));
 
         app.MapGet(tests + "/{surveyId:int}", (HttpRequest r, string paxId, int surveyId) => Own(r, store, paxId, p =>
@@ -116,11 +115,10 @@ public static partial class Server
     /// <summary>The survey as the app reads it (TestDTO), the attempt's answers marked.</summary>
     static object Test(SurveyTest s, SurveyAttempt a) => new
     {
-        s.Id, attemptId = a.Id, testTypeCode = s.TypeCode, s.Name, s.Description, s.FromDate, s.ThruDate, canResume = false, maxAttempts = 1,
-        numberOfQuestions = s.Sections.Sum(x => x.Questions.Count), statusTypeCode = "ACTIVE", testResultStatusTypeCode = a.Status, takenDate = a.TakenDate, a.CompletionDate,
+        s.Id, attemptId = a.Id, s.Name, s.Description, s.FromDate, s.ThruDate, testResultStatusTypeCode = a.Status, takenDate = a.TakenDate, a.CompletionDate,
         sections = s.Sections.Select(x => new
         {
-            x.Id, x.Name, x.ShowName, numberOfQuestions = x.Questions.Count,
+            x.Id, x.Name, x.ShowName,
             questions = x.Questions.Select(q => q with { Answers = q.Answers.Select(c => a.Answers.TryGetValue(c.Id, out var text)
                 ? c with { Selected = true, UserSelected = true, UserResponse = text } : c).ToList() })
         })

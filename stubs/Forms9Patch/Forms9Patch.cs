@@ -36,7 +36,7 @@ namespace Forms9Patch
     public enum PointerDirection { Left = 1, Up = 2 }
 
     // A bubble pointing at its target. IsVisible = true shows it on the popup stack over the page
-    // (PageOverlayColor behind it); a tap on the background closes it and sets IsVisible false.
+    // (PageOverlayColor behind it); IsVisible turns false when it leaves the stack.
     public class BubblePopup : ContentView
     {
         readonly PopupPage page = new PopupPage { CloseWhenBackgroundIsClicked = true };

@@ -6,8 +6,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Threading.Tasks;
-using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
@@ -90,7 +88,6 @@ namespace TalroNor.Host
                     tap.SendTapped(view);
                     return null;
                 }
-                if (e is Button b2) { b2.SendClicked(); return null; }
             }
             return target + " does not respond to a tap";
         }

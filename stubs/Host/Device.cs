@@ -86,19 +86,43 @@ namespace TalroNor.Host
             if (Directory.Exists(temp)) Directory.Delete(temp, true);
         }
 
-        // The host's photos count as upright (as the camera and gallery stand-ins say), so turning
-        // them by their orientation leaves them as they are.
         public Stream ChangeOrientation(Stream stream)
         {
             var copy = new MemoryStream();
             stream.CopyTo(copy);
-            copy.Position = 0;
-            return copy;
+            return new MemoryStream(Upright(copy.ToArray()));
         }
 
-        public Stream ChangeOrientation(string path) => GetStreamFromPath(path);
+        public Stream ChangeOrientation(string path) => new MemoryStream(ChangeOrientationAndroid(path));
 
-        public byte[] ChangeOrientationAndroid(string path) => File.ReadAllBytes(path);
+        public byte[] ChangeOrientationAndroid(string path) => Upright(File.ReadAllBytes(path));
+
+        /// <summary>The photo turned upright as its EXIF orientation says (one already upright is
+        /// returned as it is).</summary>
+        private static byte[] Upright(byte[] photo)
+        {
+            using (var codec = SKCodec.Create(new MemoryStream(photo)))
+            {
+                var origin = codec?.EncodedOrigin ?? SKEncodedOrigin.TopLeft;
+                if (origin == SKEncodedOrigin.TopLeft) return photo;
+                using (var bitmap = SKBitmap.Decode(codec))
+                {
+                    float w = bitmap.Width, h = bitmap.Height;
+                    var turned = origin >= SKEncodedOrigin.LeftTop;
+                    // Where each origin's pixel (x, y) goes, from TopRight (a mirror) to LeftBottom (a quarter turn left).
+                    var matrix = new[] { new SKMatrix(-1, 0, w, 0, 1, 0, 0, 0, 1), new SKMatrix(-1, 0, w, 0, -1, h, 0, 0, 1), new SKMatrix(1, 0, 0, 0, -1, h, 0, 0, 1),
+                        new SKMatrix(0, 1, 0, 1, 0, 0, 0, 0, 1), new SKMatrix(0, -1, h, 1, 0, 0, 0, 0, 1), new SKMatrix(0, -1, h, -1, 0, w, 0, 0, 1),
+                        new SKMatrix(0, 1, 0, -1, 0, w, 0, 0, 1) }[(int)origin - 2];
+                    using (var upright = new SKBitmap(turned ? bitmap.Height : bitmap.Width, turned ? bitmap.Width : bitmap.Height))
+                    using (var canvas = new SKCanvas(upright))
+                    {
+                        canvas.SetMatrix(matrix);
+                        canvas.DrawBitmap(bitmap, 0, 0);
+                        using (var data = upright.Encode(codec.EncodedFormat, 90)) return data.ToArray();
+                    }
+                }
+            }
+        }
 
         public byte[] ResizeImage(byte[] imageData, int width, int height)
         {

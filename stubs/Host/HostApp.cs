@@ -1,13 +1,11 @@
 // The Android head's part, played on this machine: it sets Xamarin.Forms' platform services, points
-// the outside hosts at the backend stand-in, creates the App with the platform's initializer and
-// sends it Start; then it delivers one command at a time and shows the screen.
+// the outside hosts at the backend stand-in, creates the App and sends it Start; then it delivers
+// one command at a time and shows the screen.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Prism;
-using Prism.Ioc;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -25,12 +23,6 @@ namespace TalroNor.Host
 
         private readonly List<string> _deviceLines = new List<string>();
         private List<Page> _shown = new List<Page>();
-
-        /// <summary>What the platform registers: the device services only a platform head implements.</summary>
-        private class PlatformInitializer : IPlatformInitializer
-        {
-            public void RegisterTypes(IContainerRegistry containerRegistry) { }
-        }
 
         public static HostApp Start(string backendUrl, string deviceFolder = null)
         {
@@ -74,7 +66,7 @@ namespace TalroNor.Host
             var baseline = host.Ui.Outstanding;
             host.Ui.Invoke(() =>
             {
-                host.App = new App(new PlatformInitializer());
+                host.App = new App();
                 host.App.SendStart();
             });
             host.Settle(baseline);
@@ -136,7 +128,6 @@ namespace TalroNor.Host
                 _deviceLines.Clear();
             }
             if (error != null) output.AppendLine("! " + error);
-            Screen.Loading = Acr.UserDialogs.UserDialogs.Instance.LoadingTitle;
             Ui.Invoke(() => output.Append(Screen.Render()));
             return output.ToString();
         }

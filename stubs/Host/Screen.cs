@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
-using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -19,7 +18,6 @@ namespace TalroNor.Host
         public readonly List<AlertArguments> Alerts = new List<AlertArguments>();
         public readonly List<ActionSheetArguments> Sheets = new List<ActionSheetArguments>();
         public readonly List<string> Toasts = new List<string>();
-        public string Loading;
 
         /// <summary>Item views made from list templates, kept per list and item.</summary>
         private readonly Dictionary<object, Dictionary<object, View>> _itemViews = new Dictionary<object, Dictionary<object, View>>();
@@ -76,7 +74,7 @@ namespace TalroNor.Host
             var page = VisiblePage();
             if (page != null) RenderPage(sb, "Page", page);
             foreach (var popup in PopupNavigation.Instance.PopupStack) RenderPage(sb, "Popup", popup);
-            if (Loading != null) sb.AppendLine($"== Loading \"{Loading}\"");
+            if (Acr.UserDialogs.UserDialogs.Instance.LoadingTitle is string loading) sb.AppendLine($"== Loading \"{loading}\"");
             foreach (var toast in Toasts) sb.AppendLine($"== Toast: {Flat(toast)}");
             Toasts.Clear();
             foreach (var a in Alerts)
@@ -170,7 +168,6 @@ namespace TalroNor.Host
             }
         }
 
-        /// <summary>A toggle's state and label: switches, check boxes (any IsChecked view), radio buttons.</summary>
         /// <summary>A toggle's state, label (its x:Name or text, else the path its state is bound
         /// to) and that path, which tells apart radio buttons that share a text.</summary>
         public static (bool on, string label, string path)? IsToggle(Element e)
@@ -275,7 +272,5 @@ namespace TalroNor.Host
             foreach (var child in Children(root))
                 foreach (var e in Elements(child)) yield return e;
         }
-
-        public void Forget() => _itemViews.Clear();
     }
 }

@@ -22,11 +22,7 @@ namespace Microsoft.AppCenter
             lock (started)
             {
                 if (service != null && !started.Contains(service)) return;
-                var dir = Environment.GetEnvironmentVariable("TALRONOR_DEVICE");
-                if (string.IsNullOrEmpty(dir))
-                    dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".talronor-device");
-                Directory.CreateDirectory(dir);
-                File.AppendAllText(Path.Combine(dir, "events.log"),
+                File.AppendAllText(Path.Combine(Xamarin.Essentials.Platform.DeviceFolder, "events.log"),
                     DateTime.UtcNow.ToString("o") + " " + line.Replace("\r", " ").Replace("\n", " ") + Environment.NewLine);
             }
         }

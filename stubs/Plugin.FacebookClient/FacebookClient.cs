@@ -8,8 +8,8 @@ namespace Plugin.FacebookClient
         public static FacebookClientImplementation Current { get; } = new FacebookClientImplementation();
     }
 
-    // Sign-in through Facebook is not done here yet: the user closes the login window, so a
-    // request for user data ends Canceled and no token is active.
+    // The app signs in to Facebook in the browser; this native client has no session on the
+    // device, so a request for user data ends Canceled and no token is active.
     public class FacebookClientImplementation
     {
         public string ActiveToken { get; private set; }

@@ -1,5 +1,4 @@
 // Stand-in for Plugin.Fingerprint (CrossFingerprint and its types): the sensor answers as the host's <device>/host/finger says.
-using System;
 using System.IO;
 using System.Threading.Tasks;
 using Plugin.Fingerprint.Abstractions;
@@ -19,10 +18,7 @@ namespace Plugin.Fingerprint
         // The answer is consumed; with none, no matching finger was laid on the sensor.
         public Task<FingerprintAuthenticationResult> AuthenticateAsync(AuthenticationRequestConfiguration config)
         {
-            var dir = Environment.GetEnvironmentVariable("TALRONOR_DEVICE");
-            if (string.IsNullOrEmpty(dir))
-                dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".talronor-device");
-            var file = Path.Combine(dir, "host", "finger");
+            var file = Path.Combine(Xamarin.Essentials.Platform.DeviceFolder, "host", "finger");
             var ok = File.Exists(file) && File.ReadAllText(file).Trim() == "yes";
             if (File.Exists(file)) File.Delete(file);
             return Task.FromResult(new FingerprintAuthenticationResult

@@ -37,16 +37,7 @@ namespace Plugin.Media
         public Task<MediaFile> PickPhotoAsync(PickMediaOptions options) =>
             Task.FromResult(Store(Path.Combine("Pictures", "temp"), null, options.PhotoSize, options.MaxWidthHeight, 100));
 
-        static string Device
-        {
-            get
-            {
-                var dir = Environment.GetEnvironmentVariable("TALRONOR_DEVICE");
-                if (string.IsNullOrEmpty(dir))
-                    dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".talronor-device");
-                return Directory.CreateDirectory(dir).FullName;
-            }
-        }
+        static string Device => Xamarin.Essentials.Platform.DeviceFolder;
 
         static MediaFile Store(string folder, string name, PhotoSize size, int? maxWidthHeight, int quality)
         {

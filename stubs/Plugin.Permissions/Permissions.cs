@@ -1,5 +1,4 @@
 // Stand-in for Plugin.Permissions (CrossPermissions, Permission, PermissionStatus): grants kept in <device>/permissions.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -16,16 +15,7 @@ namespace Plugin.Permissions
     // <device>/permissions holds one granted permission a line.
     public class PermissionsImplementation
     {
-        static string StateFile
-        {
-            get
-            {
-                var dir = Environment.GetEnvironmentVariable("TALRONOR_DEVICE");
-                if (string.IsNullOrEmpty(dir))
-                    dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".talronor-device");
-                return Path.Combine(Directory.CreateDirectory(dir).FullName, "permissions");
-            }
-        }
+        static string StateFile => Path.Combine(Xamarin.Essentials.Platform.DeviceFolder, "permissions");
 
         static HashSet<string> Granted() =>
             new HashSet<string>(File.Exists(StateFile) ? File.ReadAllLines(StateFile) : new string[0]);

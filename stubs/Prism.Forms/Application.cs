@@ -26,13 +26,11 @@ namespace Prism
             PageNavigationService.Container = _container;
             ViewModelLocationProvider.SetDefaultViewModelFactory(CreateViewModel);
             ModalPopped += (s, e) => PageNavigationService.OnBack(e.Modal);
-            _container.RegisterInstance(typeof(IContainerProvider), _container);
             _container.RegisterSingleton(typeof(IEventAggregator), typeof(EventAggregator));
             _container.RegisterSingleton(typeof(IPageDialogService), typeof(PageDialogService));
             _container.Register(typeof(INavigationService), typeof(PageNavigationService));
             _platformInitializer?.RegisterTypes(_container);
             RegisterTypes(_container);
-            _container.FinalizeExtension();
             NavigationService = new PageNavigationService();
             OnInitialized();
         }
@@ -70,10 +68,6 @@ namespace Prism.Ioc
         }
 
         public static void RegisterForNavigation(this IContainerRegistry registry, Type viewType, string name)
-        {
-            name = name ?? viewType.Name;
-            PageNavigationRegistry.Register(name, viewType);
-            registry.Register(typeof(object), viewType, name);
-        }
+            => PageNavigationRegistry.Register(name ?? viewType.Name, viewType);
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Prism.Forms' page navigation: navigation by URI ("/A" resets the root, "A/B" pushes
-// both, "../" goes back first, "?key=value" adds parameters), NavigationPage, modal pages, flyout and
-// tabbed pages, and the view-model lifecycle calls (Initialize, OnNavigatedTo/From, Destroy,
+// both, "?key=value" adds parameters), NavigationPage, modal pages, flyout and tabbed pages, and the view-model lifecycle calls (Initialize, OnNavigatedTo/From, Destroy,
 // OnAppearing/OnDisappearing, IsActive).
 using System;
 using System.Collections.Generic;
@@ -27,7 +26,6 @@ namespace Prism.Navigation
     internal class NavigationResult : INavigationResult
     {
         public bool Success { get; set; }
-        public Exception Exception { get; set; }
     }
 
     public class PageNavigationService : INavigationService
@@ -75,20 +73,13 @@ namespace Prism.Navigation
                 if (name.StartsWith("/"))
                     await NavigateAbsolute(segments, parameters);
                 else
-                {
-                    while (segments.Count > 0 && segments[0] == "..")
-                    {
-                        segments.RemoveAt(0);
-                        if (!(await GoBackAsync()).Success) throw new InvalidOperationException("Cannot go back from " + Current);
-                    }
                     await NavigateFrom(Current, segments, parameters, useModalNavigation);
-                }
                 return new NavigationResult { Success = true };
             }
             catch (Exception ex)
             {
                 NavigationFailed?.Invoke(name, ex);
-                return new NavigationResult { Exception = ex };
+                return new NavigationResult();
             }
         }
 
@@ -109,8 +100,8 @@ namespace Prism.Navigation
             var type = PageNavigationRegistry.GetPageType(name) ?? throw new KeyNotFoundException($"No page is registered for navigation under '{name}'.");
             var page = (Page)Container.Resolve(type);
             Configure(page);
-            if (page is TabbedPage tabs && parameters.TryGetValue("selectedTab", out string selected))
-                SelectChild(tabs, selected);
+            if (page is TabbedPage tabs && parameters.TryGetValue("selectedTab", out string selected) && FindChild(tabs, selected) is Page tab)
+                tabs.CurrentPage = tab;
             return page;
         }
 
@@ -196,7 +187,7 @@ namespace Prism.Navigation
             var previousShown = previous == null ? null : PageUtilities.GetCurrentPage(previous);
             var root = CreatePage(segments[0], ParametersFor(segments[0], parameters));
             await Initialize(root, ParametersFor(segments[0], parameters));
-            // What goes inside the new root (a flyout's detail, a navigation page's root, a tab) is
+            // What goes inside the new root (a flyout's detail, a navigation page's root) is
             // put in place before the root is shown; the rest is pushed from it afterwards.
             var composed = new List<(Page page, INavigationParameters parameters)> { (root, ParametersFor(segments[0], parameters)) };
             var rest = segments.Skip(1).ToList();
@@ -222,9 +213,8 @@ namespace Prism.Navigation
 
         private static bool _resetting;
 
-        /// <summary>Puts the page of the segment inside a container page: as a flyout's detail, as
-        /// the root of an empty navigation page, or by selecting the tab of that name; null when the
-        /// page is not a container that can take it.</summary>
+        /// <summary>Puts the page of the segment inside a container page: as a flyout's detail or as
+        /// the root of an empty navigation page; null when the page is not a container that can take it.</summary>
         private static async Task<Page> Compose(Page container, string segment, INavigationParameters parameters)
         {
             var segmentParameters = ParametersFor(segment, parameters);
@@ -241,27 +231,9 @@ namespace Prism.Navigation
                     await Initialize(first, segmentParameters);
                     await nav.PushAsync(first);
                     return first;
-                case TabbedPage tabs when FindChild(tabs, NameOf(segment)) is Page tab:
-                    tabs.CurrentPage = tab;
-                    return tab;
                 default:
                     return null;
             }
-        }
-
-        /// <summary>Places the remaining segments after a page just shown: into a flyout's detail,
-        /// a navigation page's stack, a tab, or pushed from it.</summary>
-        private async Task Continue(Page page, List<string> segments, INavigationParameters parameters)
-        {
-            if (segments.Count == 0) return;
-            var child = await Compose(page, segments[0], parameters);
-            if (child != null)
-            {
-                NavigatedTo(child, ParametersFor(segments[0], parameters));
-                await Continue(child, segments.Skip(1).ToList(), parameters);
-            }
-            else
-                await NavigateFrom(page is NavigationPage nav && nav.CurrentPage != null ? nav.CurrentPage : page, segments, parameters, page is NavigationPage ? false : (bool?)null);
         }
 
         private async Task NavigateFrom(Page from, List<string> segments, INavigationParameters parameters, bool? useModalNavigation)
@@ -270,19 +242,16 @@ namespace Prism.Navigation
             var segment = segments[0];
             var segmentParameters = ParametersFor(segment, parameters);
             var container = from is NavigationPage n0 ? n0 : NavigationPageOf(from);
-            if (container == null && from is NavigationPage empty) container = empty;
             var page = CreatePage(segment, segmentParameters);
             await Initialize(page, segmentParameters);
-            var shownBefore = from == null ? null : PageUtilities.GetCurrentPage(App.MainPage);
-            if (App.MainPage == null)
-                App.MainPage = page;
-            else if (container != null && useModalNavigation != true)
+            var shownBefore = PageUtilities.GetCurrentPage(App.MainPage);
+            if (container != null && useModalNavigation != true)
                 await container.PushAsync(page);
             else
                 await Modal.PushModalAsync(page);
             NavigatedFrom(shownBefore, segmentParameters);
             NavigatedTo(page, segmentParameters);
-            await Continue(page, segments.Skip(1).ToList(), parameters);
+            await NavigateFrom(page, segments.Skip(1).ToList(), parameters, null);
         }
 
         private static NavigationPage NavigationPageOf(Page page)
@@ -302,25 +271,18 @@ namespace Prism.Navigation
                 return type != null && (type.Name == name || PageNavigationRegistry.GetNames(type).Contains(name));
             });
 
-        private static void SelectChild(TabbedPage tabs, string name)
-        {
-            var child = FindChild(tabs, name);
-            if (child != null) tabs.CurrentPage = child;
-        }
-
-        internal async Task<INavigationResult> SelectTab(string name, INavigationParameters parameters)
+        internal INavigationResult SelectTab(string name, INavigationParameters parameters)
         {
             Element e = _owner?.Invoke() ?? Current;
             while (e != null && !(e is TabbedPage)) e = e.Parent;
             var tabs = e as TabbedPage ?? Shown(App.MainPage).OfType<TabbedPage>().LastOrDefault();
             var tab = tabs == null ? null : FindChild(tabs, name);
-            if (tab == null) return new NavigationResult { Exception = new KeyNotFoundException("No tab named " + name) };
+            if (tab == null) return new NavigationResult();
             var before = tabs.CurrentPage;
             if (before == tab) return new NavigationResult { Success = true };
             tabs.CurrentPage = tab;
             NavigatedFrom(before, parameters);
             NavigatedTo(tab, parameters);
-            await Task.CompletedTask;
             return new NavigationResult { Success = true };
         }
 
@@ -338,13 +300,13 @@ namespace Prism.Navigation
                 else if (Modal.ModalStack.Count > 0)
                     await Modal.PopModalAsync();
                 else
-                    return new NavigationResult { Exception = new InvalidOperationException("There is no page to go back to.") };
+                    return new NavigationResult();
                 return new NavigationResult { Success = true };
             }
             catch (Exception ex)
             {
                 NavigationFailed?.Invoke("GoBack", ex);
-                return new NavigationResult { Exception = ex };
+                return new NavigationResult();
             }
             finally { _backParameters = null; }
         }

@@ -76,7 +76,6 @@ namespace Prism.Navigation
     public interface INavigationResult
     {
         bool Success { get; }
-        Exception Exception { get; }
     }
 
     public interface INavigatedAware

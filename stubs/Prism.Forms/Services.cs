@@ -2,7 +2,6 @@
 // and popup navigation extensions (Prism.Navigation.TabbedPages, Prism.Plugin.Popups).
 using System.Linq;
 using System.Threading.Tasks;
-using Prism.Navigation;
 using Xamarin.Forms;
 
 namespace Prism.Services
@@ -53,7 +52,7 @@ namespace Prism.Navigation.TabbedPages
     public static class TabbedNavigationExtensions
     {
         public static Task<INavigationResult> SelectTabAsync(this INavigationService navigationService, string name, INavigationParameters parameters = null)
-            => ((PageNavigationService)navigationService).SelectTab(name, parameters ?? new NavigationParameters());
+            => Task.FromResult(((PageNavigationService)navigationService).SelectTab(name, parameters ?? new NavigationParameters()));
     }
 }
 

@@ -19,19 +19,10 @@ namespace Prism.Unity
     {
         public IUnityContainer Instance { get; } = new UnityContainer();
 
-        public void FinalizeExtension() { }
-
         public object Resolve(Type type) => Instance.Resolve(type);
-        public object Resolve(Type type, string name) => Instance.Resolve(type, name);
 
         public object Resolve(Type type, params (Type Type, object Instance)[] parameters)
             => Instance.Resolve(type, parameters.Select(p => (ResolverOverride)new DependencyOverride(p.Type, p.Instance)).ToArray());
-
-        public IContainerRegistry RegisterInstance(Type type, object instance)
-        {
-            Instance.RegisterInstance(type, instance);
-            return this;
-        }
 
         public IContainerRegistry RegisterSingleton(Type from, Type to)
         {
@@ -44,13 +35,5 @@ namespace Prism.Unity
             Instance.RegisterType(from, to);
             return this;
         }
-
-        public IContainerRegistry Register(Type from, Type to, string name)
-        {
-            Instance.RegisterType(from, to, name);
-            return this;
-        }
-
-        public bool IsRegistered(Type type) => Instance.IsRegistered(type);
     }
 }

@@ -12,7 +12,6 @@ namespace Prism.Commands
     public abstract class DelegateCommandBase : ICommand
     {
         private readonly SynchronizationContext _context = SynchronizationContext.Current;
-        private readonly List<PropertyObserver> _observers = new List<PropertyObserver>();
 
         public event EventHandler CanExecuteChanged;
 
@@ -31,8 +30,14 @@ namespace Prism.Commands
         protected abstract bool CanExecute(object parameter);
         protected abstract void Execute(object parameter);
 
+        // The observer lives as long as the observed object holds its handler.
         protected void Observe(LambdaExpression expression)
-            => _observers.Add(new PropertyObserver(expression.Body, RaiseCanExecuteChanged));
+        {
+            var path = new List<MemberExpression>();
+            for (var m = expression.Body as MemberExpression; m != null; m = m.Expression as MemberExpression) path.Insert(0, m);
+            if ((path[0].Expression as ConstantExpression)?.Value is INotifyPropertyChanged owner)
+                new PropertyObserver(owner, path, 0, RaiseCanExecuteChanged);
+        }
     }
 
     public class DelegateCommand : DelegateCommandBase
@@ -87,12 +92,6 @@ namespace Prism.Commands
 
         private static T Cast(object parameter) => parameter == null ? default : (T)parameter;
 
-        public DelegateCommand<T> ObservesProperty<TType>(Expression<Func<TType>> propertyExpression)
-        {
-            Observe(propertyExpression);
-            return this;
-        }
-
         public DelegateCommand<T> ObservesCanExecute(Expression<Func<bool>> canExecuteExpression)
         {
             var compiled = canExecuteExpression.Compile();
@@ -103,93 +102,46 @@ namespace Prism.Commands
     }
 
     /// <summary>
-    /// Watches every property along a member path such as () => Password.IsValid (or the
-    /// properties a boolean expression reads) and calls back when any of them changes;
-    /// re-subscribes inner objects when an outer property is replaced.
+    /// Watches every property along a member path such as () => Password.IsValid and calls back
+    /// when any of them changes; re-subscribes inner objects when an outer property is replaced.
     /// </summary>
     internal class PropertyObserver
     {
+        private readonly INotifyPropertyChanged _source;
+        private readonly List<MemberExpression> _path;
+        private readonly int _index;
         private readonly Action _onChanged;
-        private readonly List<Node> _roots = new List<Node>();
+        private PropertyObserver _child;
 
-        public PropertyObserver(Expression body, Action onChanged)
+        public PropertyObserver(INotifyPropertyChanged source, List<MemberExpression> path, int index, Action onChanged)
         {
-            _onChanged = onChanged;
-            Collect(body);
+            _source = source; _path = path; _index = index; _onChanged = onChanged;
+            _source.PropertyChanged += OnPropertyChanged;
+            Attach();
         }
 
-        private void Collect(Expression expression)
+        private string Name => _path[_index].Member.Name;
+
+        private void Attach()
         {
-            switch (expression)
-            {
-                case MemberExpression member when member.Member is PropertyInfo:
-                    var path = new List<MemberExpression>();
-                    Expression current = member;
-                    while (current is MemberExpression m && m.Member is PropertyInfo) { path.Insert(0, m); current = m.Expression; }
-                    var owner = Evaluate(current);
-                    if (owner is INotifyPropertyChanged npc) _roots.Add(new Node(npc, path, 0, _onChanged));
-                    break;
-                case MemberExpression field:
-                    break;
-                case UnaryExpression unary: Collect(unary.Operand); break;
-                case BinaryExpression binary: Collect(binary.Left); Collect(binary.Right); break;
-                case MethodCallExpression call:
-                    if (call.Object != null) Collect(call.Object);
-                    foreach (var a in call.Arguments) Collect(a);
-                    break;
-                case ConditionalExpression c: Collect(c.Test); Collect(c.IfTrue); Collect(c.IfFalse); break;
-            }
+            _child?.Detach();
+            _child = null;
+            if (_index + 1 >= _path.Count) return;
+            var value = ((PropertyInfo)_path[_index].Member).GetValue(_source);
+            if (value is INotifyPropertyChanged npc) _child = new PropertyObserver(npc, _path, _index + 1, _onChanged);
         }
 
-        private static object Evaluate(Expression expression)
+        private void Detach()
         {
-            switch (expression)
-            {
-                case null: return null;
-                case ConstantExpression c: return c.Value;
-                case MemberExpression m when m.Member is FieldInfo f: return f.GetValue(Evaluate(m.Expression));
-                default: return Expression.Lambda(expression).Compile().DynamicInvoke();
-            }
+            _source.PropertyChanged -= OnPropertyChanged;
+            _child?.Detach();
         }
 
-        private class Node
+        private void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            private readonly INotifyPropertyChanged _source;
-            private readonly List<MemberExpression> _path;
-            private readonly int _index;
-            private readonly Action _onChanged;
-            private Node _child;
-
-            public Node(INotifyPropertyChanged source, List<MemberExpression> path, int index, Action onChanged)
-            {
-                _source = source; _path = path; _index = index; _onChanged = onChanged;
-                _source.PropertyChanged += OnPropertyChanged;
-                Attach();
-            }
-
-            private string Name => _path[_index].Member.Name;
-
-            private void Attach()
-            {
-                _child?.Detach();
-                _child = null;
-                if (_index + 1 >= _path.Count) return;
-                var value = ((PropertyInfo)_path[_index].Member).GetValue(_source);
-                if (value is INotifyPropertyChanged npc) _child = new Node(npc, _path, _index + 1, _onChanged);
-            }
-
-            private void Detach()
-            {
-                _source.PropertyChanged -= OnPropertyChanged;
-                _child?.Detach();
-            }
-
-            private void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
-            {
-                if (!string.IsNullOrEmpty(e.PropertyName) && e.PropertyName != Name) return;
-                Attach();
-                _onChanged();
-            }
+            if (!string.IsNullOrEmpty(e.PropertyName) && e.PropertyName != Name) return;
+            Attach();
+            _onChanged();
         }
     }
 }

@@ -12,17 +12,7 @@ namespace Pushwoosh
     {
         public static PushManager Instance { get; } = new PushManager();
 
-        static string Device
-        {
-            get
-            {
-                var dir = Environment.GetEnvironmentVariable("TALRONOR_DEVICE");
-                if (string.IsNullOrEmpty(dir))
-                    dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".talronor-device");
-                Directory.CreateDirectory(dir);
-                return dir;
-            }
-        }
+        static string Device => Xamarin.Essentials.Platform.DeviceFolder;
 
         static string StateFile => Path.Combine(Device, "pushwoosh");
 

@@ -5,32 +5,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Animations;
-using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 
 namespace Rg.Plugins.Popup.Enums
 {
-    public enum MoveAnimationOptions { Center, Left, Right, Top, Bottom }
-}
-
-namespace Rg.Plugins.Popup.Contracts
-{
-    public interface IPopupNavigation
-    {
-        IReadOnlyList<PopupPage> PopupStack { get; }
-        Task PushAsync(PopupPage page, bool animate = true);
-        Task PopAsync(bool animate = true);
-        Task PopAllAsync(bool animate = true);
-        Task RemovePageAsync(PopupPage page, bool animate = true);
-    }
+    public enum MoveAnimationOptions { Bottom }
 }
 
 namespace Rg.Plugins.Popup.Animations
 {
-    public interface IPopupAnimation { }
-
-    public class ScaleAnimation : IPopupAnimation
+    public class ScaleAnimation
     {
         public Enums.MoveAnimationOptions PositionIn { get; set; }
         public Enums.MoveAnimationOptions PositionOut { get; set; }
@@ -57,7 +42,7 @@ namespace Rg.Plugins.Popup.Pages
             set => SetValue(CloseWhenBackgroundIsClickedProperty, value);
         }
 
-        public IPopupAnimation Animation { get; set; }
+        public ScaleAnimation Animation { get; set; }
 
         protected virtual void OnAppearingAnimationBegin() { }
         protected virtual void OnAppearingAnimationEnd() { }
@@ -68,12 +53,6 @@ namespace Rg.Plugins.Popup.Pages
         protected virtual Task OnDisappearingAnimationBeginAsync() => Task.CompletedTask;
         protected virtual Task OnDisappearingAnimationEndAsync() => Task.CompletedTask;
         protected virtual bool OnBackgroundClicked() => CloseWhenBackgroundIsClicked;
-
-        /// <summary>A tap outside the popup's content: closes it when the page allows.</summary>
-        public async Task SendBackgroundClick()
-        {
-            if (OnBackgroundClicked()) await Services.PopupNavigation.Instance.RemovePageAsync(this);
-        }
 
         internal async Task Show()
         {
@@ -97,10 +76,9 @@ namespace Rg.Plugins.Popup.Pages
 
 namespace Rg.Plugins.Popup.Services
 {
-    public class PopupNavigation : IPopupNavigation
+    public class PopupNavigation
     {
-        private static readonly Lazy<IPopupNavigation> Lazy = new Lazy<IPopupNavigation>(() => new PopupNavigation());
-        public static IPopupNavigation Instance => Lazy.Value;
+        public static PopupNavigation Instance { get; } = new PopupNavigation();
 
         private readonly List<PopupPage> _stack = new List<PopupPage>();
         public IReadOnlyList<PopupPage> PopupStack => _stack.ToList();

@@ -7,8 +7,6 @@ namespace SQLiteNetExtensions.Attributes
     // here copies it into the named text property.
     public class TextBlobAttribute : IgnoreAttribute
     {
-        public TextBlobAttribute(string textProperty) => TextProperty = textProperty;
-
-        public string TextProperty { get; }
+        public TextBlobAttribute(string textProperty) { }
     }
 }

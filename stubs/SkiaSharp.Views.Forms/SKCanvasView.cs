@@ -6,20 +6,12 @@ namespace SkiaSharp.Views.Forms
 {
     public class SKCanvasView : View
     {
+        // A platform view would raise it to paint; the host draws no canvas.
         public event EventHandler<SKPaintSurfaceEventArgs> PaintSurface;
-
-        // A platform view would repaint and raise PaintSurface; the host draws no canvas.
-        public void InvalidateSurface() { }
     }
 
     public class SKPaintSurfaceEventArgs : EventArgs
     {
-        public SKPaintSurfaceEventArgs(SKSurface surface, SKImageInfo info)
-        {
-            Surface = surface;
-            Info = info;
-        }
-
         public SKSurface Surface { get; }
         public SKImageInfo Info { get; }
     }

@@ -1,7 +1,6 @@
 // Stand-in for Xamarin.Auth (Authenticator, OAuth2Authenticator, Account, AuthenticatorCompletedEventArgs, OAuthLoginPresenter).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;

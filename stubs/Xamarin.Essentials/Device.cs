@@ -7,18 +7,10 @@ using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
 {
-    public readonly struct DevicePlatform : IEquatable<DevicePlatform>
+    public sealed class DevicePlatform
     {
-        private readonly string _name;
-        private DevicePlatform(string name) { _name = name; }
-        public static DevicePlatform Android { get; } = new DevicePlatform("Android");
-        public static DevicePlatform iOS { get; } = new DevicePlatform("iOS");
-        public bool Equals(DevicePlatform other) => _name == other._name;
-        public override bool Equals(object obj) => obj is DevicePlatform p && Equals(p);
-        public override int GetHashCode() => _name?.GetHashCode() ?? 0;
-        public override string ToString() => _name;
-        public static bool operator ==(DevicePlatform a, DevicePlatform b) => a.Equals(b);
-        public static bool operator !=(DevicePlatform a, DevicePlatform b) => !a.Equals(b);
+        public static DevicePlatform Android { get; } = new DevicePlatform();
+        public static DevicePlatform iOS { get; } = new DevicePlatform();
     }
 
     public static class DeviceInfo
@@ -77,8 +69,8 @@ namespace Xamarin.Essentials
     public class Location
     {
         public Location(double latitude, double longitude) { Latitude = latitude; Longitude = longitude; }
-        public double Latitude { get; set; }
-        public double Longitude { get; set; }
+        public double Latitude { get; }
+        public double Longitude { get; }
     }
 
     public class FeatureNotSupportedException : NotSupportedException
@@ -102,7 +94,7 @@ namespace Xamarin.Essentials
         }
     }
 
-    public enum PermissionStatus { Unknown, Denied, Disabled, Granted, Restricted }
+    public enum PermissionStatus { Unknown, Granted }
 
     public class WebAuthenticatorResult
     {

@@ -1,5 +1,4 @@
 // Stand-in for Xamarin.Essentials' SecureStorage, Preferences and VersionTracking, kept in the device folder.
-using System.Linq;
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
@@ -32,30 +31,24 @@ namespace Xamarin.Essentials
         private static readonly Platform.Store Store = new Platform.Store("preferences.json");
 
         public static void Set(string key, bool value) => Store.Change(m => m[key] = value.ToString());
-        public static void Set(string key, string value) => Store.Change(m => m[key] = value);
 
         public static bool Get(string key, bool defaultValue)
             => Store.Load().TryGetValue(key, out var v) && bool.TryParse(v, out var b) ? b : defaultValue;
-
-        public static string Get(string key, string defaultValue)
-            => Store.Load().TryGetValue(key, out var v) ? v : defaultValue;
     }
 
     public static class VersionTracking
     {
         private static readonly Platform.Store Store = new Platform.Store("versions.json");
-        private static bool? _firstEver, _firstForBuild;
-
-        /// <summary>Records this launch's build; the answers describe the state before it.</summary>
+        /// <summary>Records this launch's build (Platform.Init); the answers describe the state before it.</summary>
         internal static void Track()
         {
             var seen = Store.Load();
-            _firstEver = seen.Count == 0;
-            _firstForBuild = !seen.Keys.Contains(Platform.Build);
+            IsFirstLaunchEver = seen.Count == 0;
+            IsFirstLaunchForCurrentBuild = !seen.ContainsKey(Platform.Build);
             Store.Change(m => m[Platform.Build] = Platform.Version);
         }
 
-        public static bool IsFirstLaunchEver { get { if (_firstEver == null) Track(); return _firstEver.Value; } }
-        public static bool IsFirstLaunchForCurrentBuild { get { if (_firstForBuild == null) Track(); return _firstForBuild.Value; } }
+        public static bool IsFirstLaunchEver { get; private set; }
+        public static bool IsFirstLaunchForCurrentBuild { get; private set; }
     }
 }

@@ -12,7 +12,6 @@ namespace Xamarin.Forms.Skeleton
         public static readonly BindableProperty AnimationProperty = BindableProperty.CreateAttached("Animation", typeof(DefaultAnimation), typeof(Skeleton), null);
 
         public static bool GetIsBusy(BindableObject b) => (bool)b.GetValue(IsBusyProperty);
-        public static void SetIsBusy(BindableObject b, bool value) => b.SetValue(IsBusyProperty, value);
         public static Color GetBackgroundColor(BindableObject b) => (Color)b.GetValue(BackgroundColorProperty);
         public static void SetBackgroundColor(BindableObject b, Color value) => b.SetValue(BackgroundColorProperty, value);
         public static DefaultAnimation GetAnimation(BindableObject b) => (DefaultAnimation)b.GetValue(AnimationProperty);

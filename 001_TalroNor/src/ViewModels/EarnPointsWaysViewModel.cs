@@ -45,7 +45,7 @@ namespace TalroNor.ViewModels
         public int SpacingReferAFriend => 10;
         public int SpacingScheduleTreatmentsSection => 10;
 
-        /// <summary>The partner skincare table: what is spent and the points it earns.</summary>
+        /// <summary>The partner skincare table (spend = points): page copy, as no service or content entry holds it.</summary>
         public string AlastinSpend1 => "$100";
         public string AlastinSpend2 => "$200";
         public string AlastinSpend3 => "$300";

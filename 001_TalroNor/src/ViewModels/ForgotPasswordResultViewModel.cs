@@ -1,6 +1,5 @@
 using Prism.Commands;
 using Prism.Navigation;
-using TalroNor.Interfaces;
 
 namespace TalroNor.ViewModels
 {
@@ -9,10 +8,10 @@ namespace TalroNor.ViewModels
     {
         public DelegateCommand BackToSignInCommand { get; }
 
-        public ForgotPasswordResultViewModel(INavigationService navigationService, IAppNavigationService appNavigationService)
+        public ForgotPasswordResultViewModel(INavigationService navigationService)
             : base(navigationService)
         {
-            BackToSignInCommand = new DelegateCommand(async () => await RunSafe(appNavigationService.NavigateTo(NavigationService, "/Login")));
+            BackToSignInCommand = new DelegateCommand(async () => await RunSafe(NavToPath("/Login")));
         }
     }
 }

@@ -17,7 +17,6 @@ namespace TalroNor.ViewModels
     public class ForgotPasswordViewModel : ViewModelBase
     {
         private readonly IEnrollmentService _enrollmentService;
-        private readonly IAppNavigationService _appNavigationService;
         private readonly IPopupMessageService _popupMessageService;
 
         public ValidatableObject<string> Email { get; } = new ValidatableObject<string>(string.Empty);
@@ -25,16 +24,15 @@ namespace TalroNor.ViewModels
         public DelegateCommand BackToSignInCommand { get; }
 
         public ForgotPasswordViewModel(INavigationService navigationService, IPageDialogService pageDialogService,
-            IEnrollmentService enrollmentService, IAppNavigationService appNavigationService, IPopupMessageService popupMessageService)
+            IEnrollmentService enrollmentService, IPopupMessageService popupMessageService)
             : base(navigationService, pageDialogService)
         {
             _enrollmentService = enrollmentService;
-            _appNavigationService = appNavigationService;
             _popupMessageService = popupMessageService;
             Email.Validations.Add(new IsNotNullOrEmptyRule<string> { ValidationMessage = Strings.ISVALIDEMAILADDRESS });
             Email.Validations.Add(new IsValidEmailAddress<string> { ValidationMessage = Strings.ISVALIDEMAILADDRESS });
             SubmitCommand = new DelegateCommand(async () => await RunSafe(Submit())).ObservesCanExecute(() => ViewModelBaseAllowTap);
-            BackToSignInCommand = new DelegateCommand(async () => await RunSafe(_appNavigationService.NavigateTo(NavigationService, "/Login")));
+            BackToSignInCommand = new DelegateCommand(async () => await RunSafe(NavToPath("/Login")));
         }
 
         /// <summary>ForgotPasswordCallFor answers an empty text when the request failed.</summary>
@@ -45,7 +43,7 @@ namespace TalroNor.ViewModels
             if (string.IsNullOrEmpty(await _enrollmentService.ForgotPasswordCallFor(Email.Value.Trim())))
                 await _popupMessageService.WarningMessage(TextResources.GenericError);
             else
-                await _appNavigationService.NavigateTo(NavigationService, "ForgotPasswordResult");
+                await NavToPath("ForgotPasswordResult");
         }
     }
 }

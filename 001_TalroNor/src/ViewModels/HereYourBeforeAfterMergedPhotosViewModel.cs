@@ -20,7 +20,6 @@ namespace TalroNor.ViewModels
     public class HereYourBeforeAfterMergedPhotosViewModel : TreatmentResultsViewModel
     {
         private readonly PictureService _pictureService;
-        private readonly IAppNavigationService _appNavigationService;
         private readonly IAppLoggerService _appLoggerService;
         private string _myBeforePhoto;
         private string _myAfterPhoto;
@@ -45,12 +44,10 @@ namespace TalroNor.ViewModels
             IEventAggregator eventAggregator,
             IGalleryService galleryService,
             PictureService pictureService,
-            IAppNavigationService appNavigationService,
             IAppLoggerService appLoggerService)
             : base(navigationService, pageDialogService, eventAggregator, galleryService)
         {
             _pictureService = pictureService;
-            _appNavigationService = appNavigationService;
             _appLoggerService = appLoggerService;
             SaveMergedPhotoCommand = new DelegateCommand(async () => await RunSafe(SaveMergedPhoto())).ObservesCanExecute(() => ViewModelBaseAllowTap);
             // The page below keeps its choices when it is told a modal closed.
@@ -79,7 +76,7 @@ namespace TalroNor.ViewModels
         {
             await _pictureService.MergePictures(MyBeforePhoto, MyAfterPhoto, MyTreatmentDate, await GetPaxId());
             _appLoggerService.AddEvent(CustomEvents.SaveBAPhoto);
-            await _appNavigationService.NavigateTo(NavigationService, "/HamburguerMenu/TabNavigator?selectedTab=GalleryPage");
+            await NavToPath("/HamburguerMenu/TabNavigator?selectedTab=GalleryPage");
         }
     }
 }

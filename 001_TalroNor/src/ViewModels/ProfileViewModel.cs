@@ -182,6 +182,7 @@ namespace TalroNor.ViewModels
             _authenticationService = authenticationService;
             _popupMessageService = popupMessageService;
             _appLoggerService = appLoggerService;
+            Title = TextResources.Profile;
             _myProfileService.PropertyChanged += (s, e) =>
             {
                 if (e.PropertyName == nameof(IMyProfileService.MyHCPPracticeName))
@@ -206,12 +207,6 @@ namespace TalroNor.ViewModels
             SaveCommunicationsPreferencesCommand = new DelegateCommand(async () => await RunSafe(SaveCommunicationPreferences()));
             CancelComunicationPreferencesCommand = new DelegateCommand(() => ShowPreferences(_savedPreferences));
             _savedInfo = NewPersonalInformation();
-        }
-
-        public override string Title
-        {
-            get => TextResources.Profile;
-            set => base.Title = value;
         }
 
         public override Thickness ContentPadding => new Thickness(0);

@@ -28,7 +28,6 @@ namespace TalroNor.ViewModels
     {
         private readonly IGalleryService _galleryService;
         private readonly IPictureService _pictureService;
-        private readonly IAppNavigationService _appNavigationService;
         private readonly IAppLoggerService _appLoggerService;
         private readonly IFileService _fileService;
         private string _beforeImageSelected;
@@ -105,13 +104,11 @@ namespace TalroNor.ViewModels
             IEventAggregator eventAggregator,
             IGalleryService galleryService,
             IPictureService pictureService,
-            IAppNavigationService appNavigationService,
             IAppLoggerService appLoggerService)
             : base(navigationService, pageDialogService, eventAggregator)
         {
             _galleryService = galleryService;
             _pictureService = pictureService;
-            _appNavigationService = appNavigationService;
             _appLoggerService = appLoggerService;
             _fileService = DependencyService.Get<IFileService>();
             LoadDataCurreItemsSkipCommand = new DelegateCommand(async () => await RunSafe(LoadItems()));
@@ -124,12 +121,11 @@ namespace TalroNor.ViewModels
             DeleteBeforeImageCommand = new DelegateCommand(() => DeleteImage(BeforeImageSelected));
             DeleteAfterImageCommand = new DelegateCommand(() => DeleteImage(AfterImageSelected));
             CreateBeforeAfterGoCommand = new DelegateCommand(async () => await RunSafe(CreateBeforeAfter())).ObservesCanExecute(() => ViewModelBaseAllowTap);
-            GoBackToGalleryMainPageCommand = new DelegateCommand(async () => await RunSafe(
-                _appNavigationService.NavigateTo(NavigationService, "/HamburguerMenu/TabNavigator?selectedTab=GalleryPage"))).ObservesCanExecute(() => ViewModelBaseAllowTap);
+            GoBackToGalleryMainPageCommand = new DelegateCommand(async () => await RunSafe(NavToPath("/HamburguerMenu/TabNavigator?selectedTab=GalleryPage"))).ObservesCanExecute(() => ViewModelBaseAllowTap);
         }
 
         /// <summary>The folder of a treatment date's after photos, named as SelectTreatmentDateViewModel names it.</summary>
-        public static string AfterFolder(string date)
+        private static string AfterFolder(string date)
         {
             DateTime.TryParseExact(date, "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime td);
             return $"After{td.Month}{td.Day}{td.Year}{td.Hour}{td.Minute}{td.Second}";
@@ -191,7 +187,7 @@ namespace TalroNor.ViewModels
         private async Task CreateBeforeAfter()
         {
             if (!IsButtonPressAvailable) return;
-            await _appNavigationService.NavigateTo(NavigationService, "HereYourBeforeAfterMergedPhotosContent", new Dictionary<string, object>
+            await NavToPath("HereYourBeforeAfterMergedPhotosContent", new NavigationParameters
             {
                 { "MyBeforePhoto", BeforeImageSelected },
                 { "MyAfterPhoto", AfterImageSelected },

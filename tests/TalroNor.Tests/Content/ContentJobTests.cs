@@ -10,7 +10,7 @@ using Xamarin.Essentials;
 using Xunit;
 using ZalteRio.Exceptions;
 using ZalteRio.Interfaces;
-using Jobs = TalroNor.Tests.SignIn.SignInJobTests;
+using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Content
 {
@@ -26,24 +26,18 @@ namespace TalroNor.Tests.Content
                 $"{{\"email\":\"{p.Email}\",\"title\":\"{title}\",\"text\":\"{title} text\",\"link\":{(link == null ? "null" : $"\"{link}\"")}}}",
                 Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
 
-        private static HostApp Reopen(HostApp phone)
-        {
-            phone.Stop();
-            return HostApp.Start(phone.BackendUrl, phone.DeviceFolder);
-        }
-
         private static string Items(string screen) => string.Join("\n", screen.Split('\n').Where(l => l.StartsWith("Item: ")));
 
         [Fact]
         public void A_posted_message_shows_unread_in_the_inbox_reading_clears_the_badge_and_a_deleted_one_stays_hidden()
         {
-            var p = Jobs.Member();
+            var p = Member();
             var phone = Phone.Open();
             try
             {
                 Post(phone, p, "New terms", "https://www.loyalty.example/terms-and-conditions");
                 Post(phone, p, "Spring offer");
-                Jobs.SignIn(phone, p, "tap SIGN IN");
+                SignInAs(phone, p, "tap SIGN IN");
                 Assert.Contains("Item: Inbox | 2", phone.Run("tap ToggleMenuCommand"));
                 var inbox = phone.Run("select Inbox");
                 Assert.Contains("Label: Inbox\nLabel: 2\nItem: ● | Spring offer | Spring offer text | Delete\nItem: ● | New terms |", inbox);
@@ -54,28 +48,9 @@ namespace TalroNor.Tests.Content
                 Assert.Equal(new[] { 3, 2 }, Phone.Server.PushMessages.Where(m => m.UserId == p.PaxId.ToString()).OrderByDescending(m => m.Order).Select(m => m.Status));
 
                 phone = Reopen(phone);
-                Jobs.SignIn(phone, p, "tap SIGN IN");
+                SignInAs(phone, p, "tap SIGN IN");
                 Assert.Contains("Item: Inbox\n", phone.Run("tap ToggleMenuCommand"));
                 Assert.Equal("Item: New terms | New terms text | Delete", Items(phone.Run("select Inbox")));
-            }
-            finally { phone.Stop(); }
-        }
-
-        [Fact]
-        public void After_a_code_sign_in_the_device_and_the_participant_are_registered_for_push()
-        {
-            var p = Jobs.Member();
-            var phone = Phone.Open();
-            try
-            {
-                Jobs.Run(phone, "tap SIGN IN", "tap Sign in without a password", "type Email address " + p.Email, "tap Submit",
-                    "toggle Text a code to ***-***-0142", "tap Send");
-                var code = System.Text.RegularExpressions.Regex.Match(Phone.Server.Outbox.Last(), @"code is (\d{6})").Groups[1].Value;
-                for (var i = 0; i < 6; i++) phone.Run($"type CodeEntry{i + 1} {code[i]}");
-                Assert.Contains("== Page Home", phone.Run("tap Sign in"));
-                var device = Phone.Server.PushDevices.Single(d => d.UserId == p.PaxId.ToString());
-                Assert.Equal((device.Hwid, device.PushToken), (Pushwoosh.PushManager.Instance.HardwareId, SecureStorage.GetAsync("PushToken").Result));
-                Assert.Equal(device.PushToken, SecureStorage.GetAsync("PushTokenUser").Result);
             }
             finally { phone.Stop(); }
         }
@@ -86,7 +61,7 @@ namespace TalroNor.Tests.Content
             var phone = Phone.Open();
             try
             {
-                Jobs.SignIn(phone, Jobs.Member(), "tap SIGN IN");
+                SignInAs(phone, Member(), "tap SIGN IN");
                 string Open(string item) { phone.Run("tap ToggleMenuCommand"); phone.Run("select " + item); return phone.Run("show"); }
 
                 Assert.Equal(8, Items(Open("FAQ")).Split('\n').Length);
@@ -121,7 +96,7 @@ namespace TalroNor.Tests.Content
             var phone = Phone.Open();
             try
             {
-                Jobs.SignIn(phone, Jobs.Member(), "tap SIGN IN");
+                SignInAs(phone, Member(), "tap SIGN IN");
                 phone.Ui.Invoke(() => phone.App.Container.Resolve<INavigationService>().NavigateAsync("HIWPage", null, true));
                 phone.Ui.WaitIdle();
                 var hiw = phone.Run("show");
@@ -136,7 +111,7 @@ namespace TalroNor.Tests.Content
         [InlineData("5", false)]
         public void The_rate_prompt_appears_on_the_sign_in_count_the_remote_config_sets_once_the_app_opens_are_reached(string opens, bool prompted)
         {
-            var p = Jobs.Member();
+            var p = Member();
             var phone = Phone.Open();
             try
             {
@@ -147,7 +122,7 @@ namespace TalroNor.Tests.Content
                 for (var i = 0; i < 3; i++)
                 {
                     if (i > 0) phone = Reopen(phone);
-                    rated[i] = Jobs.SignIn(phone, p, "tap SIGN IN").Contains(">> Rate: ");
+                    rated[i] = SignInAs(phone, p, "tap SIGN IN").Contains(">> Rate: ");
                 }
                 Assert.Equal(new[] { false, prompted, false }, rated);
             }

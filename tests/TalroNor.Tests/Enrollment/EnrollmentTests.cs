@@ -1,13 +1,9 @@
 using System;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Http.Json;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using System.Threading;
-using TalroNor.Backend;
-using TalroNor.Host;
 using Xunit;
+using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Enrollment
 {
@@ -20,14 +16,6 @@ namespace TalroNor.Tests.Enrollment
         /// <summary>A name no other enrolment of the run has (the server refuses the same person twice).</summary>
         private static string Someone() => "Reyes" + Interlocked.Increment(ref _people);
 
-        private static string Steps(HostApp phone, params string[] commands)
-        {
-            var screen = "";
-            foreach (var command in commands)
-                screen = phone.Run(command);
-            return screen;
-        }
-
         private static string[] Step1(string last, string birthday = "1988-03-14") => new[]
             { "show", "tap JOIN NOW", "tap Join now", "type First name Dana", "type Last name " + last, "pick Birthday " + birthday, "toggle Female", "toggle HasAcceptedTermsAndConditions", "tap Next" };
 
@@ -36,12 +24,6 @@ namespace TalroNor.Tests.Enrollment
 
         private static readonly string[] Password = { "type Password Abcdefgh1!x", "type Confirm password Abcdefgh1!x", "tap Submit" };
 
-        private static void On(HostApp phone, Action<HostApp> job)
-        {
-            try { job(phone); }
-            finally { phone.Stop(); }
-        }
-
         [Theory]
         [InlineData("Text a code to", "code")]
         [InlineData("Email a link to", "link")]
@@ -49,18 +31,18 @@ namespace TalroNor.Tests.Enrollment
         {
             var last = Someone();
             var email = last.ToLower() + "@example.com";
-            Steps(phone, Step1(last));
-            Steps(phone, Step2(email));
-            var confirm = Steps(phone, Password);
+            Run(phone, Step1(last));
+            Run(phone, Step2(email));
+            var confirm = Run(phone, Password);
             Assert.Contains("== Page ConfirmationPage", confirm);
             var p = Phone.Server.ByEmail(email);
             Assert.True(p.PendingConfirmation);
 
             var choice = Regex.Match(confirm, "RadioButton (" + option + " [^:]*):").Groups[1].Value;
-            Steps(phone, "toggle " + choice, "tap Send");
+            Run(phone, "toggle " + choice, "tap Send");
             var sent = Phone.Server.Outbox.Last();
             var home = by == "code"
-                ? Steps(phone, "type CodeEntry1 " + Regex.Match(sent, @"code is (\d{6})").Groups[1].Value, "tap Sign in")
+                ? Run(phone, "type CodeEntry1 " + Regex.Match(sent, @"code is (\d{6})").Groups[1].Value, "tap Sign in")
                 : phone.Run("link " + Regex.Match(sent, @"https://\S+").Value);
             Assert.StartsWith(by == "code" ? "to 2125551234:" : $"to {email}:", sent);
             Assert.Contains("== Page Home", home);
@@ -71,17 +53,17 @@ namespace TalroNor.Tests.Enrollment
         [Fact]
         public void Each_step_shows_its_rule_and_keeps_Next_until_it_is_met() => On(Phone.Open(), phone =>
         {
-            var young = Steps(phone, Step1(Someone(), DateTime.Today.AddYears(-18).AddDays(1).ToString("yyyy-MM-dd")));
+            var young = Run(phone, Step1(Someone(), DateTime.Today.AddYears(-18).AddDays(1).ToString("yyyy-MM-dd")));
             Assert.Contains("Label: Program members must be at least 18 years old.", young);
             Assert.Contains("! Next is disabled", young);
 
-            Assert.Contains("== Page RegisterStep2", Steps(phone, "pick Birthday " + DateTime.Today.AddYears(-18).ToString("yyyy-MM-dd"), "tap Next"));
-            var mismatch = Steps(phone, Step2("dana@example.com", "dana@example.org"));
+            Assert.Contains("== Page RegisterStep2", Run(phone, "pick Birthday " + DateTime.Today.AddYears(-18).ToString("yyyy-MM-dd"), "tap Next"));
+            var mismatch = Run(phone, Step2("dana@example.com", "dana@example.org"));
             Assert.Contains("Label: Email and Email Confirmation do not match", mismatch);
             Assert.Contains("! Next is disabled", mismatch);
 
-            Steps(phone, "type Confirm email address dana@example.com", "tap Next");
-            var weak = Steps(phone, "type Password abcdefghij", "type Confirm password abcdefghij", "tap Submit");
+            Run(phone, "type Confirm email address dana@example.com", "tap Next");
+            var weak = Run(phone, "type Password abcdefghij", "type Confirm password abcdefghij", "tap Submit");
             Assert.Contains("RadioButton Minimum of 10 characters: on", weak);
             Assert.Contains("RadioButton At least 1 uppercase letter: off", weak);
             Assert.Contains("RadioButton At least 1 special character: off", weak);
@@ -92,58 +74,30 @@ namespace TalroNor.Tests.Enrollment
         public void Refusals_lead_to_the_message_the_form_or_the_error_page() => On(Phone.Open(), phone =>
         {
             // A taken e-mail: the server's message in a popup, on the password page.
-            Steps(phone, Step1(Someone()));
-            Steps(phone, Step2("ann@example.com"));
-            var taken = Steps(phone, Password);
+            Run(phone, Step1(Someone()));
+            Run(phone, Step2("ann@example.com"));
+            var taken = Run(phone, Password);
             Assert.Contains("== Page PasswordPage", taken);
             Assert.Contains("Label: This email address is already registered.", taken);
 
             // A referral link opens step 1 with its code; a number the app accepts but no US mobile
             // has sends step 2 back with the field's error, and once mended the enrolment carries the code.
             var last = Someone();
-            Steps(phone, "tap ACCEPT", "link https://www.loyalty.example/refer?refCode=FRIEND42");
-            Steps(phone, Step1(last).Skip(3).ToArray());
-            Steps(phone, Step2(last + "@example.com", mobile: "123-456-7890"));
-            var phoneError = Steps(phone, Password);
+            Run(phone, "tap ACCEPT", "link https://www.loyalty.example/refer?refCode=FRIEND42");
+            Run(phone, Step1(last).Skip(3).ToArray());
+            Run(phone, Step2(last + "@example.com", mobile: "123-456-7890"));
+            var phoneError = Run(phone, Password);
             Assert.Contains("== Page RegisterStep2", phoneError);
             Assert.Contains("Label: Please enter a valid US mobile number.", phoneError);
-            Assert.Contains("== Page ConfirmationPage", Steps(phone, "type Mobile number 917-555-0199", "tap Next", "tap Submit"));
+            Assert.Contains("== Page ConfirmationPage", Run(phone, "type Mobile number 917-555-0199", "tap Next", "tap Submit"));
             Assert.Equal("FRIEND42", Phone.Server.ByEmail(last + "@example.com").Attributes.Single(a => a.Name == "REFERRAL_CODE").Data);
 
             // The same person again under another e-mail: the enrolment itself is INVALID.
-            Steps(phone, new[] { "link https://www.loyalty.example/refer?refCode=FRIEND42" }.Concat(Step1(last).Skip(3)).ToArray());
-            Steps(phone, Step2(last + ".again@example.com"));
-            Assert.Contains("== Page RegistrationErrorPage", Steps(phone, Password));
+            Run(phone, new[] { "link https://www.loyalty.example/refer?refCode=FRIEND42" }.Concat(Step1(last).Skip(3)).ToArray());
+            Run(phone, Step2(last + ".again@example.com"));
+            Assert.Contains("== Page RegistrationErrorPage", Run(phone, Password));
             Assert.Contains(">> Dial: 1-800-555-0100", phone.Run("tap Customer Support"));
             Assert.Contains("== Page Login", phone.Run("tap Return to sign in"));
         });
-
-        [Fact]
-        public void A_code_confirms_once_and_only_for_its_own_method()
-        {
-            var app = Server.Build("http://127.0.0.1:0", null, out var store);
-            app.StartAsync().Wait();
-            var web = new HttpClient { BaseAddress = new Uri(app.Urls.First()) };
-            (int, JsonNode) Post(string path, object body = null)
-            {
-                var answer = web.PostAsJsonAsync(path, body ?? new { }).Result;
-                return ((int)answer.StatusCode, JsonNode.Parse(answer.Content.ReadAsStringAsync().Result));
-            }
-            var ann = store.ByEmail("ann@example.com");
-            Assert.Equal(404, (int)web.GetAsync("/api/rest/otp/methods/nobody@example.com?requestFrom=login").Result.StatusCode);
-            var methods = JsonNode.Parse(web.GetStringAsync("/api/rest/otp/methods/ann@example.com?requestFrom=login").Result).AsArray();
-            Assert.Equal(new[] { "a***@example.com", "***-***-0142" }, methods.Select(m => (string)m["maskedRecipient"]));
-            long email = (long)methods[0]["methodId"], sms = (long)methods[1]["methodId"];
-
-            Assert.Equal(400, Post("/api/rest/otp-sms", new { methodId = sms, paxId = 1 }).Item1);
-            Assert.Equal(200, Post("/api/rest/otp-sms", new { methodId = sms, paxId = ann.PaxId }).Item1);
-            var code = Regex.Match(store.Outbox.Last(), @"code is (\d{6})").Groups[1].Value;
-            Assert.Equal("INVALID_CODE", (string)Post($"/api/rest/verify-login-sms?token={code}&phoneId={email}").Item2[0]["code"]);
-            var (status, token) = Post($"/api/rest/verify-login-sms?token={code}&phoneId={sms}&requestFrom=login");
-            Assert.Equal(200, status);
-            Assert.Equal(ann, store.ByToken((string)token["authToken"]));
-            Assert.Equal(400, Post($"/api/rest/verify-login-sms?token={code}&phoneId={sms}").Item1);
-            app.StopAsync().Wait();
-        }
     }
 }

@@ -3,17 +3,13 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Prism.Ioc;
-using Prism.Navigation;
 using SkiaSharp;
-using TalroNor.Backend;
-using TalroNor.CORE.Interfaces;
 using TalroNor.Host;
 using TalroNor.Services;
 using TalroNor.ViewModels.Gallery;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
+using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Gallery
 {
@@ -38,21 +34,11 @@ namespace TalroNor.Tests.Gallery
 
         private static string Day(int daysAgo) => DateTime.Today.AddDays(-daysAgo).ToString("MM/dd/yyyy");
 
-        /// <summary>The phone as sign-in leaves it (the member's id and token kept), on the Gallery tab.</summary>
+        /// <summary>The Gallery tab of a new participant with the e-mail given, and the folder of their pictures.</summary>
         private static (HostApp host, string files) OpenGallery(string email)
         {
-            var store = Phone.Server;
-            var p = new Participant { PaxId = ++store.LastId, Email = email };
-            lock (store) store.Participants.Add(p);
-            var host = Phone.Open();
-            SecureStorage.SetAsync("paxId", p.PaxId.ToString()).Wait();
-            SecureStorage.SetAsync("authToken", store.NewToken(p)).Wait();
-            host.Ui.Invoke(() =>
-            {
-                host.App.Container.Resolve<IMyProfileService>().PaxId = p.PaxId.ToString();
-                host.App.Container.Resolve<INavigationService>().NavigateAsync("/HamburguerMenu/TabNavigator?selectedTab=GalleryPage");
-            });
-            host.Run("show");
+            var p = Member(m => m.Email = email);
+            var host = OpenAt(p, "/HamburguerMenu/TabNavigator?selectedTab=GalleryPage");
             return (host, Path.Combine(host.DeviceFolder, "files", p.PaxId.ToString()));
         }
 

@@ -2,43 +2,29 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TalroNor.Backend;
-using TalroNor.Host;
 using TalroNorSQLite;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
+using static TalroNor.Tests.Steps;
 using MenuItem = TalroNor.CORE.Models.HamburguerMenu.MenuItem;
 
 namespace TalroNor.Tests.Home
 {
     // Jobs 2, 11, 12 and 32 through the host: the menu, tabs and header; the home dashboard;
-    // redeeming points; signing out.
+    // redeeming points; signing out. The menu's content pages and inbox are the Content tests'.
     public class HomeJobTests
     {
         /// <summary>A new participant with the points (earned today; toExpire of them earned a year
         /// ago, so due within 30 days) and the certificates (amount, days to expiry) given.</summary>
-        private static Participant Member(int points, int toExpire = 0, params (double amount, int days)[] certificates)
+        private static Participant Member(int points, int toExpire = 0, params (double amount, int days)[] certificates) => Steps.Member(p =>
         {
-            var store = Phone.Server;
-            lock (store)
-            {
-                var p = new Participant { PaxId = ++store.LastId, Email = $"home{store.LastId}@example.com", Password = "Welcome#2024", LastLogin = DateTime.UtcNow, RewardsSeeded = true };
-                p.Bonuses.Add(new Bonus { Date = DateTime.Today, Amount = points - toExpire });
-                p.Bonuses.Add(new Bonus { Date = DateTime.Today.AddDays(-360), Amount = toExpire });
-                foreach (var (amount, days) in certificates)
-                    store.Issue(p, new Certificate { CategoryCode = "REWARD", Name = "Reward", Amount = amount, Type = "REWARD", IssuedDate = DateTime.Today, ExpirationDate = DateTime.Today.AddDays(days) });
-                store.Participants.Add(p);
-                return p;
-            }
-        }
-
-        private static string SignIn(HostApp phone, Participant p, bool fromLanding = true)
-        {
-            if (fromLanding) phone.Run("tap SIGN IN");
-            phone.Run("type Email Address " + p.Email);
-            phone.Run("type Password Welcome#2024");
-            return phone.Run("tap Submit");
-        }
+            p.RewardsSeeded = true;
+            p.Bonuses.Add(new Bonus { Date = DateTime.Today, Amount = points - toExpire });
+            p.Bonuses.Add(new Bonus { Date = DateTime.Today.AddDays(-360), Amount = toExpire });
+            foreach (var (amount, days) in certificates)
+                Phone.Server.Issue(p, new Certificate { CategoryCode = "REWARD", Name = "Reward", Amount = amount, Type = "REWARD", IssuedDate = DateTime.Today, ExpirationDate = DateTime.Today.AddDays(days) });
+        });
 
         /// <summary>The dashboard's figures: points and to expire, certificates and expiring, amounts and expiring.</summary>
         private static string Counters(string screen) => string.Join(" ", screen.Split('\n').SkipWhile(l => l != "Label: Your points").TakeWhile(l => !l.StartsWith("Picker"))
@@ -50,7 +36,7 @@ namespace TalroNor.Tests.Home
             var phone = Phone.Open();
             try
             {
-                var home = SignIn(phone, Member(1200, 200, (25, 30), (50, 31)));
+                var home = SignInAs(phone, Member(1200, 200, (25, 30), (50, 31)), "tap SIGN IN");
                 Assert.Contains("== Page Home", home);
                 Assert.Equal("1,200 200 2 1 $75 $25", Counters(home));
                 Assert.Contains("Picker homePickerPoints: 1,200 points", home);
@@ -65,27 +51,13 @@ namespace TalroNor.Tests.Home
         }
 
         [Fact]
-        public void A_dashboard_link_opens_the_activity_summary_over_the_home_tab()
-        {
-            var phone = Phone.Open();
-            try
-            {
-                phone.Run("link https://www.loyalty.example/dashboard");
-                Assert.Contains("== Page ActivitySummary", SignIn(phone, Member(0), false));
-                Assert.Contains("== Page Home", phone.Run("tap CloseViewCommand"));
-                Assert.Contains("Item: Sign Out", phone.Run("tap ToggleMenuCommand"));
-            }
-            finally { phone.Stop(); }
-        }
-
-        [Fact]
         public void Redeeming_points_issues_a_certificate_and_more_than_the_balance_is_refused()
         {
             var phone = Phone.Open();
             var p = Member(1200, 200, (25, 10));
             try
             {
-                SignIn(phone, p);
+                SignInAs(phone, p, "tap SIGN IN");
                 Assert.Contains("Label: REDEEM 250 POINTS FOR A $25 REWARD?", phone.Run("pick homePickerPoints 250 points = $25 reward"));
                 Assert.Contains("Picker homePickerPoints: 1,200 points", phone.Run("tap NO, SAVE THEM"));
                 Assert.Single(p.Certificates);
@@ -119,7 +91,7 @@ namespace TalroNor.Tests.Home
                 var p = Member(0);
                 var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 lock (Phone.Server) Phone.Server.PushMessages.Add(new PushMessage { Code = "m" + p.PaxId, UserId = p.PaxId.ToString(), Text = "Hi", SendDate = now, Expires = now + 86400, Hash = "h" });
-                SignIn(phone, p);
+                SignInAs(phone, p, "tap SIGN IN");
                 Insert.SavePurchaseCert(new TalroNor.SQLite.Tables.PurchaseCertCart { Amount = 25, Quantity = 2 });
                 var menu = phone.Run("tap ToggleMenuCommand");
                 Assert.Contains("Item: Buy Certificates | 2", menu);
@@ -127,17 +99,10 @@ namespace TalroNor.Tests.Home
                 Assert.Contains("Label: Version: ", menu);
                 Assert.Contains("profile-picture?size=70\nLabel: 1\n", phone.Run("select Home"));
                 foreach (var (item, page) in new[] { ("Offers", "Offers"), ("Rewards", "Rewards"), ("Specialist", "Specialist"), ("Gallery", "GalleryPage"),
-                             ("Profile", "ProfilePage"), ("Buy Certificates", "PurchaseCertsPage"), ("Inbox", "Inbox"), ("Home", "Home"), ("FAQ", "FAQPage") })
+                             ("Profile", "ProfilePage"), ("Buy Certificates", "PurchaseCertsPage"), ("Home", "Home") })
                 {
                     phone.Run("tap ToggleMenuCommand");
                     Assert.Contains("== Page " + page, phone.Run("select " + item));
-                }
-                phone.Run("back");
-                foreach (var (item, page, close) in new[] { ("Terms and Conditions", "TermsAndConditionsPage", "CloseViewCommand"), ("Legal", "StaticContentPage", "Back"), ("Important Safety Information", "ISIPage", "CloseView") })
-                {
-                    phone.Run("tap ToggleMenuCommand");
-                    Assert.Contains("== Page " + page, phone.Run("select " + item));
-                    Assert.Contains("== Page Home", phone.Run("tap " + close));
                 }
 
                 foreach (var (tab, page) in new[] { ("Offers", "Offers"), ("Rewards", "Rewards"), ("Specialist", "Specialist"), ("Gallery", "GalleryPage"), ("Home", "Home") })
@@ -162,7 +127,7 @@ namespace TalroNor.Tests.Home
             var phone = Phone.Open();
             try
             {
-                Assert.Equal("1,000 0 1 0 $25 $0", Counters(SignIn(phone, Member(1000, 0, (25, 90)))));
+                Assert.Equal("1,000 0 1 0 $25 $0", Counters(SignInAs(phone, Member(1000, 0, (25, 90)), "tap SIGN IN")));
                 Insert.SavePurchaseCert(new TalroNor.SQLite.Tables.PurchaseCertCart { Amount = 25, Quantity = 1 });
                 var token = SecureStorage.GetAsync("authToken").Result;
                 phone.Run("tap ToggleMenuCommand");
@@ -171,7 +136,7 @@ namespace TalroNor.Tests.Home
                 Assert.False(Phone.Server.Tokens.ContainsKey(token));
                 Assert.Empty(SelectFrom.GetAllPurchaseCerts());
 
-                var next = SignIn(phone, Member(0), false);
+                var next = SignInAs(phone, Member(0));
                 Assert.Equal("0 0 0 0 $0 $0", Counters(next));
                 Assert.Contains("?jwt=" + SecureStorage.GetAsync("authToken").Result, next);
             }

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using FFImageLoading.Forms;
 using TalroNor.Backend;
@@ -6,6 +5,7 @@ using TalroNor.CORE.Models.EarnPoints;
 using TalroNor.Host;
 using Xamarin.Forms;
 using Xunit;
+using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Offers
 {
@@ -13,17 +13,12 @@ namespace TalroNor.Tests.Offers
     // referring a friend.
     public class OffersJobTests
     {
+        /// <summary>A participant without a phone (25% of the profile), signed in.</summary>
         private static (HostApp phone, Participant p) SignedIn()
         {
-            var store = Phone.Server;
-            var p = new Participant { PaxId = ++store.LastId, Email = $"offers{store.LastId}@example.com", Password = "Welcome#2024", FirstName = "Eve", LastName = "Lind", LastLogin = DateTime.UtcNow };
-            p.ControlNum = "EVE" + p.PaxId;
-            lock (store) store.Participants.Add(p);
+            var p = Member(m => m.Phones.Clear());
             var phone = Phone.Open();
-            phone.Run("tap SIGN IN");
-            phone.Run("type Email Address " + p.Email);
-            phone.Run("type Password Welcome#2024");
-            phone.Run("tap Submit");
+            SignInAs(phone, p, "tap SIGN IN");
             return (phone, p);
         }
 

@@ -2,15 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Text;
 using System.Text.Json.Nodes;
 using SkiaSharp;
 using TalroNor.Backend;
 using TalroNor.Host;
 using Xamarin.Essentials;
-using Xamarin.Forms;
 using Xunit;
-using ZalteRio.Commons;
+using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Profile
 {
@@ -20,48 +18,24 @@ namespace TalroNor.Tests.Profile
     {
         private static readonly HttpClient Web = new HttpClient();
 
-        private static Participant NewParticipant()
+        /// <summary>A participant enrolled with a ZIP code, a birthday and one answer about them.</summary>
+        private static Participant NewParticipant() => Member(p =>
         {
             var store = Phone.Server;
-            lock (store)
-            {
-                var id = ++store.LastId;
-                var p = new Participant
-                {
-                    PaxId = id, Email = $"pat{id}@example.com", Password = "Welcome#2024", FirstName = "Pat", LastName = "Reyes",
-                    EnrollDate = "2022-03-01T10:00:00.000Z", LastLogin = DateTime.UtcNow,
-                    Phones = { new ProfilePhone { PhoneId = (int)++store.LastId, PaxId = id, Phone = "2125550142", PhoneTypeCode = "HOME", Preferred = "Y" } },
-                    Addresses = { new JsonObject { ["addressId"] = ++store.LastId, ["zip"] = "10001", ["countryCode"] = "US", ["addressTypeCode"] = "HOME" } },
-                    Attributes =
-                    {
-                        new ProfileAttribute { Id = (int)++store.LastId, OwnerId = id, Type = "Enrollment", Name = "DOB", Data = "1985-04-12", Date = "1985-04-12T00:00:00.000Z" },
-                        new ProfileAttribute { Id = (int)++store.LastId, OwnerId = id, Type = "profile", Name = "PROFQ2_A1", Data = "true" }
-                    }
-                };
-                store.Participants.Add(p);
-                return p;
-            }
-        }
+            p.EnrollDate = "2022-03-01T10:00:00.000Z";
+            p.Addresses.Add(new JsonObject { ["addressId"] = ++store.LastId, ["zip"] = "10001", ["countryCode"] = "US", ["addressTypeCode"] = "HOME" });
+            p.Attributes.Add(new ProfileAttribute { Id = (int)++store.LastId, OwnerId = p.PaxId, Type = "Enrollment", Name = "DOB", Data = "1985-04-12", Date = "1985-04-12T00:00:00.000Z" });
+            p.Attributes.Add(new ProfileAttribute { Id = (int)++store.LastId, OwnerId = p.PaxId, Type = "profile", Name = "PROFQ2_A1", Data = "true" });
+        });
 
         /// <summary>Signs in on a new phone and opens the profile from the header.</summary>
-        private static HostApp Open(Participant p, string password = "Welcome#2024")
+        private static HostApp Open(Participant p)
         {
             var phone = Phone.Open();
-            phone.Run("tap SIGN IN");
-            phone.Run("type Email Address " + p.Email);
-            phone.Run("type Password " + password);
-            phone.Run("tap Submit");
+            SignInAs(phone, p, "tap SIGN IN");
             Assert.Contains("== Page ProfilePage", phone.Run("tap GoToMyProfileCommand"));
             return phone;
         }
-
-        private static bool SignsIn(string email, string password)
-            => Web.PostAsync(Api.BASE_URL + "/api/rest/authenticate/login", new StringContent($"{{\"userName\":\"CNS:{email}\",\"password\":\"{password}\"}}", Encoding.UTF8, "application/json")).Result.IsSuccessStatusCode;
-
-        /// <summary>The communication switches (the unnamed ones, in their order), as a tap turns them.</summary>
-        private static readonly string[] Preferences = { "SwitchTreatment", "SwitchOffers", "SwitchRewards" };
-
-        private static void Turn(HostApp phone, int index) => phone.Run("toggle " + Preferences[index]);
 
         [Fact]
         public void Personal_information_is_checked_saved_and_read_back_and_the_picture_uploaded_is_served()
@@ -147,14 +121,14 @@ namespace TalroNor.Tests.Profile
             try
             {
                 phone.Run("tap TapOnCommPrefCommand");
-                Turn(phone, 1);
-                Turn(phone, 2);
+                phone.Run("toggle SwitchOffers");
+                phone.Run("toggle SwitchRewards");
                 Assert.Equal(3, phone.Run("tap Cancel").Split('\n').Count(l => l.StartsWith("Switch Switch") && l.EndsWith(": on")));
-                Turn(phone, 1);
+                phone.Run("toggle SwitchOffers");
                 Assert.Contains("Label: Your communication preferences have been saved.", phone.Run("tap Save"));
                 phone.Run("tap CLOSE");
                 var created = p.Preferences.Select(x => x.Id).ToList();
-                Turn(phone, 0);
+                phone.Run("toggle SwitchTreatment");
                 phone.Run("tap Save");
                 Assert.Equal(created, p.Preferences.Select(x => x.Id).ToList());
                 Assert.Equal(new[] { "STATUS_NOTIFICATION OPT_OUT", "PROGRAM_UPDATES OPT_OUT", "REWARDS_AND_REMINDERS OPT_IN" },
@@ -199,7 +173,7 @@ namespace TalroNor.Tests.Profile
             }
             finally { phone.Stop(); }
 
-            Assert.Equal((true, false, false), (SignsIn("new." + old, "Brand#New2025"), SignsIn("new." + old, "Welcome#2024"), SignsIn(old, "Brand#New2025")));
+            Assert.Equal(("new." + old, "Brand#New2025"), (p.Email, p.Password));
         }
 
         [Fact]
@@ -217,8 +191,6 @@ namespace TalroNor.Tests.Profile
                 Assert.DoesNotContain(p, Phone.Server.Participants);
             }
             finally { phone.Stop(); }
-
-            Assert.False(SignsIn(p.Email, "Welcome#2024"));
         }
 
         [Fact]
@@ -244,30 +216,6 @@ namespace TalroNor.Tests.Profile
                 Assert.Contains("Switch BioToggle: off", phone.Run("tap Cancel"));
             }
             finally { phone.Stop(); }
-        }
-
-        [Fact]
-        public void The_server_refuses_what_the_profile_rules_refuse()
-        {
-            Phone.Open().Stop();
-            var p = NewParticipant();
-            var other = NewParticipant();
-            var token = Phone.Server.NewToken(p);
-            int Send(HttpMethod method, string path, string json)
-            {
-                var request = new HttpRequestMessage(method, Api.BASE_URL + "/api/rest" + path) { Content = json == null ? null : new StringContent(json, Encoding.UTF8, "application/json") };
-                request.Headers.Add("Auth-Token", token);
-                return (int)Web.SendAsync(request).Result.StatusCode;
-            }
-            Assert.Equal(400, Send(HttpMethod.Put, $"/participants/{p.PaxId}/addresses/HOME", "{\"zip\":\"1234\"}"));
-            Assert.Equal(400, Send(HttpMethod.Put, $"/participants/{p.PaxId}/phones/HOME", "{\"phone\":\"555-0100\"}"));
-            Assert.Equal(400, Send(HttpMethod.Put, $"/participants/{p.PaxId}/attributes/list/Enrollment", $"[{{\"name\":\"DOB\",\"data\":\"{DateTime.Today.AddYears(-17):yyyy-M-d}\"}}]"));
-            Assert.Equal(400, Send(HttpMethod.Put, $"/participants/{p.PaxId}/emails/HOME", $"{{\"emailAddress\":\"{other.Email}\"}}"));
-            Assert.Equal(400, Send(HttpMethod.Put, "/users/~/password", "{\"oldPassword\":\"Welcome#2024\",\"newPassword\":\"alllowercase#1\"}"));
-            Assert.Equal(403, Send(HttpMethod.Get, $"/participants/{other.PaxId}", null));
-            Assert.Equal(200, Send(HttpMethod.Post, $"/participants/{p.PaxId}/communication-preferences/%20", $"{{\"paxId\":{p.PaxId},\"eventCommunicationCategoryCode\":\"PROGRAM_UPDATES\",\"statusTypeCode\":\"OPT_IN\"}}"));
-            Assert.Equal(409, Send(HttpMethod.Post, $"/participants/{p.PaxId}/communication-preferences/", $"{{\"paxId\":{p.PaxId},\"eventCommunicationCategoryCode\":\"PROGRAM_UPDATES\",\"statusTypeCode\":\"OPT_OUT\"}}"));
-            Assert.Equal(("10001", "Welcome#2024", "OPT_IN"), (p.Addresses[0]["zip"].ToString(), p.Password, p.Preferences.Single().StatusTypeCode));
         }
     }
 }

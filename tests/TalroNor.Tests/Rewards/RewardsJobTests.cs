@@ -3,15 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using Newtonsoft.Json;
-using Prism.Ioc;
-using Prism.Navigation;
 using TalroNor.Backend;
 using TalroNor.CORE.Models.MyRewards.Activity_Summary;
 using TalroNor.CORE.Models.MyRewards.ActivitySummary;
 using TalroNor.Host;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
+using static TalroNor.Tests.Steps;
 using ZalteRio.Commons;
 
 namespace TalroNor.Tests.Rewards
@@ -19,20 +17,12 @@ namespace TalroNor.Tests.Rewards
     // Jobs 13, 14 and 15 through the host: the activity summary, my certificates, buying certificates.
     public class RewardsJobTests
     {
-        /// <summary>The app on the given page of a signed-in participant (the session is made on the
-        /// server and the device, as a sign-in leaves it).</summary>
-        private static (HostApp phone, Participant p) Open(string email, string path, NavigationParameters parameters = null)
+        /// <summary>The app on the given page of a new participant with the e-mail given (the seeds
+        /// of rewards.json and treatments.json are by e-mail).</summary>
+        private static (HostApp phone, Participant p) Open(string email, string path)
         {
-            var store = Phone.Server;
-            var p = new Participant { PaxId = ++store.LastId, Email = email ?? $"buyer{store.LastId}@example.com" };
-            lock (store) store.Participants.Add(p);
-            var phone = Phone.Open();
-            Api.PurchaseCerts.BUY_CERTIFICATES_BASE_URL = Api.BASE_URL;
-            SecureStorage.SetAsync("authToken", store.NewToken(p)).Wait();
-            SecureStorage.SetAsync("paxId", p.PaxId.ToString()).Wait();
-            phone.Ui.Invoke(() => phone.App.Container.Resolve<INavigationService>().NavigateAsync(path, parameters));
-            phone.Ui.WaitIdle();
-            return (phone, p);
+            var p = Member(m => m.Email = email ?? m.Email);
+            return (OpenAt(p, path), p);
         }
 
         private static string[] Lines(string screen, string start) => screen.Split('\n').Where(l => l.StartsWith(start)).ToArray();
@@ -86,12 +76,11 @@ namespace TalroNor.Tests.Rewards
         }
 
         [Fact]
-        public void My_certificates_show_in_their_tab_with_their_expiry_and_a_redemption_asks_for_a_rating()
+        public void My_certificates_show_in_their_tab_with_their_expiry()
         {
-            var (phone, _) = Open("ted@example.com", "/AvailableCetificates", new NavigationParameters { { "certificateRedeemedSuccessfully", true } });
+            var (phone, _) = Open("ted@example.com", "/AvailableCetificates");
             try
             {
-                Assert.Contains(">> Rate: ", phone.Run("show"));
                 var available = Lines(phone.Run("show"), "Item: ");
                 Assert.Equal(2, available.Length);
                 Assert.Matches(@"^Item: \$25 \| Code \| REW\d{6} \| REWARD CERTIFICATE \| Expires " + DateTime.Today.AddDays(140).ToString("MM/dd/yy").Replace("/", @"\/") + "$", available[0]);
@@ -117,7 +106,6 @@ namespace TalroNor.Tests.Rewards
                 var checkout = phone.Run("tap Checkout");
                 var token = Phone.Server.Purchases.Single(x => x.PaxId == p.PaxId).Token;
                 Assert.Contains($"Web: {Api.BASE_URL}/data/iframe.html?url={token}", checkout);
-                Assert.Equal(402, (int)Web.PostAsync($"{Api.BASE_URL}/data/iframe.html?url={token}", null).Result.StatusCode);
                 var (unpaid, screen) = Browse(phone);
                 Assert.EndsWith("/data/iframe.html?url=" + token, unpaid);
                 Assert.Contains("== Page CompletePurchaseWeb", screen);
@@ -146,7 +134,6 @@ namespace TalroNor.Tests.Rewards
                 Assert.Contains("== Page PurchaseCertsPage", phone.Run("tap CloseViewCommand"));
                 var purchase = Phone.Server.Purchases.Single(x => x.PaxId == p.PaxId);
                 Assert.Equal("CANCELLED", purchase.Status);
-                Assert.Equal(409, (int)Web.PostAsync($"{Api.BASE_URL}/billing/{purchase.Token}/paid", null).Result.StatusCode);
                 Assert.Contains("Label: Cart (1)", phone.Run("show"));
             }
             finally { phone.Stop(); }

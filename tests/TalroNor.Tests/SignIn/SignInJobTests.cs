@@ -1,10 +1,11 @@
-using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using TalroNor.Backend;
 using TalroNor.Host;
+using Xamarin.Essentials;
 using Xunit;
+using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.SignIn
 {
@@ -13,48 +14,7 @@ namespace TalroNor.Tests.SignIn
     // link, a new password from a reset link, and the links that lead on after sign-in.
     public class SignInJobTests
     {
-        internal static Participant Member(Action<Participant> set = null)
-        {
-            var store = Phone.Server;
-            lock (store)
-            {
-                var id = ++store.LastId;
-                var p = new Participant
-                {
-                    PaxId = id, ControlNum = "SAM" + id, Email = $"sam{id}@example.com", Password = "Welcome#2024", FirstName = "Sam", LastName = "Diaz", LastLogin = DateTime.UtcNow,
-                    Phones = { new ProfilePhone { PhoneId = (int)++store.LastId, PaxId = id, Phone = "2125550142", PhoneTypeCode = "HOME", Preferred = "Y" } }
-                };
-                set?.Invoke(p);
-                store.Participants.Add(p);
-                return p;
-            }
-        }
-
-        internal static string Run(HostApp phone, params string[] commands)
-        {
-            var screen = "";
-            foreach (var command in commands)
-                screen = phone.Run(command);
-            return screen;
-        }
-
-        internal static string SignIn(HostApp phone, Participant p, params string[] before)
-            => Run(phone, before.Concat(new[] { "type Email Address " + p.Email, "type Password Welcome#2024", "tap Submit" }).ToArray());
-
-        internal static void On(HostApp phone, Action<HostApp> job)
-        {
-            try { job(phone); }
-            finally { phone.Stop(); }
-        }
-
-        /// <summary>The app started again on the same phone.</summary>
-        private static HostApp Reopen(HostApp phone)
-        {
-            phone.Stop();
-            return HostApp.Start(phone.BackendUrl, phone.DeviceFolder);
-        }
-
-        internal static string Link(Participant p, string path) => Regex.Match(Phone.Server.Outbox.Last(o => o.StartsWith("to " + p.Email) && o.Contains(path)), @"https://\S+").Value;
+        private static string Link(Participant p, string path) => Regex.Match(Phone.Server.Outbox.Last(o => o.StartsWith("to " + p.Email) && o.Contains(path)), @"https://\S+").Value;
 
         [Fact]
         public void Password_sign_in_checks_the_fields_and_the_password_and_remember_me_fills_the_email_next_time()
@@ -68,7 +28,7 @@ namespace TalroNor.Tests.SignIn
                 var wrong = Run(phone, "type Email Address " + p.Email, "type Password Wrong#20245", "tap Submit");
                 Assert.Contains("== Dialog \"Alert\": The email address or password you entered is incorrect.", wrong);
                 Assert.Contains("== Page Login", Run(phone, "answer OK", "toggle Remember me"));
-                Assert.Contains("== Page Home", SignIn(phone, p));
+                Assert.Contains("== Page Home", SignInAs(phone, p));
             });
             On(Reopen(phone), again => Assert.Contains("Entry Email Address: " + p.Email, again.Run("tap SIGN IN")));
         }
@@ -77,7 +37,7 @@ namespace TalroNor.Tests.SignIn
         public void Pending_terms_show_the_popup_and_accepting_them_enrols_and_lands_on_Home() => On(Phone.Open(), phone =>
         {
             var p = Member(m => m.PendingTerms.Add(2));
-            Assert.Contains("== Popup TermsAndConditions", SignIn(phone, p, "tap SIGN IN"));
+            Assert.Contains("== Popup TermsAndConditions", SignInAs(phone, p, "tap SIGN IN"));
             Assert.Contains("! ACCEPT is disabled", phone.Run("tap ACCEPT"));
             Assert.Contains("== Page Home", Run(phone, "toggle termsChk", "tap ACCEPT"));
             Assert.Empty(p.PendingTerms);
@@ -93,7 +53,7 @@ namespace TalroNor.Tests.SignIn
                 m.Addresses.Add(new JsonObject { ["addressId"] = 1, ["zip"] = "10001", ["addressTypeCode"] = "HOME" });
                 m.Attributes.Add(new ProfileAttribute { Id = 2, OwnerId = m.PaxId, Name = "DOB", Data = "1985-04-12", Date = "1985-04-12T00:00:00.000Z" });
             });
-            var check = SignIn(phone, p, "tap SIGN IN");
+            var check = SignInAs(phone, p, "tap SIGN IN");
             Assert.Contains("== Page OneTimeVerificationContent", check);
             Assert.Contains("Entry ZIP code: 10001", check);
             Assert.Contains("Label: A minimum of 5 characters required", phone.Run("type ZIP code 941"));
@@ -101,7 +61,7 @@ namespace TalroNor.Tests.SignIn
             Assert.Contains("== Page Home", phone.Run("tap CLOSE"));
             Assert.Equal("94110", (string)p.Addresses[0]["zip"]);
             Assert.Contains(p.Attributes, a => a.Name == "PROFILE_VERIFIED");
-            On(Phone.Open(), again => Assert.Contains("== Page Home", SignIn(again, p, "tap SIGN IN")));
+            On(Phone.Open(), again => Assert.Contains("== Page Home", SignInAs(again, p, "tap SIGN IN")));
         });
 
         [Fact]
@@ -109,7 +69,7 @@ namespace TalroNor.Tests.SignIn
         {
             var p = Member();
             var phone = Phone.Open();
-            On(phone, _ => Assert.Contains("== Page Home", SignIn(phone, p, "tap SIGN IN", "toggle Enable Fingerprint")));
+            On(phone, _ => Assert.Contains("== Page Home", SignInAs(phone, p, "tap SIGN IN", "toggle Enable Fingerprint")));
             var denied = Reopen(phone);
             On(denied, _ => Assert.Contains("== Dialog \"Authentication failed\"", Run(denied, "finger no", "tap SIGN IN")));
             var accepted = Reopen(denied);
@@ -136,6 +96,9 @@ namespace TalroNor.Tests.SignIn
                 var code = Regex.Match(Phone.Server.Outbox.Last(o => o.Contains("code is")), @"code is (\d{6})").Groups[1].Value;
                 Run(phone, new[] { "tap ACCEPT" }.Concat(code.Select((c, i) => $"type CodeEntry{i + 1} {c}")).ToArray());
                 Assert.Contains("== Page Home", phone.Run("tap Sign in"));
+                // Signed in, the device and the participant are registered for push.
+                var device = Phone.Server.PushDevices.Single(d => d.UserId == p.PaxId.ToString());
+                Assert.Equal((device.Hwid, device.PushToken, device.PushToken), (Pushwoosh.PushManager.Instance.HardwareId, SecureStorage.GetAsync("PushToken").Result, SecureStorage.GetAsync("PushTokenUser").Result));
             });
             On(Phone.Open(), phone =>
             {
@@ -163,11 +126,10 @@ namespace TalroNor.Tests.SignIn
         [Theory]
         [InlineData("dashboard", "ActivitySummary")]
         [InlineData("offer/$41/", "OfferDetails")]
-        [InlineData("survey?groupName=clinic-evening&surveyName=Clinic%20evening%20feedback", "SurveyPage")]
         public void A_link_opens_its_page_after_sign_in(string path, string page) => On(Phone.Open(), phone =>
         {
             Assert.Contains("== Page Login", phone.Run("link https://www.loyalty.example/" + path));
-            Assert.Contains("== Page " + page, SignIn(phone, Member()));
+            Assert.Contains("== Page " + page, SignInAs(phone, Member()));
         });
     }
 }

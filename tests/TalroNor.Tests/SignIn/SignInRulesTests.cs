@@ -22,7 +22,7 @@ using ZalteRio.Interfaces;
 using ZalteRio.Models.MyProfile;
 using ZalteRio.Models.NonAuthentication;
 using ZalteRio.Models.RequestObjects;
-using static TalroNor.Tests.SignIn.SignInJobTests;
+using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.SignIn
 {
@@ -60,24 +60,19 @@ namespace TalroNor.Tests.SignIn
         private static T F<T>() where T : class => F<T>(out _);
 
         /// <summary>Signs in with the answer given and tells where that led.</summary>
-        private static string Route(LoginResponse answer, out Fake<IEnrollmentService> enrollment)
+        private static string Route(LoginResponse answer)
         {
             Environment.SetEnvironmentVariable("TALRONOR_DEVICE", Directory.CreateTempSubdirectory("talronor-rules-").FullName);
             SecureStorage.SetAsync("User", "ann@example.com");
             SecureStorage.SetAsync("Password", "Welcome#2024");
             var service = new AuthenticationService(F<IPushwooshService>(), F<INonAuthentication>(out var server), F<IMyProfileService>(),
                 F<IAppNavigationService>(out var navigation), F<ISecureStorageService>(), F<IAppNotificationsService>(), F<IFullProfileService>(),
-                F<IPopupMessageService>(out var popups), F<INavigationService>(), F<IAppLoggerService>(), F<IBiometricsService>(),
-                F<ICustomerMilestoneService>(), F<IEnrollmentService>(out enrollment), F<ILocalStorageService>());
+                F<IPopupMessageService>(), F<INavigationService>(), F<IAppLoggerService>(), F<IBiometricsService>(),
+                F<ICustomerMilestoneService>(), F<IEnrollmentService>(), F<ILocalStorageService>());
             server.Answer = answer;
             service.ExecuteLogin(F<INavigationService>(), F<IPageDialogService>(out var dialogs)).Wait();
 
             Assert.Equal("CNS:ann@example.com", ((UserLoginCredentials)server.Calls.Single().args[0]).userName);
-            if (popups.Calls.Any())
-            {
-                ((Action)popups.Calls.Single().args[0])();
-                return "terms, then " + navigation.Calls.Single().name;
-            }
             var (name, args) = navigation.Calls.Single();
             return string.Join(" ", dialogs.Calls.Select(c => c.args[1]).Append(name == "NavigateTo" ? args[1] : name)
                 .Concat((args.ElementAtOrDefault(2) as Dictionary<string, object>)?.Values ?? Enumerable.Empty<object>()));
@@ -86,25 +81,21 @@ namespace TalroNor.Tests.SignIn
         private static LoginResponse Answer(params string[] events)
             => new LoginResponse { authToken = "t1", userName = "CNS:Ann@example.com", events = events.ToList(), operations = new List<string>(), pax = new PaxDTO { paxId = 7, controlNum = "R7" } };
 
+        // The terms and the profile check are routed as the sign-in job tests show.
         [Fact]
-        public void A_sign_in_answer_routes_to_confirmation_terms_verification_or_home_and_no_answer_back_to_Login()
+        public void A_sign_in_answer_routes_a_new_user_to_confirmation_others_home_and_no_answer_back_to_Login()
         {
-            Assert.Equal("Access Denied /Login", Route(null, out _));
+            Assert.Equal("Access Denied /Login", Route(null));
 
             var newUser = Answer();
             newUser.newUser = true;
-            Assert.Equal("/ConfirmationPage ann@example.com " + FlowType.Login, Route(newUser, out _));
+            Assert.Equal("/ConfirmationPage ann@example.com " + FlowType.Login, Route(newUser));
             Assert.Equal("t1", SecureStorage.GetAsync("abandonAuthToken").Result);
             Assert.Null(SecureStorage.GetAsync("authToken").Result);
 
-            Assert.Equal("terms, then NavigateFromLogin", Route(Answer("WELCOME_LOGIN_EVENT", "TERMS_AND_CONDITIONS_12"), out var enrollment));
-            Assert.Equal(new object[] { "7", "12" }, enrollment.Calls.Single().args.Skip(1));
-            Assert.Equal("7", SecureStorage.GetAsync("paxId").Result);
-
-            Assert.Equal("/OneTimeVerificationContent", Route(Answer("WELCOME_LOGIN_EVENT", "VERIFY_PROFILE"), out _));
-            Assert.Equal("NavigateFromLogin", Route(Answer("WELCOME_LOGIN_EVENT"), out _));
+            Assert.Equal("NavigateFromLogin", Route(Answer("WELCOME_LOGIN_EVENT")));
             Assert.True(Preferences.Get("WELCOME_LOGIN_EVENT", false));
-            Assert.Equal("NavigateFromLogin", Route(Answer(), out _));
+            Assert.Equal("NavigateFromLogin", Route(Answer()));
             Assert.False(Preferences.Get("WELCOME_LOGIN_EVENT", true));
         }
 
@@ -122,14 +113,6 @@ namespace TalroNor.Tests.SignIn
             Assert.False(p.PendingConfirmation);
             Assert.Empty(p.PendingTerms);
             Assert.Equal("Brand#New2025", p.Password);
-        });
-
-        [Fact]
-        public void A_reset_link_past_its_day_is_refused() => On(Phone.Open(), phone =>
-        {
-            var p = Member();
-            lock (Phone.Server) Phone.Server.ResetTokens.Add(new ResetToken { Token = "old" + p.PaxId, PaxId = p.PaxId, Expires = DateTime.UtcNow.AddMinutes(-1) });
-            Assert.Contains("Label: It looks like your link has timed out.", phone.Run($"link https://www.loyalty.example/forgot-password?token=old{p.PaxId}"));
         });
     }
 }

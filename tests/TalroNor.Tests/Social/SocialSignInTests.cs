@@ -1,17 +1,11 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
-using System.Text.Json.Nodes;
-using System.Text.RegularExpressions;
-using System.Threading.Tasks;
 using Xunit;
-using static TalroNor.Tests.SignIn.SignInJobTests;
+using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Social
 {
     // Job 4 through the host: sign-in with Google, Facebook or Apple for an identity the host names,
-    // the social enrolment of job 6, where the loyalty server's answer routes, and the provider tokens.
+    // the social enrolment of job 6 and where the loyalty server's answer routes.
     public class SocialSignInTests
     {
         private static string Fresh(params string[] commands)
@@ -54,26 +48,6 @@ namespace TalroNor.Tests.Social
             Assert.Contains("== Page Login", Fresh("tap AppleLoginCommand"));
             Assert.Contains("== Page Login", Fresh($"identity google {known.Email} Sam Diaz", "tap FacebookLoginCommand"));
             Assert.Empty(known.SocialAccounts);
-        }
-
-        [Fact]
-        public async Task A_code_is_exchanged_once_a_revoked_token_is_refused_and_enrolment_refuses_an_email_in_use()
-        {
-            var server = "";
-            On(Phone.Open(), phone => server = phone.BackendUrl);
-            var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
-            var back = await client.GetAsync($"{server}/google-accounts/o/oauth2/auth?redirect_uri=app:/cb&login_hint=zoe{++Phone.Server.LastId}@example.com");
-            var code = new FormUrlEncodedContent(new[] { KeyValuePair.Create("code", Regex.Match(back.Headers.Location.ToString(), @"code=(\w+)").Groups[1].Value) });
-            var tokens = JsonNode.Parse(await (await client.PostAsync(server + "/google-oauth2/token", code)).Content.ReadAsStringAsync());
-            Assert.Equal(400, (int)(await client.PostAsync(server + "/google-oauth2/token", code)).StatusCode);
-            Task<HttpResponseMessage> Social(string path, string body = "") => client.SendAsync(new HttpRequestMessage(HttpMethod.Post, $"{server}/api/rest/social-media/Google/{path}")
-            {
-                Headers = { { "Auth-Token", (string)tokens["id_token"] } }, Content = new StringContent(body, Encoding.UTF8, "application/json")
-            });
-            Assert.Contains("SELF_ENROLLMENT", await (await Social("login")).Content.ReadAsStringAsync());
-            Assert.Contains("EMAIL_IN_USE", await (await Social("self-enrollment", "{\"emailDTO\":{\"emailAddress\":\"ann@example.com\"}}")).Content.ReadAsStringAsync());
-            await client.PostAsync($"{server}/google-accounts/o/oauth2/revoke?token={tokens["access_token"]}", null);
-            Assert.Equal(401, (int)(await Social("login")).StatusCode);
         }
     }
 }

@@ -1,40 +1,21 @@
 using System.Linq;
-using Prism.Ioc;
-using Prism.Navigation;
-using TalroNor.Backend;
-using TalroNor.Host;
 using TalroNorSQLite;
-using Xamarin.Essentials;
 using Xunit;
-using ZalteRio.Commons;
+using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Specialist
 {
     // Jobs 17 and 18 through the host: find a specialist, keep a favourite.
     public class SpecialistJobTests
     {
-        /// <summary>The app on the Specialist tab of a signed-in participant (the session is made on
-        /// the server and the device, as a sign-in leaves it).</summary>
-        private static HostApp OnSpecialistTab(string device = null)
-        {
-            var store = Phone.Server;
-            var p = new Participant { PaxId = ++store.LastId, Email = $"finder{store.LastId}@example.com" };
-            lock (store) store.Participants.Add(p);
-            var phone = device == null ? Phone.Open() : HostApp.Start(Api.BASE_URL, device);
-            Api.FindYourSpecialist.GOOGLE_MAPS_BASE_URL = Api.BASE_URL + "/google-maps";
-            SecureStorage.SetAsync("authToken", store.NewToken(p)).Wait();
-            SecureStorage.SetAsync("paxId", p.PaxId.ToString()).Wait();
-            phone.Ui.Invoke(() => phone.App.Container.Resolve<INavigationService>().NavigateAsync("/HamburguerMenu/TabNavigator?selectedTab=Specialist"));
-            phone.Ui.WaitIdle();
-            return phone;
-        }
+        private const string Tab = "/HamburguerMenu/TabNavigator?selectedTab=Specialist";
 
         private static string[] Items(string screen) => screen.Split('\n').Where(l => l.StartsWith("Item: ")).ToArray();
 
         [Fact]
         public void A_ZIP_search_lists_the_practices_inside_the_radius_and_filters_narrow_them()
         {
-            var phone = OnSpecialistTab();
+            var phone = OpenAt(Member(), Tab);
             try
             {
                 Assert.Contains("Find a specialist is disabled", phone.Run("tap Find a specialist"));
@@ -61,8 +42,8 @@ namespace TalroNor.Tests.Specialist
         [Fact]
         public void A_favourite_is_kept_across_a_restart_until_it_is_removed()
         {
-            var phone = OnSpecialistTab();
-            var device = phone.DeviceFolder;
+            var p = Member();
+            var phone = OpenAt(p, Tab);
             try
             {
                 DeleteFrom.DeleteFavoriteHCP();
@@ -73,7 +54,7 @@ namespace TalroNor.Tests.Specialist
             }
             finally { phone.Stop(); }
 
-            phone = OnSpecialistTab(device);
+            phone = OpenAt(p, Tab, phone: Reopen(phone));
             try
             {
                 Assert.Contains("Label: Larimer Square Face Center", phone.Run("show"));
@@ -89,7 +70,7 @@ namespace TalroNor.Tests.Specialist
         [Fact]
         public void An_old_favourite_kept_in_HCP_keys_is_found_again_by_widening_the_radius()
         {
-            var phone = OnSpecialistTab();
+            var phone = OpenAt(Member(), Tab);
             try
             {
                 DeleteFrom.DeleteFavoriteHCP();

@@ -246,7 +246,7 @@ namespace TalroNor.ViewModels.BuyCertificates
                 if (SelectedFormattedCertificateAmount != null)
                     categories.Add(SelectedFormattedCertificateAmount.certificateCategoryId);
                 foreach (var category in categories.Distinct().Where(c => !_certsLeft.ContainsKey(c)).ToList())
-                    _certsLeft[category] = await _purchaseCertsServices.CertQuantityAvailable(PaxId ?? await GetPaxId(), category.ToString());
+                    _certsLeft[category] = await _purchaseCertsServices.CertQuantityAvailable(PaxId, category.ToString());
 
                 foreach (var item in cart)
                 {
@@ -347,7 +347,7 @@ namespace TalroNor.ViewModels.BuyCertificates
                 return;
             try
             {
-                var purchaseToken = await _purchaseCertsServices.InitializePurchase(certsToBuy, PaxId ?? await GetPaxId());
+                var purchaseToken = await _purchaseCertsServices.InitializePurchase(certsToBuy, PaxId);
                 await NavigationService.NavigateAsync("CompletePurchaseWeb", new NavigationParameters { { "purchaseToken", purchaseToken } });
             }
             catch (HttpServerException ex)

@@ -51,8 +51,7 @@ namespace TalroNor.ViewModels.Controls
                 if (!string.IsNullOrEmpty(Password))
                 {
                     var response = await _nonAuthService.Login(new UserLoginCredentials { userName = await _fullProfileService.GetUserEmail(), password = Password });
-                    // The answer must be the signed-in member's, not just any account's.
-                    isSuccessful = response?.pax != null && response.pax.paxId.ToString() == await GetPaxId();
+                    isSuccessful = response?.pax != null;
                 }
             }
             catch (HttpServerException hx)

@@ -30,7 +30,6 @@ namespace TalroNor.ViewModels.Gallery
     public class GalleryViewModel : ViewModelBase, IPageLifecycleAware
     {
         private readonly IGalleryService _galleryService;
-        private readonly IAppNavigationService _appNavigationService;
         private readonly IAppLoggerService _appLoggerService;
         private readonly ILocalStorageService _localStorageService;
         private readonly IFileService _fileService;
@@ -72,13 +71,11 @@ namespace TalroNor.ViewModels.Gallery
             IPageDialogService pageDialogService,
             IEventAggregator eventAggregator,
             IGalleryService galleryService,
-            IAppNavigationService appNavigationService,
             ILocalStorageService localStorageService,
             IAppLoggerService appLoggerService)
             : base(navigationService, pageDialogService, eventAggregator)
         {
             _galleryService = galleryService;
-            _appNavigationService = appNavigationService;
             _appLoggerService = appLoggerService;
             _localStorageService = localStorageService;
             _fileService = DependencyService.Get<IFileService>();
@@ -118,7 +115,7 @@ namespace TalroNor.ViewModels.Gallery
         private async Task GoTo(string page, CustomEvents customEvent)
         {
             _appLoggerService.AddEvent(customEvent);
-            await _appNavigationService.NavigateTo(NavigationService, page, true);
+            await NavToPath(page, null, true);
         }
 
         /// <summary>
@@ -131,7 +128,7 @@ namespace TalroNor.ViewModels.Gallery
                 await SaveCrops(false);
                 await _localStorageService.Add(new StoredValueDTO { Key = "IMAGES_CLASIFICATION", Value = "Before" });
                 _appLoggerService.AddEvent(CustomEvents.AddBeforePhotos);
-                await _appNavigationService.NavigateTo(NavigationService, "AddBeforePhotosContent", true);
+                await NavToPath("AddBeforePhotosContent", null, true);
             }
             catch (Exception ex)
             {
@@ -154,8 +151,7 @@ namespace TalroNor.ViewModels.Gallery
                 // No status: the treatment date page loads the new crops.
                 await _localStorageService.Delete<StoredValueDTO, string>("NAVIGATION_STATUS");
                 _appLoggerService.AddEvent(CustomEvents.AddAfterPhotos);
-                await _appNavigationService.NavigateTo(NavigationService, "/SelectTreatmentDate",
-                    new Dictionary<string, object> { { "MyAfterListDates", photoDates } }, false);
+                await NavToPath("/SelectTreatmentDate", new NavigationParameters { { "MyAfterListDates", photoDates } });
             }
             catch (Exception ex)
             {

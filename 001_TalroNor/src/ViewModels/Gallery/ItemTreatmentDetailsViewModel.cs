@@ -23,7 +23,6 @@ namespace TalroNor.ViewModels.Gallery
     public class ItemTreatmentDetailsViewModel : TreatmentResultsViewModel
     {
         private readonly IPictureService _pictureService;
-        private readonly IAppNavigationService _appNavigationService;
         private readonly IAppLoggerService _appLoggerService;
         private string _myMergedPhoto;
         private bool _isImageDownloaded;
@@ -54,12 +53,10 @@ namespace TalroNor.ViewModels.Gallery
             IEventAggregator eventAggregator,
             IGalleryService galleryService,
             IPictureService pictureService,
-            IAppNavigationService appNavigationService,
             IAppLoggerService appLoggerService)
             : base(navigationService, pageDialogService, eventAggregator, galleryService)
         {
             _pictureService = pictureService;
-            _appNavigationService = appNavigationService;
             _appLoggerService = appLoggerService;
             GoToFirstPageCommand = new DelegateCommand(async () => await RunSafe(NavigationService.GoBackAsync())).ObservesCanExecute(() => ViewModelBaseAllowTap);
             DownloadPhotoCommand = new DelegateCommand(DownloadPhoto);
@@ -114,6 +111,6 @@ namespace TalroNor.ViewModels.Gallery
             await GoToGallery();
         }
 
-        private Task GoToGallery() => _appNavigationService.NavigateTo(NavigationService, "/HamburguerMenu/TabNavigator?selectedTab=GalleryPage");
+        private Task GoToGallery() => NavToPath("/HamburguerMenu/TabNavigator?selectedTab=GalleryPage");
     }
 }

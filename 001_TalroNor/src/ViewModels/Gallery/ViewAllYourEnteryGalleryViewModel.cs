@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -10,7 +9,6 @@ using Prism.Navigation;
 using Prism.Services;
 using TalroNor.Common.Enums;
 using TalroNor.Common.Services.Utils;
-using TalroNor.Interfaces;
 using TalroNor.Models;
 using TalroNor.Services;
 using Xamarin.Forms;
@@ -23,7 +21,6 @@ namespace TalroNor.ViewModels.Gallery
     /// </summary>
     public class ViewAllYourEnteryGalleryViewModel : ViewModelBase, IPageLifecycleAware
     {
-        private readonly IAppNavigationService _appNavigationService;
         private readonly IAppLoggerService _appLoggerService;
 
         public ObservableCollection<MediaFile> Imagenes { get; } = new ObservableCollection<MediaFile>();
@@ -38,15 +35,12 @@ namespace TalroNor.ViewModels.Gallery
             INavigationService navigationService,
             IPageDialogService pageDialogService,
             IEventAggregator eventAggregator,
-            IAppNavigationService appNavigationService,
             IAppLoggerService appLoggerService)
             : base(navigationService, pageDialogService, eventAggregator)
         {
-            _appNavigationService = appNavigationService;
             _appLoggerService = appLoggerService;
             ViewDetailsItemCommand = new DelegateCommand(async () => await RunSafe(ViewDetails())).ObservesCanExecute(() => ViewModelBaseAllowTap);
-            GoToRootGalleryMenu = new DelegateCommand(async () => await RunSafe(
-                _appNavigationService.NavigateTo(NavigationService, "/HamburguerMenu/TabNavigator?selectedTab=GalleryPage"))).ObservesCanExecute(() => ViewModelBaseAllowTap);
+            GoToRootGalleryMenu = new DelegateCommand(async () => await RunSafe(NavToPath("/HamburguerMenu/TabNavigator?selectedTab=GalleryPage"))).ObservesCanExecute(() => ViewModelBaseAllowTap);
         }
 
         /// <summary>
@@ -73,7 +67,7 @@ namespace TalroNor.ViewModels.Gallery
 
         private async Task ViewDetails()
         {
-            await _appNavigationService.NavigateTo(NavigationService, "ItemTreatmentDetails", new Dictionary<string, object>
+            await NavToPath("ItemTreatmentDetails", new NavigationParameters
             {
                 { "MyMergedPhoto", MyMergedPhoto },
                 { "MyTreatmentDate", TreatmentDateOf(MyMergedPhoto) }

@@ -10,23 +10,21 @@ namespace TalroNor.ViewModels.SelfEnrollment
     /// </summary>
     public class JoinNowViewModel : ViewModelBase
     {
-        private readonly IAppNavigationService _appNavigationService;
         private readonly IJoinNowService _joinNowService;
 
         public DelegateCommand RegisterCommand { get; }
         public DelegateCommand TermsConditionsCommand { get; }
         public DelegateCommand BackToSignInCommand { get; }
 
-        public JoinNowViewModel(INavigationService navigationService, IAppNavigationService appNavigationService, IJoinNowService joinNowService)
+        public JoinNowViewModel(INavigationService navigationService, IJoinNowService joinNowService)
             : base(navigationService)
         {
-            _appNavigationService = appNavigationService;
             _joinNowService = joinNowService;
-            RegisterCommand = new DelegateCommand(async () => await RunSafe(_appNavigationService.NavigateTo(NavigationService, "RegisterStep1")))
+            RegisterCommand = new DelegateCommand(async () => await RunSafe(NavToPath("RegisterStep1")))
                 .ObservesCanExecute(() => ViewModelBaseAllowTap);
             TermsConditionsCommand = new DelegateCommand(async () => await RunSafe(_joinNowService.TermsConditionsCommand(NavigationService)))
                 .ObservesCanExecute(() => ViewModelBaseAllowTap);
-            BackToSignInCommand = new DelegateCommand(async () => await RunSafe(_appNavigationService.NavigateTo(NavigationService, "/Login")))
+            BackToSignInCommand = new DelegateCommand(async () => await RunSafe(NavToPath("/Login")))
                 .ObservesCanExecute(() => ViewModelBaseAllowTap);
         }
     }

@@ -1,6 +1,5 @@
 using Prism.Commands;
 using Prism.Navigation;
-using TalroNor.Interfaces;
 using TalroNor.Resources;
 using Xamarin.Essentials;
 
@@ -12,17 +11,14 @@ namespace TalroNor.ViewModels.SelfEnrollment
     /// </summary>
     public class RegistrationErrorPageViewModel : ViewModelBase
     {
-        private readonly IAppNavigationService _appNavigationService;
-
         public string TitleText => TextResources.Sorry;
         public DelegateCommand BackToSignInCommand { get; }
         public DelegateCommand ContactCustomerSupportCommand { get; }
 
-        public RegistrationErrorPageViewModel(INavigationService navigationService, IAppNavigationService appNavigationService)
+        public RegistrationErrorPageViewModel(INavigationService navigationService)
             : base(navigationService)
         {
-            _appNavigationService = appNavigationService;
-            BackToSignInCommand = new DelegateCommand(async () => await RunSafe(_appNavigationService.NavigateTo(NavigationService, "/Login")))
+            BackToSignInCommand = new DelegateCommand(async () => await RunSafe(NavToPath("/Login")))
                 .ObservesCanExecute(() => ViewModelBaseAllowTap);
             // The number the app's support messages give.
             ContactCustomerSupportCommand = new DelegateCommand(() => PhoneDialer.Open("1-800-555-0100"));

@@ -1,21 +1,12 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Skeleton;
-using Xamarin.Forms.Skeleton.Animations;
 
 namespace TalroNor.Views.Partial
 {
     /// <summary>
-    /// Gives the view it is attached to the app's skeleton look (InactiveGray, fading every 750 ms)
-    /// for while it is busy.
+    /// Named by the list template in AvailableCetificates.xaml, which the page replaces with the
+    /// certificate card; it adds nothing to the view (the skeleton look is drawn by nothing here).
     /// </summary>
     public class BaseSkeletondBehavior : Behavior<View>
     {
-        protected override void OnAttachedTo(View bindable)
-        {
-            base.OnAttachedTo(bindable);
-            if (Application.Current?.Resources.TryGetValue("InactiveGray", out var color) == true)
-                Skeleton.SetBackgroundColor(bindable, (Color)color);
-            Skeleton.SetAnimation(bindable, new DefaultAnimation { Source = AnimationTypes.Fade, Interval = 750, Parameter = 0.25 });
-        }
     }
 }

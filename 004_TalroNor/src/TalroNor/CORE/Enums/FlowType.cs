@@ -11,7 +11,6 @@ namespace TalroNor.CORE.Enums
         OneTimeLogin,
         OnTimeSignIn,
         ActivationLink,
-        Default,
         ForgotPassword,
         Login,
         Mail,
