@@ -1,7 +1,7 @@
 // The specialist finder: the loyalty server's practice search around a point (data/practices.json,
 // practices with coordinates, in the fields the app reads), and the Google geocoding stand-in under
 // /google-maps (the host points Api.FindYourSpecialist.GOOGLE_MAPS_BASE_URL here), answering from
-// the cities and ZIP codes of data/places.json.
+// the cities and ZIP codes of data/places.json and the street addresses of the practices.
 using System.Globalization;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
@@ -40,15 +40,20 @@ public static partial class Server
         });
 
         // Geocoding as Google answers it (status OK or ZERO_RESULTS; REQUEST_DENIED without a key):
-        // a ZIP code gives its point, a city ("Austin, TX" or "Austin") the middle of its ZIP codes.
+        // a practice's street address (alone or followed by its city) the practice's point, a ZIP
+        // code its point, a city ("Austin, TX" or "Austin") the middle of its ZIP codes.
         app.MapMethods("/google-maps/maps/api/geocode/json", new[] { "GET", "POST" }, (string address, string key) =>
         {
             if (string.IsNullOrEmpty(key))
                 return Results.Json(new { results = new object[0], status = "REQUEST_DENIED", error_message = "You must use an API key to authenticate each request." });
             var words = Words(address);
             var places = store.Seed("places.json").AsArray();
-            var found = places.Where(p => words.Split(' ').Contains((string)p["zip"]))
-                .Select(p => Place($"{p["city"]}, {p["state"]} {p["zip"]}", "postal_code", new[] { p }))
+            var found = store.Seed("practices.json").AsArray()
+                .Where(p => words == Words((string)p["Address"]) || words.StartsWith(Words((string)p["Address"]) + " "))
+                .Select(p => Place($"{p["Address"]}, {p["City"]}, {p["State"]} {p["Zip"]}", "street_address",
+                    new JsonNode[] { new JsonObject { ["lat"] = (double)p["Latitude"], ["lng"] = (double)p["Longitude"] } }))
+                .Concat(places.Where(p => words.Split(' ').Contains((string)p["zip"]))
+                    .Select(p => Place($"{p["city"]}, {p["state"]} {p["zip"]}", "postal_code", new[] { p })))
                 .Concat(places.GroupBy(p => $"{p["city"]}, {p["state"]}")
                     .Where(g => words == Words(g.Key) || words == Words((string)g.First()["city"]))
                     .Select(g => Place(g.Key, "locality", g.ToArray())))

@@ -27,6 +27,7 @@ namespace TalroNor.Services
 
                 AddSecondaryMenuItem("legal", TextResources.Legal, string.Empty),
                 AddSecondaryMenuItem("FAQPage", TextResources.Faq, string.Empty),
+                AddSecondaryMenuItem("HIWPage", TextResources.HowAspireWorks, string.Empty),
                 AddSecondaryMenuItem("contactus", TextResources.ContactUs, string.Empty),
                 AddSecondaryMenuItem("TermsAndConditionsPage", TextResources.TermsAndConditions, string.Empty),
                 AddSecondaryMenuItem("about", TextResources.AboutFenvenor, string.Empty),

@@ -227,6 +227,7 @@ namespace TalroNor.ViewModels
                 case "PrescribingPage":
                 case "ISIPage":
                 case "FAQPage":
+                case "HIWPage":
                 case "TermsAndConditionsPage":
                     // Clear + push need to be NavToPath
                     // To show the static content page over the hamburger

@@ -10,6 +10,7 @@ using TalroNor.Common.Services.Utils;
 using TalroNor.CORE.Interfaces.Surveys;
 using TalroNor.Helpers;
 using TalroNor.Interfaces;
+using TalroNor.Interfaces.CustomerJourney;
 using TalroNor.Resources;
 using Xamarin.Essentials;
 using ZalteRio.Interfaces;
@@ -33,6 +34,7 @@ namespace TalroNor.ViewModels
         private readonly IPopupMessageService _popupMessageService;
         private readonly IAppLoggerService _appLoggerService;
         private readonly ISurveyService _surveyService;
+        private readonly ICustomerMilestoneService _customerMilestoneService;
 
         private string _email, _password, _errorMessage, _useBiometricsLabelText, _groupName, _surveyName;
         private bool _saveCredentials, _saveBiometrics, _areBiometricsAvailable, _biometricsAsked;
@@ -76,7 +78,8 @@ namespace TalroNor.ViewModels
             IAuthenticationService authenticationService, IAppNavigationService appNavigationService,
             IBiometricsService biometricsService, IExternalAuthenticationService externalAuthenticationService,
             INonAuthentication nonAuthService, IPopupMessageService popupMessageService,
-            IAppLoggerService appLoggerService, ISurveyService surveyService) : base(navigationService, pageDialogService)
+            IAppLoggerService appLoggerService, ISurveyService surveyService,
+            ICustomerMilestoneService customerMilestoneService) : base(navigationService, pageDialogService)
         {
             _authenticationService = authenticationService;
             _appNavigationService = appNavigationService;
@@ -86,6 +89,7 @@ namespace TalroNor.ViewModels
             _popupMessageService = popupMessageService;
             _appLoggerService = appLoggerService;
             _surveyService = surveyService;
+            _customerMilestoneService = customerMilestoneService;
 
             LoginCommand = Command(Login);
             ForgotPasswordCommand = Command(() => _appNavigationService.NavigateTo(NavigationService, "ForgotPassword"));
@@ -156,7 +160,12 @@ namespace TalroNor.ViewModels
             var newToken = await SecureStorage.GetAsync("authToken");
             if (newToken == null || newToken == token)
                 return false;
-            await OpenSurvey();
+            // Not while the terms popup waits for an answer: the member is not in yet.
+            if (!PopupNavigation.Instance.PopupStack.Any())
+            {
+                await _authenticationService.PushNotificationRegister();
+                await OpenSurvey();
+            }
             return true;
         }
 
@@ -186,16 +195,16 @@ namespace TalroNor.ViewModels
             }
             Preferences.Set("WELCOME_LOGIN_EVENT", login.events?.Contains("WELCOME_LOGIN_EVENT") == true);
             await _appLoggerService.LogSuccessfulLogin();
+            await _customerMilestoneService.SetSuccessfulLoginRateMilestone();
             await _authenticationService.SaveData(string.Empty, string.Empty, login);
             await _authenticationService.PushNotificationRegister();
             await _authenticationService.SaveDBKeys(false);
             await _appNavigationService.NavigateFromLogin(NavigationService);
         }
 
-        /// <summary>Not while the terms popup waits for an answer: the member is not in yet.</summary>
         private async Task OpenSurvey()
         {
-            if (string.IsNullOrEmpty(_groupName) || PopupNavigation.Instance.PopupStack.Any())
+            if (string.IsNullOrEmpty(_groupName))
                 return;
             var surveyId = await _surveyService.AddUserToSurveyGroup(await GetPaxId(), _groupName, _surveyName);
             _groupName = null;

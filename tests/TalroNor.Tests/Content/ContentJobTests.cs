@@ -3,7 +3,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using Prism.Ioc;
-using Prism.Navigation;
 using TalroNor.Backend;
 using TalroNor.Host;
 using Xamarin.Essentials;
@@ -97,9 +96,7 @@ namespace TalroNor.Tests.Content
             try
             {
                 SignInAs(phone, Member(), "tap SIGN IN");
-                phone.Ui.Invoke(() => phone.App.Container.Resolve<INavigationService>().NavigateAsync("HIWPage", null, true));
-                phone.Ui.WaitIdle();
-                var hiw = phone.Run("show");
+                var hiw = Run(phone, "tap ToggleMenuCommand", "select How the Program Works");
                 Assert.True(hiw.IndexOf("Join the program") < hiw.IndexOf("Earn points") && hiw.IndexOf("Earn points") < hiw.IndexOf("Redeem rewards"), hiw);
                 Assert.Contains("== Page Specialist", phone.Run("tap FIND YOUR SPECIALIST"));
             }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
@@ -29,6 +30,7 @@ namespace TalroNor.Tests.SignIn
                 Assert.Contains("== Dialog \"Alert\": The email address or password you entered is incorrect.", wrong);
                 Assert.Contains("== Page Login", Run(phone, "answer OK", "toggle Remember me"));
                 Assert.Contains("== Page Home", SignInAs(phone, p));
+                Assert.Single(Phone.Server.PushDevices, d => d.UserId == p.PaxId.ToString());
             });
             On(Reopen(phone), again => Assert.Contains("Entry Email Address: " + p.Email, again.Run("tap SIGN IN")));
         }
@@ -102,9 +104,13 @@ namespace TalroNor.Tests.SignIn
             });
             On(Phone.Open(), phone =>
             {
+                Directory.CreateDirectory(Path.Combine(phone.DeviceFolder, "host"));
+                File.WriteAllText(Path.Combine(phone.DeviceFolder, "host", "remote-config"), "rate__min_successful_login_n_times_trigger 1");
                 Assert.Contains("== Page ConfirmationByEmailPage", Run(phone, Pick(Methods(phone), "Email a link"), "tap Send"));
                 var link = Link(p, "/confirm-email");
-                Assert.Contains("== Page Home", phone.Run("link " + link));
+                var home = phone.Run("link " + link);
+                Assert.Contains("== Page Home", home);
+                Assert.Contains(">> Rate: ", home);
                 Assert.Contains("Label: It looks like your link has timed out.", phone.Run("link " + link));
             });
         }

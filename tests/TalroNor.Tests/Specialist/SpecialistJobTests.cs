@@ -27,6 +27,7 @@ namespace TalroNor.Tests.Specialist
                 phone.Run("pick RangePckr 25 miles");
                 Assert.Equal(6, Items(phone.Run("tap Find a specialist")).Length);
                 Assert.Contains(">> Dial: (512) 555-0102", phone.Run("tap (512) 555-0102"));
+                Assert.Contains(">> Maps: 801 Red River St (30.2745, -97.7365)", phone.Run("tap 801 Red River St"));
 
                 phone.Run("tap AdvSeachButtonStckLy");
                 phone.Run("pick SpecialtyPckr Dermatology");
