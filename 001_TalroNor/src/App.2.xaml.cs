@@ -70,7 +70,7 @@ namespace TalroNor
                                                                    "WHERE [ConfigurationName] = @ConfigurationName",
                                     new
                                     {
-                                        ConfigurationValue = 1,
+                                        ConfigurationValue = 0,
                                         ConfigurationName = nameof(Configuration.GetOnlyInternalCacheWhenOpenWithoutInternet)
                                     });
                             }
