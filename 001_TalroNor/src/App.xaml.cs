@@ -378,7 +378,7 @@ namespace TalroNor
 
         /// <summary>
         /// Navigation runs on the main thread, and the lambda is async void. Exceptions thrown
-        /// inside it, such as a missing query key, are not caught by the try block here, because
+        /// inside it are not caught by the try block here, because
         /// BeginInvokeOnMainThread only queues the work.
         /// </summary>
         private void OpenDeepLinkView(Uri uri, string viewName, string paramName)
@@ -422,9 +422,10 @@ namespace TalroNor
                     else if (viewName == "ConfirmationByEmailPage")
                     {
                         var navigationParam = new NavigationParameters();
-                        // The token, tvid and requestFrom query values must all be present. A
-                        // missing one gives null, and ToString throws inside the main-thread
-                        // callback.
+                        // The token, tvid and requestFrom query values must all be present. If
+                        // one is missing, the link is ignored.
+                        if (query["token"] == null || query["tvid"] == null || query["requestFrom"] == null)
+                            return;
                         navigationParam.Add("token", query["token"].ToString());
                         navigationParam.Add("tvid", query["tvid"].ToString());
                         navigationParam.Add("requestFrom", query["requestFrom"].ToString());
@@ -439,6 +440,8 @@ namespace TalroNor
                         var navigationParam = new NavigationParameters();
                         // groupName and surveyName must both be in the query, for the same reason.
                         // The survey values are handed to the Login page, not to a survey page.
+                        if (query["groupName"] == null || query["surveyName"] == null)
+                            return;
                         navigationParam.Add("groupName", query["groupName"].ToString());
                         navigationParam.Add("surveyName", query["surveyName"].ToString());
                         await ((App)Application.Current).NavigationService.NavigateAsync("Login", navigationParam);
@@ -450,7 +453,9 @@ namespace TalroNor
                             // The promo id is taken from the third path segment. For
                             // "/offer/$123/" the segments are "/", "offer/", "$123/", and trimming
                             // '$' and '/' leaves "123". A path with fewer than three segments
-                            // throws here.
+                            // is ignored.
+                            if (uri.Segments.Length < 3)
+                                return;
                             var id = uri.Segments[2];
                             id = id.Trim('$', '/');
                             await TalroNorSQLite.Insert.SaveKey("promoId", id);

@@ -108,6 +108,10 @@ namespace TalroNor.Tests.SignIn
                 File.WriteAllText(Path.Combine(phone.DeviceFolder, "host", "remote-config"), "rate__min_successful_login_n_times_trigger 1");
                 Assert.Contains("== Page ConfirmationByEmailPage", Run(phone, Pick(Methods(phone), "Email a link"), "tap Send"));
                 var link = Link(p, "/confirm-email");
+                // A link cut short of its tvid is ignored, and the app stays where it was.
+                var cut = phone.Run("link " + link.Replace("&tvid=", "&x="));
+                Assert.Contains("== Page ConfirmationByEmailPage", cut);
+                Assert.DoesNotContain("crashed", cut);
                 var home = phone.Run("link " + link);
                 Assert.Contains("== Page Home", home);
                 Assert.Contains(">> Rate: ", home);
