@@ -45,6 +45,8 @@ namespace TalroNor.Controls
             _indicators = new OffersCarouselIndicators();
             _indicators.LayoutChanged += Indicators_LayoutChanged;
             Children.Add(_indicators);
+            _indicators.ItemTemplate = IndicatorItemTemplate;
+            ReplaceHighlightItemView(HighlightItemTemplate);
         }
 
         /// <summary>
