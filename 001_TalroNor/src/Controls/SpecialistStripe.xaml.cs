@@ -48,10 +48,10 @@ namespace TalroNor.Controls
         {
             InitializeComponent();
 
-            // Setting the context to the control itself lets the label's {Binding HCPPracticeName}
-            // resolve here. It also replaces any inherited context, so bindings a parent sets on
-            // this control's properties resolve against the control unless they name a Source.
-            BindingContext = this;
+            // Setting the content's context to the control itself lets the label's {Binding HCPPracticeName}
+            // resolve here. The control keeps its inherited context, so bindings a parent sets on
+            // this control's properties resolve against the parent's view model.
+            Content.BindingContext = this;
         }
         #endregion
     }
