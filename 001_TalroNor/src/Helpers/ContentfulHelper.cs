@@ -121,9 +121,12 @@ namespace TalroNor.Helpers
                                 var span = AddTextSpan(headerItem.Value.RemoveStringTokens(), headerItem.Marks, SetHeaderFontSize(headerContent), "#516181");
                                 span.TextDecorations=GetTextDecorations(headerItem.Marks);
                                 outputLabel.FormattedText.Spans.Add(span);
-                                outputStackView.Children.Add(outputLabel);
                             }
                         });
+                        if (outputLabel.FormattedText.Spans.Count > 0)
+                        {
+                            outputStackView.Children.Add(outputLabel);
+                        }
                         break;
                     case Paragraph paragraphContent:
                         foreach(var paragraphItem in paragraphContent.Content)
@@ -135,7 +138,6 @@ namespace TalroNor.Helpers
                                     var span = AddTextSpan(text.Value.RemoveStringTokens(), text.Marks, 12, "#516181");
                                     span.TextDecorations=GetTextDecorations(text.Marks);
                                     outputLabel.FormattedText.Spans.Add(span);
-                                    outputStackView.Children.Add(outputLabel);
                                     break;
                                 }
                                 case Hyperlink hyperlink:
@@ -148,6 +150,10 @@ namespace TalroNor.Helpers
                                     DocumentToRichTextConverter(hyperlink.Content);
                                     break;
                             }
+                        }
+                        if (outputLabel.FormattedText.Spans.Count > 0)
+                        {
+                            outputStackView.Children.Add(outputLabel);
                         }
                         break;
                     case List listContent:

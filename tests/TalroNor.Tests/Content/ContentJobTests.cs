@@ -70,6 +70,7 @@ namespace TalroNor.Tests.Content
 
                 Assert.Contains("Label: Treatment B is a prescription injectable.", Open("Important Safety Information"));
                 Assert.Contains(">> Open: https://www.pharma.example/prescribing-information", phone.Run("tap full prescribing information"));
+                Assert.Contains(">> Open: https://www.pharma.example/medication-guide", phone.Run("tap Medication Guide"));
                 phone.Run("tap CloseView");
 
                 Assert.Equal("Item: Treatment A Prescribing Information\nItem: Treatment B Prescribing Information\nItem: Treatment C Prescribing Information", Items(Open("Prescribing Information")));
