@@ -111,6 +111,9 @@ namespace TalroNor.Helpers
                 {
                     var atIndex = Items.IndexOf(oldItem);
                     Items[atIndex] = item;
+                    OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
+                    OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, item, oldItem, atIndex));
+                    return;
                 }
 
                 OnPropertyChanged(new PropertyChangedEventArgs("Count"));
@@ -134,7 +137,7 @@ namespace TalroNor.Helpers
                 if (oldItem != null)
                 {
                     var atIndex = Items.IndexOf(oldItem);
-                    RemoveAt(atIndex);
+                    Items.RemoveAt(atIndex);
                     OnPropertyChanged(new PropertyChangedEventArgs("Count"));
                     OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
                     OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, oldItem, atIndex));
