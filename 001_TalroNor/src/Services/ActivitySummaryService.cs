@@ -207,7 +207,7 @@ namespace TalroNor.Services
             }
             catch (Exception)
             {
-
+                throw;
             }
             return null;
         }
@@ -246,7 +246,7 @@ namespace TalroNor.Services
         private bool SetPointsTooltipVisibility(TreatmentLineItem item, bool isPartner)
         {
             var isPartnerCategory = item.product.category == "PARTNER";
-            return isPartnerCategory && isPartner ? item.award.amount == 0 : item.award.amount == 0 && !isPartnerCategory; ;
+            return isPartner ? isPartnerCategory && item.award.amount == 0 : item.award.amount == 0 && !isPartnerCategory; ;
         }
         private string SetTreatmentPointsOrAmount(TreatmentLineItem item)
         {
