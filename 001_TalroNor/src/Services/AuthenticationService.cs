@@ -292,7 +292,7 @@ namespace TalroNor.Services
 
         /// <summary>
         /// Replaces the session keys with those from the last login response. Every failure, such
-        /// as a null pax, is swallowed, so keys may be left partly written.
+        /// as a null pax, is rethrown to the caller, and keys may be left partly written.
         /// </summary>
         public async Task SaveInfoKey()
         {
@@ -314,7 +314,7 @@ namespace TalroNor.Services
             }
             catch (System.Exception ex)
             {
-
+                throw;
             }
         }
 
@@ -328,7 +328,7 @@ namespace TalroNor.Services
 
         /// <summary>
         /// Saves the login plus the session keys. The writes run in parallel after the removals;
-        /// any exception is swallowed.
+        /// any exception is rethrown to the caller.
         /// </summary>
         public async Task SaveData(string email, string password, LoginResponse loginResponse)
         {
@@ -356,7 +356,7 @@ namespace TalroNor.Services
             }
             catch (Exception ex)
             {
-
+                throw;
             }
         }
 
