@@ -64,8 +64,8 @@ namespace TalroNor.Services
                     message = TextResources.Biometrics_Error_Denied;
                 }
                 // A missing fingerprint silently clears the stored biometric data and shows no
-                // alert; a null ErrorMessage would throw here.
-                if (message.ToLower() == "nofingerprint")
+                // alert; a null ErrorMessage falls through to the alert.
+                if (message?.ToLower() == "nofingerprint")
                 {
                     RemoveBiometricsData();
                 }
