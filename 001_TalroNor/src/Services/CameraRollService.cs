@@ -98,11 +98,14 @@ namespace TalroNor.Services
                 Device.BeginInvokeOnMainThread(() => { Media.Add(mediaFile); });
             };
 
-            // If the picker returns null, the task is never completed and this await never
-            // returns.
+            // If the picker returns null, the task completes with null.
             if (result != null)
             {
                 taskCompleted.SetResult(result);
+            }
+            else
+            {
+                taskCompleted.SetResult(null);
             }
 
             return await taskCompleted.Task;
