@@ -87,6 +87,10 @@ namespace TalroNor.Services
             {
                 taskCompleted.SetResult(file);
             }
+            else
+            {
+                taskCompleted.SetResult(null);
+            }
 			return  await taskCompleted.Task;
         }
     }
