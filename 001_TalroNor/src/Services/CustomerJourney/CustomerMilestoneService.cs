@@ -160,7 +160,7 @@ namespace TalroNor.Services.CustomerJourney
         /// </summary>
         public async Task InvokeSpecialistPreferredMilestone()
         {
-            string isProfileCompleted = !string.IsNullOrEmpty(SelectFrom.GetFavoriteHCP() != null ? "true" : "false") ? "true" : "false";
+            string isProfileCompleted = SelectFrom.GetFavoriteHCP() != null ? "true" : "false";
             var result = new System.Collections.Generic.Dictionary<string, string>
             {
                 { PushwooshAttributeKeys.IS_APP_OPENED_AND_PREFERRED_SPECIALIST, isProfileCompleted}
