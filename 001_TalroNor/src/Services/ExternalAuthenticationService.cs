@@ -268,11 +268,18 @@ namespace TalroNor.Services
                     presenter.Login(auth);
                     auth.Completed += async (sender, eventArgs) =>
                     {
-                        if (eventArgs.IsAuthenticated)
+                        try
                         {
-                            account = eventArgs.Account;
-                            await TalroNorSQLite.Insert.SaveKey("SocialMediaTokenRevoke", account.Properties["access_token"]);
-                            await ContinueAndroidLogin(account);
+                            if (eventArgs.IsAuthenticated)
+                            {
+                                account = eventArgs.Account;
+                                await TalroNorSQLite.Insert.SaveKey("SocialMediaTokenRevoke", account.Properties["access_token"]);
+                                await ContinueAndroidLogin(account);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            _appLoggerService.AddError(ex);
                         }
                     };
 
