@@ -288,6 +288,9 @@ namespace TalroNor.Services
                     width = (int) Math.Round((double) (width * (1 - percent / 100)));
                     height = (int) Math.Round((double) (height * (1 - percent / 100)));
                     byte[] srcArr = GetByteArrayFromStream(BeforeStream);
+                    BeforeStream.Dispose();
+                    temt.Dispose();
+                    bm.Dispose();
 
                     byte[] dstArr = null;
                     dstArr = DependencyService.Get<IFileService>().ResizeImage(srcArr, (int) width, (int) height);
@@ -362,6 +365,9 @@ namespace TalroNor.Services
                     width = (int) Math.Round((double) (width * (1 - percent / 100)));
                     height = (int) Math.Round((double) (height * (1 - percent / 100)));
                     byte[] srcArr = GetByteArrayFromStream(AfterStream);
+                    AfterStream.Dispose();
+                    temt.Dispose();
+                    bm.Dispose();
 
                     byte[] dstArr = null;
                     dstArr = DependencyService.Get<IFileService>().ResizeImage(srcArr, (int) width, (int) height);
@@ -534,8 +540,8 @@ var orientatedtList = DependencyService.Get<IFileService>().LoadAllPictures(paxi
 
         /// <summary>
         /// Rebuilds TemporalAfterNew from a fresh gallery pick and returns its file list. Both
-        /// after folders are emptied first. DatesPhotos is not cleared here, so new dates are
-        /// appended to any already held. Android writes reoriented bytes straight to
+        /// after folders are emptied first. DatesPhotos is cleared too, so it holds only the new
+        /// dates. Android writes reoriented bytes straight to
         /// TemporalAfterNew. iOS resizes into TemporalAfterNewHelper first, then reorients into
         /// TemporalAfterNew and removes the helper folder.
         /// </summary>
@@ -544,6 +550,7 @@ var orientatedtList = DependencyService.Get<IFileService>().LoadAllPictures(paxi
             string clasification, string paxid)
         {
             DependencyService.Get<IFileService>().DeleteTemporalFiles(paxid, "TemporalAfterNew");
+            DatesPhotos.Clear();
             DependencyService.Get<IFileService>().DeleteTemporalFiles(paxid, "TemporalAfterNewHelper");
             await Task.Delay(500);
             if (Device.RuntimePlatform == Device.Android)
@@ -613,6 +620,9 @@ var orientatedtList = DependencyService.Get<IFileService>().LoadAllPictures(paxi
                     width = (int) Math.Round((double) (width * (1 - percent / 100)));
                     height = (int) Math.Round((double) (height * (1 - percent / 100)));
                    byte[] srcArr = GetByteArrayFromStream(AfterStream);
+                    AfterStream.Dispose();
+                    temt.Dispose();
+                    bm.Dispose();
 
                     byte[] dstArr = null;
                     dstArr = DependencyService.Get<IFileService>().ResizeImage(srcArr, (int) width, (int) height);
@@ -635,10 +645,9 @@ var orientatedtList = DependencyService.Get<IFileService>().LoadAllPictures(paxi
                         AfterStream = DependencyService.Get<IFileService>()
                             .ChangeOrientation(newResizedList[i].ToString());
                         await Task.Delay(500);
-                        // fileName still holds the name from the last pick of the loop above, so
-                        // every reoriented file is saved under that one name.
+                        // Each reoriented file keeps the name of its staged file in the helper folder.
                         DependencyService.Get<IFileService>()
-                            .SavePictureTemporal(fileName, AfterStream, paxid, "TemporalAfterNew");
+                            .SavePictureTemporal(Path.GetFileName(newResizedList[i].ToString()), AfterStream, paxid, "TemporalAfterNew");
                         await Task.Delay(500);
                     }
                     catch (Exception ex)
@@ -656,8 +665,7 @@ var orientatedtList = DependencyService.Get<IFileService>().LoadAllPictures(paxi
 
         /// <summary>
         /// Adds one camera photo to TemporalAfterNew without clearing it, and returns every file
-        /// there. DatesPhotos gets one entry for each file in the folder on every call, so earlier
-        /// files are added again.
+        /// there. DatesPhotos is rebuilt with one entry for each file in the folder on every call.
         /// </summary>
         public async Task<List<string>> CaptureMoreAfterImages(Plugin.Media.Abstractions.MediaFile file, string clasification, string paxid)
         {
@@ -671,6 +679,7 @@ var orientatedtList = DependencyService.Get<IFileService>().LoadAllPictures(paxi
             var temporalfiles =
                 DependencyService.Get<IFileService>().LoadAllPictures(paxid, "TemporalAfterNew");
             await Task.Delay(500);
+            DatesPhotos.Clear();
             for (int i = 0; i < temporalfiles.Count; i++)
             {
                 DatesPhotos.Add(File.GetCreationTime(temporalfiles[i].ToString()).ToString());
