@@ -85,12 +85,12 @@ namespace TalroNor.Services
         }
 
         /// <summary>
-        /// The action argument is never passed on; the popup receives null, so callers get no
-        /// callback from this overload.
+        /// The action argument is passed on to the popup, which invokes it after the button
+        /// closes the popup.
         /// </summary>
         public async Task WarningMessage(Action action = null, string title="", string message="", string buttonText = "Accept",bool showCloseButton = false)
         {
-            await PopupNavigation.Instance.PushAsync(new WarningPopup(message, buttonText, null ,title, showCloseButton));
+            await PopupNavigation.Instance.PushAsync(new WarningPopup(message, buttonText, null ,title, showCloseButton, action));
         }
 
         /// <summary>

@@ -7,7 +7,8 @@ namespace TalroNor.Views.Popups
     public partial class WarningPopup : PopupPage
     {
         private string _button1EventMessage = string.Empty;
-        public WarningPopup(string message = "The Warinig Message \n Should be here.", string button1Text = "OK", string button1EventMessage = "", string title="", bool showCloseButton = true)
+        private readonly System.Action _button1Action;
+        public WarningPopup(string message = "The Warinig Message \n Should be here.", string button1Text = "OK", string button1EventMessage = "", string title="", bool showCloseButton = true, System.Action button1Action = null)
         {
             InitializeComponent();
             // The constructor always overwrites the Title, Message and Button1 texts set in the
@@ -18,6 +19,7 @@ namespace TalroNor.Views.Popups
             // This only hides the close button. Button1 still dismisses the popup.
             Button2.IsVisible = showCloseButton;
             _button1EventMessage = button1EventMessage;
+            _button1Action = button1Action;
         }
 
         protected override void OnAppearing()
@@ -92,6 +94,7 @@ namespace TalroNor.Views.Popups
             }
             // This pops whatever popup is on top of the popup stack.
             await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
+            _button1Action?.Invoke();
         }
         private async void Button2_Clicked(object sender, System.EventArgs e)
         {
