@@ -36,20 +36,23 @@ namespace TalroNor.Services
                 // with the same text reuse the cached result.
                 if (this.CityStateZIPCode != CityStateZIPCode || Range != range)
                 {
-                    // Key and range are stored before the call, so a failed search is not retried
-                    // for the same input and the previous FinalResults is returned.
-                    this.CityStateZIPCode = CityStateZIPCode;
-                    this.Range = range;
+                    // Key and range are stored only after a successful search, so a failed search
+                    // is retried for the same input and no earlier result is returned.
+                    FinalResults = null;
+                    this.CityStateZIPCode = null;
+                    this.Range = null;
                     // Asks for results 0 to 100; null coordinates go as empty strings.
                     var SpecialistResults = await _findYourSpecialist.Search(latitud ?? "", longitud ?? "", "0", "100", range, "", "", "", CityStateZIPCode, isZipCode);
                     FinalResults = SpecialistResults;
+                    this.CityStateZIPCode = CityStateZIPCode;
+                    this.Range = range;
                 }
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
             }
-            // Null until the first successful search.
+            // Null until a search succeeds for the current input.
             return FinalResults;
         }
 

@@ -62,7 +62,7 @@ namespace TalroNor.Tests.Specialist
         }
 
         [Fact]
-        public async Task A_search_is_asked_again_only_for_a_new_place_or_radius_and_a_failure_keeps_the_last_answer()
+        public async Task A_search_is_asked_again_only_for_a_new_place_or_radius_or_after_a_failure()
         {
             var api = new Finder();
             var finder = new SpecialistFinderService(api);
@@ -70,8 +70,9 @@ namespace TalroNor.Tests.Specialist
             Assert.Same(first, await finder.GetAllSpecialListResults("78701", "1", "2", "25", true));
             Assert.Equal(2, (await finder.GetAllSpecialListResults("78701", "30.27", "-97.74", "50", true)).TotalCount);
             Assert.Equal(3, (await finder.GetAllSpecialListResults("Austin, TX", "30.28", "-97.75", "50", false)).TotalCount);
-            Assert.Equal(3, (await finder.GetAllSpecialListResults("fail", "0", "0", "50", false)).TotalCount);
-            Assert.Equal(new[] { "78701 25 True", "78701 50 True", "Austin, TX 50 False", "fail 50 False" }, api.Calls);
+            Assert.Null(await finder.GetAllSpecialListResults("fail", "0", "0", "50", false));
+            Assert.Null(await finder.GetAllSpecialListResults("fail", "0", "0", "50", false));
+            Assert.Equal(new[] { "78701 25 True", "78701 50 True", "Austin, TX 50 False", "fail 50 False", "fail 50 False" }, api.Calls);
         }
     }
 }
