@@ -159,9 +159,8 @@ namespace TalroNor.ViewModels
                     if (string.IsNullOrWhiteSpace(PaxId)) 
                     {
                         var userPaxID = await GetPaxId();
-                        // "1" is used as the PaxId when storage has none, so the headers request
-                        // still has an id.
-                        PaxId = userPaxID ?? "1";
+                        // PaxId stays empty when storage has none, and no headers request is made.
+                        PaxId = userPaxID;
                     }
 
                     dateFromQuery = _startDate.ToString("yyyy-MM-dd");
@@ -169,7 +168,7 @@ namespace TalroNor.ViewModels
 
                     try
                     {
-                        var headersResponse = await _myRewardsService.ActivityHeaders(PaxId, dateFromQuery, dateToQuery);
+                        var headersResponse = string.IsNullOrWhiteSpace(PaxId) ? new ActivityHeadersResponse() : await _myRewardsService.ActivityHeaders(PaxId, dateFromQuery, dateToQuery);
                         this.HeadersResponse = headersResponse;
                     }
                     catch (Exception exc)
@@ -325,16 +324,23 @@ namespace TalroNor.ViewModels
                 return;
             }
 
-            // Setting both dates can start two loads. The second is skipped while the first is
-            // running, and the first may have read the old EndDate.
+            // Both dates are applied before a single load is started.
+            bool datesChanged = false;
             if (parameters.TryGetValue("StartDate", out DateTime dStart))
             {
-                StartDate = dStart;
+                SetProperty(ref _startDate, dStart, nameof(StartDate));
+                datesChanged = true;
             }
 
             if (parameters.TryGetValue("EndDate", out DateTime dEnd))
             {
-                EndDate = dEnd;
+                SetProperty(ref _endDate, dEnd, nameof(EndDate));
+                datesChanged = true;
+            }
+
+            if (datesChanged)
+            {
+                _ = RunSafe(GetActivitySummaryHeadersTask());
             }
 
             await Task.Run(() => { _appLoggerService.AddNavigationEntry(Screens.Activities); });
