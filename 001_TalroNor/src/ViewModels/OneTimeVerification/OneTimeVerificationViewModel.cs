@@ -180,7 +180,14 @@ namespace TalroNor.ViewModels.OneTimeVerification
 
             // Validation rules are added only after the loaded values are in place, and
             // OnInitialized is raised after both.
-            await GetProfileInfo();
+            try
+            {
+                await GetProfileInfo();
+            }
+            catch (Exception)
+            {
+                await ShowUnexpectedErrorAlert();
+            }
             AddValidations();
 
             OnInitialized?.Invoke(this, EventArgs.Empty);
@@ -398,9 +405,9 @@ namespace TalroNor.ViewModels.OneTimeVerification
                 Email.Value = originalEmail = profileDTO.EmailAddress;
                 ZipCode.Value = originalZipCode = profileDTOZipCode;
                 Mobile.Value = originalMobileNumber = profileDTOMobilePhone;
-                // Boolean.Parse throws on null or on text other than "true"/"false" in any case;
-                // the exception leaves InitView before AddValidations and OnInitialized run.
-                AuthorizeSMS = originalAuthorizeSMS = Boolean.Parse(profileDTO.AuthorizeSms);
+                // Null or text other than "true"/"false" in any case leaves SMS authorization off.
+                Boolean.TryParse(profileDTO.AuthorizeSms, out bool authorizeSms);
+                AuthorizeSMS = originalAuthorizeSMS = authorizeSms;
                 // Enum.Parse ignores case here, so "female" and "Female" both match; a name not in
                 // GenderEnum throws.
                 SelectedGender = string.IsNullOrWhiteSpace(profileDTO.Gender) ? GenderEnum.Unspecified : (GenderEnum)Enum.Parse(typeof(GenderEnum), profileDTO.Gender, true);
