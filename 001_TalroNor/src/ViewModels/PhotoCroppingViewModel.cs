@@ -180,14 +180,14 @@ namespace TalroNor.ViewModels
                 {
                     // Dates are parsed with the current culture and formatted without zero
                     // padding. For example, 2021-03-07 becomes "3_7_2021.jpg". Matching is by
-                    // substring, and when several dates match, the last one in DatesPhotos names
-                    // the file.
+                    // substring, and when several dates match, the longest one names the file,
+                    // with the last one in DatesPhotos winning among equal lengths.
                     for (int i = 0; i < DatesPhotos.Count; i++)
                     {
                         var currentDate = Convert.ToDateTime(DatesPhotos[i]);
                         string datestring = string.Format("{0}/{1}/{2}", currentDate.Month,currentDate.Day,currentDate.Year);
                         datestring = datestring.Replace("/", "_");
-                        if (MyCurrentPhoto.Contains(datestring))
+                        if (MyCurrentPhoto.Contains(datestring) && (datestring + ".jpg").Length >= photoName.Length)
                         {
                             photoName = datestring + ".jpg";
                         }
@@ -221,7 +221,7 @@ namespace TalroNor.ViewModels
                         var currentDate = Convert.ToDateTime(DatesPhotos[i]);
                         string datestring = string.Format("{0}/{1}/{2}", currentDate.Month,currentDate.Day,currentDate.Year);
                         datestring = datestring.Replace("/", "_");
-                        if (MyCurrentPhoto.Contains(datestring))
+                        if (MyCurrentPhoto.Contains(datestring) && (datestring + ".jpg").Length >= photoName.Length)
                         {
                             photoName = datestring + ".jpg";
                         }
