@@ -600,7 +600,7 @@ namespace TalroNor.ViewModels
                     // If the date can't be parsed, itDate is DateTime.MinValue, giving "01/01/0001
                     // 00:00:00" and the name "01_01_0001_after.jpg".
                     DateTime.TryParse(imageCroppedItem.OriginalPictureDate, out DateTime itDate);
-                    imageCroppedFileCreationDate = itDate.ToString("MM/dd/yyyy HH:mm:ss");
+                    imageCroppedFileCreationDate = itDate.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                     string temporal_name = $"{itDate:MM_dd_yyyy}_after.jpg";
                     _fileServiceDependency.SavePictureTemporal(temporal_name, temporal_stream, paxid, "TemporalAfter");
                     await Task.Delay(500);
