@@ -315,11 +315,11 @@ namespace TalroNor.ViewModels.SelfEnrollment
 
         private async Task SetLoginData(LoginResponse loginResponse)
         {
+            bool saved = false;
             try
             {
-                // If events is null, Any throws, and the catch skips every later step, including
-                // SaveData.
-                bool welcome = loginResponse.events.Any(i => i == "WELCOME_LOGIN_EVENT");
+                // If events is null, the welcome flag is false.
+                bool welcome = loginResponse.events?.Any(i => i == "WELCOME_LOGIN_EVENT") == true;
 
                 // The flag is written whether it is true or false, so an earlier true is
                 // overwritten on each login.
@@ -332,12 +332,17 @@ namespace TalroNor.ViewModels.SelfEnrollment
                 // Steps run in this order: session data, then push registration, then DB keys. An
                 // exception in any step skips the ones after it.
                 await _authenticationService.SaveData(string.Empty, string.Empty, loginResponse);
+                saved = true;
                 await _authenticationService.PushNotificationRegister();
                 await _authenticationService.SaveDBKeys(false);
             }
             catch (Exception e)
             {
                 _ = e;
+                if (!saved)
+                {
+                    throw;
+                }
             }
         }
     }
