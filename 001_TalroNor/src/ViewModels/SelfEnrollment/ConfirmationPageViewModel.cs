@@ -158,6 +158,10 @@ namespace TalroNor.ViewModels.SelfEnrollment
             TryAgainCommand = new DelegateCommand(async () =>
             {
                 await RunSafe(GetAvailableMethods(_email));
+                if (_availableMethods != null)
+                {
+                    await RunSafe(SetAuthMethodsLabels());
+                }
             });
 
         }
