@@ -395,21 +395,22 @@ namespace TalroNor.ViewModels.SelfEnrollment
         }
 
         /// <summary>
-        /// Stores the session and registers for push after social enrollment; any failure partway
-        /// is swallowed, so later steps may not run while navigation still continues.
+        /// Stores the session and registers for push after social enrollment; a failure before the
+        /// session is saved is passed on to the caller, so navigation does not continue.
         /// </summary>
         private async Task SetLoginData(LoginResponse loginResponse)
         {
+            bool saved = false;
             try
             {
-                // Throws if events is null; the catch below then skips all the remaining login
-                // setup.
-                var loginIncludesWelcomeLoginEvent = loginResponse.events.Any(i => i == "WELCOME_LOGIN_EVENT");
+                // A missing events list is treated as not including the welcome event.
+                var loginIncludesWelcomeLoginEvent = loginResponse.events?.Any(i => i == "WELCOME_LOGIN_EVENT") ?? false;
                 Preferences.Set("WELCOME_LOGIN_EVENT", loginIncludesWelcomeLoginEvent);
                 _appLoggerService.AddEvent(CustomEvents.SucessfulLogin, CustomParameters.LoginType, _socialProviderId);
                 await _appLoggerService?.LogSuccessfulLogin();
                 await _customerMilestoneService?.SetSuccessfulLoginRateMilestone();
                 await _authenticationService.SaveData(string.Empty,string.Empty, loginResponse);
+                saved = true;
                 await _authenticationService.PushNotificationRegister();
                 await _authenticationService.SaveDBKeys(false);
                 
@@ -417,7 +418,11 @@ namespace TalroNor.ViewModels.SelfEnrollment
             }
             catch (Exception)
             {
-                /* Nothing to do here */
+                /* Passed on so the caller does not continue as logged in */
+                if (!saved)
+                {
+                    throw;
+                }
             }
         }
         #endregion
