@@ -1036,7 +1036,7 @@ namespace TalroNor.ViewModels
             return new ZalteRio.Models.FindYourSpecialist.BrandLogo
             {
                 IsBrandVisible = brandIsVisible,
-                BrandImageResource = brandName != "NoImage" ? BrandImagesUrls[brandName] : string.Empty
+                BrandImageResource = brandName != "NoImage" && BrandImagesUrls.TryGetValue(brandName, out var brandUrl) ? brandUrl : string.Empty
             };
         }
 
@@ -1492,7 +1492,7 @@ namespace TalroNor.ViewModels
             try
             {
                 //Iterate the specialist list to be updated
-                foreach (var specialist in listOfSpecialists)
+                foreach (var specialist in listOfSpecialists.ToList())
                 {
                     //if the old favorite is Not empty (meaning that there has been one before setting up a new one)
                     if (oldFavoriteHcp != null)
@@ -1577,7 +1577,7 @@ namespace TalroNor.ViewModels
                 }
                 RaisePropertyChanged("FilteredSpecialistList");
                 //Refresh the view
-                ResultsList = new ObservableCollection<Result>(FilteredSpecialistList);
+                ResultsList = new ObservableCollection<Result>(ResultsList);
                 RaisePropertyChanged("ResultsList");
             }
             catch (Exception ex)
@@ -1587,14 +1587,19 @@ namespace TalroNor.ViewModels
         }
 
         /// <summary>
-        /// Refreshes the stored favourite from the finder service before reading it, then removes
-        /// the per-field "HCP_" keys so CheckIfFavoriteExist no longer sees them.
+        /// Refreshes the stored favourite from the finder service before reading it, then, once a
+        /// stored favourite exists, removes the per-field "HCP_" keys so CheckIfFavoriteExist no
+        /// longer sees them.
         /// </summary>
         private async Task DisplayFavorite()
         {
             await CreateNewFavorite();
-            await DeleteOldKeys();
             FavoriteHCP favHCP = TalroNorSQLite.SelectFrom.GetFavoriteHCP();
+            if (favHCP == null)
+            {
+                return;
+            }
+            await DeleteOldKeys();
 
             _myProfileService.MyHCPPracticeName = favHCP?.PracticeName?.Length > 0 ? favHCP.PracticeName.ToTitleCase() : TextResources.PracticeLocation;
             HCPPracticeName = favHCP?.PracticeName;
@@ -1698,6 +1703,11 @@ namespace TalroNor.ViewModels
 
                 }
 
+            }
+            else if (findHcpTries < arrayRange.Length - 1)
+            {
+                findHcpTries ++;
+                await FindHCPNewData();
             }
 
             // The flag is written whether or not the practice was found, so CreateNewFavorite runs
