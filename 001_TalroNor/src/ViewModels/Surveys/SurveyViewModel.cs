@@ -157,6 +157,8 @@ namespace TalroNor.ViewModels.Surveys
             }
             catch (Exception)
             {
+                SurveyData = SurveyData ?? new TestDTO();
+                await _popupMessageService.CustomMessage(string.Empty, TextResources.ErrorOcurredTryAgain, TextResources.Ok.ToUpper(), "warning.png");
             }
             // Reset outside the try so the busy flag clears even when the load throws.
             IsBusy = false;
@@ -297,6 +299,7 @@ namespace TalroNor.ViewModels.Surveys
             }
             catch (Exception)
             {
+                await _popupMessageService.CustomMessage(string.Empty, TextResources.ErrorOcurredTryAgain, TextResources.Ok.ToUpper(), "warning.png");
             }
             // Reset outside the try so an exception during submission still clears the busy flag.
             IsBusy = false;
