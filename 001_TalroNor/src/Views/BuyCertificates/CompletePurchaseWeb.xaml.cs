@@ -21,7 +21,7 @@ namespace TalroNor.Views.BuyCertificates
         protected override void OnAppearing()
         {
             base.OnAppearing();
-			mainGrid.HeightRequest = DeviceDisplay.MainDisplayInfo.Height;
+			mainGrid.HeightRequest = DeviceDisplay.MainDisplayInfo.Height / DeviceDisplay.MainDisplayInfo.Density;
         }
 
         private void PurchaseWebView_Navigating(object sender, WebNavigatingEventArgs e)
