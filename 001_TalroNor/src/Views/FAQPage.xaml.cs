@@ -29,20 +29,24 @@ namespace TalroNor.Views
 
         private void SearchEntryOnPropertyChanging(object sender, PropertyChangingEventArgs e)
         {
-            try
+            // Runs after the pending property change has been applied, so Text holds the new value.
+            Device.BeginInvokeOnMainThread(() =>
             {
-                // The cast throws if BindingContext is some other type; the catch below reports it
-                // instead of letting the event handler crash the app.
-                var viewModel = (FAQViewModel)BindingContext;
-                if (viewModel?.SearchBarCommand.CanExecute(SearchEntry.Text) == true)
+                try
                 {
-                    viewModel.SearchBarCommand.Execute(SearchEntry.Text);
+                    // The cast throws if BindingContext is some other type; the catch below reports it
+                    // instead of letting the event handler crash the app.
+                    var viewModel = (FAQViewModel)BindingContext;
+                    if (viewModel?.SearchBarCommand.CanExecute(SearchEntry.Text) == true)
+                    {
+                        viewModel.SearchBarCommand.Execute(SearchEntry.Text);
+                    }
                 }
-            }
-            catch (System.Exception ex)
-            {
-                AnalyticsSender.SendException(ex);
-            }
+                catch (System.Exception ex)
+                {
+                    AnalyticsSender.SendException(ex);
+                }
+            });
         }
     }
 }
