@@ -30,25 +30,39 @@ namespace TalroNor.Views.Gallery
         //BEFORE
         async void UploadBeforePhotos(object sender, EventArgs e)
         {
-            // The classification becomes both the album subfolder and the file name, so it must
-            // stay usable in a path.
-            string action = await ActionToUploadPhotos("Before Photos");
-            if (action == "Gallery")
-                await UploadByGallery("Before");
-            if (action == "Camera")
-                await UploadByCamera("Before");
-            action = "";
+            try
+            {
+                // The classification becomes both the album subfolder and the file name, so it must
+                // stay usable in a path.
+                string action = await ActionToUploadPhotos("Before Photos");
+                if (action == "Gallery")
+                    await UploadByGallery("Before");
+                if (action == "Camera")
+                    await UploadByCamera("Before");
+                action = "";
+            }
+            catch (Exception ex)
+            {
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
+            }
         }
 
         //AFTER
         async void UploadAfterPhotos(object sender, EventArgs e)
         {
-            string action = await ActionToUploadPhotos("After Photos");
-            if (action == "Gallery")
-                await UploadByGallery("After");
-            if (action == "Camera")
-                await UploadByCamera("After");
-            action = "";
+            try
+            {
+                string action = await ActionToUploadPhotos("After Photos");
+                if (action == "Gallery")
+                    await UploadByGallery("After");
+                if (action == "Camera")
+                    await UploadByCamera("After");
+                action = "";
+            }
+            catch (Exception ex)
+            {
+                await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("Error", ex.Message, "OK");
+            }
         }
 
         private async Task<string> ActionToUploadPhotos(string title)
