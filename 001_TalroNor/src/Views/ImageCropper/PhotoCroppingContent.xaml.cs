@@ -123,6 +123,14 @@ namespace TalroNor.Views.ImageCropper
 
 				SKBitmap bitmap = SKBitmap.Decode(Xamarin.Forms.DependencyService.Get<IFileService>().GetStreamFromPath(vm.MyCurrentPhoto));
 
+				foreach (View item in canvasViewHost.Children.Reverse())
+				{
+					if (item.GetType().Name == "Grid")
+					{
+						canvasViewHost.Children.Remove(item);
+					}
+				}
+
 				photoCropper = new PhotoCropperCanvasView(bitmap);
 
 				Grid grid = new Grid();
