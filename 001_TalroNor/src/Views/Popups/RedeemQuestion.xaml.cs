@@ -52,8 +52,8 @@ namespace TalroNor.Views.Popups
         }
 
         /// <summary>
-        /// This constructor also subscribes AcceptButton_Clicked and DeclineButton_Clicked,
-        /// alongside the handlers bound in XAML.
+        /// This constructor subscribes AcceptButton_Clicked and DeclineButton_Clicked,
+        /// in place of the handlers bound in XAML.
         /// </summary>
         public RedeemQuestion(string title,string description, string acceptText = null, string cancelText = null, Action letsDoIt = null, Action letMeThinkAboutIt = null)
         {
@@ -67,6 +67,8 @@ namespace TalroNor.Views.Popups
             RedeemDescription.Text = description;
             AcceptButton.Text = string.IsNullOrEmpty(acceptText) ? TextResources.LetsDoIt.ToUpper() : acceptText.ToUpper();
             DeclineButton.Text = string.IsNullOrEmpty(cancelText) ? TextResources.LetMeThinkAboutIt.ToUpper() : cancelText.ToUpper();
+            AcceptButton.Clicked -= LetsDoIt;
+            DeclineButton.Clicked -= LetMeThinkAboutIt;
             AcceptButton.Clicked += AcceptButton_Clicked;
             DeclineButton.Clicked += DeclineButton_Clicked;
 
@@ -105,7 +107,7 @@ namespace TalroNor.Views.Popups
         }
 
         /// <summary>
-        /// Bound in XAML to AcceptButton, so it runs for every constructor.
+        /// Bound in XAML to AcceptButton; the title/description constructor replaces it.
         /// </summary>
         async void LetsDoIt(System.Object sender, System.EventArgs e)
         {
