@@ -15,7 +15,7 @@ namespace TalroNor.Droid.CustomRenderers
 {
     /// <summary>
     /// Replaces the renderer for every Picker in the app. OnElementChanged casts the element to
-    /// CustomPicker, so each Picker rendered here must be one or the cast throws.
+    /// CustomPicker; a Picker that is not one gets only the base rendering.
     /// </summary>
     public class CustomPickerRenderer : PickerRenderer
     {
@@ -36,7 +36,11 @@ namespace TalroNor.Droid.CustomRenderers
                 return;
             }
 
-            element = (CustomPicker)Element;
+            element = Element as CustomPicker;
+            if (element == null)
+            {
+                return;
+            }
             // A null background removes the native underline. Top and bottom padding are zeroed
             // while the side padding is kept.
             Control.Background = null;
@@ -72,7 +76,12 @@ namespace TalroNor.Droid.CustomRenderers
 
         protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var view = (CustomPicker)Element;
+            var view = Element as CustomPicker;
+            if (view == null)
+            {
+                base.OnElementPropertyChanged(sender, e);
+                return;
+            }
 
             // Only these properties refresh the colours and hint. Every other change goes straight
             // to the base handler.
