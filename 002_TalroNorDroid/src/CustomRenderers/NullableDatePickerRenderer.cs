@@ -67,9 +67,12 @@ namespace TalroNor.Droid.CustomRenderers
             }
             // A zero-width transparent stroke means the new background draws no border and no
             // underline.
-            var shape = new GradientDrawable();
-            shape.SetStroke(0, Android.Graphics.Color.Transparent);
-            Control.SetBackground(shape);
+            if (!element.LineColor.HasValue)
+            {
+                var shape = new GradientDrawable();
+                shape.SetStroke(0, Android.Graphics.Color.Transparent);
+                Control.SetBackground(shape);
+            }
         }
         /// <summary>
         /// Returns the named drawable at its intrinsic size, unscaled.
