@@ -16,7 +16,6 @@ namespace TalroNor.CORE.Base
     public class PushwooshBaseService : BaseService
     {
         private static readonly HttpClient client = new HttpClient();
-        private static HttpResponseMessage response = null;
 
         public PushwooshBaseService()
         {
@@ -65,11 +64,11 @@ namespace TalroNor.CORE.Base
                     }
                 }
                 string responseContent;
-                using (response = await client.SendAsync(request, CancellationToken.None))
+                using (var requestResponse = await client.SendAsync(request, CancellationToken.None))
                 {
-                    responseContent = await response.Content.ReadAsStringAsync();
+                    responseContent = await requestResponse.Content.ReadAsStringAsync();
+                    CheckStatusServer(requestResponse.Content, requestResponse.RequestMessage.Method, requestResponse.StatusCode, responseContent);
                 }
-                CheckStatusServer(response.Content, response.RequestMessage.Method, response.StatusCode, responseContent);
 
                 return JsonConvert.DeserializeObject<T>(responseContent, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
             }
