@@ -15,7 +15,7 @@ namespace TalroNor.CORE.Commons.Pushwoosh
         public static readonly string FIRST_INSTALL = "First Install";
         public static readonly string SDK_VERSION = "SDK Version";
         public static readonly string COUNTRY = "Country";
-        public static readonly string JAILBROKEN = "Language";
+        public static readonly string JAILBROKEN = "Jailbroken";
         public static readonly string CITY = "City";
         public static readonly string HARDWARE_ID = "hwid";
         public static readonly string LAST_DYSPORT_TREATMENT_DATE = "Last Dysport Treatment Date";
