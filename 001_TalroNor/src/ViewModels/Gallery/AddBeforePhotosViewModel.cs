@@ -15,6 +15,7 @@ using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -219,7 +220,7 @@ namespace TalroNor.ViewModels.Gallery
                     // If the date does not parse, DateTime.MinValue is used. The string then
                     // becomes "01/01/0001 00:00:00" and the file name "01_01_0001_after.jpg".
                     DateTime.TryParse(image.OriginalPictureDate, out DateTime imageCroppedFileCreationDateUtc);
-                    imageCroppedFileCreationDate = imageCroppedFileCreationDateUtc.ToString("MM/dd/yyyy HH:mm:ss");
+                    imageCroppedFileCreationDate = imageCroppedFileCreationDateUtc.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                     string subdirectoresFilename = imageCroppedFileCreationDateUtc.ToString("MM_dd_yyyy") + "_after.jpg";
 
                     _fileServiceDependency.SavePictureTemporal(subdirectoresFilename, after_photo, PaxId, "TemporalAfter");
