@@ -13,7 +13,7 @@ using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Content
 {
-    // Jobs 30, 31 and 34 through the host: the push inbox, the content pages, the rate prompt and
+    // Through the host: the push inbox, the content pages, the rate prompt and
     // the version check.
     public class ContentJobTests
     {

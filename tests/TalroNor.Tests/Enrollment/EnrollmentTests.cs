@@ -7,7 +7,7 @@ using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Enrollment
 {
-    // Job 6 through the host: JOIN NOW, the two register steps, the password and the confirmation by
+    // Through the host: JOIN NOW, the two register steps, the password and the confirmation by
     // a texted code or an e-mailed link; then the rules of each step and where the server's refusals lead.
     public class EnrollmentTests
     {
@@ -81,7 +81,7 @@ namespace TalroNor.Tests.Enrollment
             Assert.Contains("Label: This email address is already registered.", taken);
 
             // A referral link opens step 1 with its code; a number the app accepts but no US mobile
-            // has sends step 2 back with the field's error, and once mended the enrolment carries the code.
+            // has sends step 2 back with the field's error, and once corrected the enrolment carries the code.
             var last = Someone();
             Run(phone, "tap ACCEPT", "link https://www.loyalty.example/refer?refCode=FRIEND42");
             Run(phone, Step1(last).Skip(3).ToArray());

@@ -13,7 +13,7 @@ using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Gallery
 {
-    // Job 19 through the host, and the picture rules it rests on. ann@example.com has treatments
+    // The gallery through the host, and the picture rules it rests on. ann@example.com has treatments
     // 30 and 150 days ago (treatments.json).
     public class GalleryTests
     {

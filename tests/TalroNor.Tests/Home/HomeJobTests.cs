@@ -11,7 +11,7 @@ using MenuItem = TalroNor.CORE.Models.HamburguerMenu.MenuItem;
 
 namespace TalroNor.Tests.Home
 {
-    // Jobs 2, 11, 12 and 32 through the host: the menu, tabs and header; the home dashboard;
+    // Through the host: the menu, tabs and header; the home dashboard;
     // redeeming points; signing out. The menu's content pages and inbox are the Content tests'.
     public class HomeJobTests
     {

@@ -9,7 +9,7 @@ using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Offers
 {
-    // Jobs 16, 21 and 22 through the host: the offers and their details, the ways to earn points,
+    // Through the host: the offers and their details, the ways to earn points,
     // referring a friend.
     public class OffersJobTests
     {

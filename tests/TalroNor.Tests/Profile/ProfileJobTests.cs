@@ -12,7 +12,7 @@ using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Profile
 {
-    // Jobs 23 to 27 and 29 through the host: the profile's personal information and picture, more
+    // Through the host: the profile's personal information and picture, more
     // about me, communication preferences, e-mail, password and account deletion.
     public class ProfileJobTests
     {

@@ -14,7 +14,7 @@ using ZalteRio.Commons;
 
 namespace TalroNor.Tests.Rewards
 {
-    // Jobs 13, 14 and 15 through the host: the activity summary, my certificates, buying certificates.
+    // Through the host: the activity summary, my certificates, buying certificates.
     public class RewardsJobTests
     {
         /// <summary>The app on the given page of a new participant with the e-mail given (the seeds

@@ -10,7 +10,7 @@ using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.SignIn
 {
-    // Jobs 3, 5, 7, 8, 9, 10, 28 and 33 through the host: sign-in with a password (remember-me,
+    // Through the host: sign-in with a password (remember-me,
     // biometrics), the terms and the profile check it may lead to, sign-in by a code or an e-mailed
     // link, a new password from a reset link, and the links that lead on after sign-in.
     public class SignInJobTests

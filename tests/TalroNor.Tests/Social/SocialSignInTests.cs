@@ -4,8 +4,8 @@ using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Social
 {
-    // Job 4 through the host: sign-in with Google, Facebook or Apple for an identity the host names,
-    // the social enrolment of job 6 and where the loyalty server's answer routes.
+    // Through the host: sign-in with Google, Facebook or Apple for an identity the host names,
+    // the social enrolment and where the loyalty server's answer routes.
     public class SocialSignInTests
     {
         private static string Fresh(params string[] commands)

@@ -5,7 +5,7 @@ using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Specialist
 {
-    // Jobs 17 and 18 through the host: find a specialist, keep a favourite.
+    // Through the host: find a specialist, keep a favourite.
     public class SpecialistJobTests
     {
         private const string Tab = "/HamburguerMenu/TabNavigator?selectedTab=Specialist";

@@ -9,7 +9,7 @@ using static TalroNor.Tests.Steps;
 
 namespace TalroNor.Tests.Surveys
 {
-    // Job 20: take a survey (each question type), the success popup, the history read-only, the
+    // Take a survey (each question type), the success popup, the history read-only, the
     // survey-group link; the answer rules of the app and a submission the server refuses.
     public class SurveyTests
     {
