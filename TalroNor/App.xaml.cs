@@ -410,9 +410,9 @@ namespace TalroNor
                         // IndexOf returns -1 and the substring starts at index 7 of the whole
                         // address.
                         var refCode = uri.AbsoluteUri.Substring(uri.AbsoluteUri.IndexOf(paramName) + 8);
-                        NavigationParameters Register = new NavigationParameters();
-                        Register.Add(paramName, refCode);
-                        await ((App)Application.Current).NavigationService.NavigateAsync("RegisterStep1", Register);
+                        NavigationParameters registerParameters = new NavigationParameters();
+                        registerParameters.Add(paramName, refCode);
+                        await ((App)Application.Current).NavigationService.NavigateAsync("RegisterStep1", registerParameters);
                     }
                     else if (viewName == "ForgotPassword")
                     {

@@ -195,10 +195,10 @@ namespace TalroNor.Services
                 AfterStream = file.GetStreamWithImageRotatedForExternalStorage();
                 DependencyService.Get<IFileService>().DeleteTemporalFiles(paxidCamera, "TemporalAfterNew");
                 DependencyService.Get<IFileService>().DeleteTemporalFiles(paxidCamera, "TemporalAfter");
-                var errequest = DateTime.Now;
+                var now = DateTime.Now;
                 // Names the file month_day_year, for example 3_7_2024.jpg for 7 March 2024. Any
                 // two "after" photos taken the same day get the same name.
-                var fileName = string.Format("{0}_{1}_{2}.jpg", errequest.Month, errequest.Day, errequest.Year);
+                var fileName = string.Format("{0}_{1}_{2}.jpg", now.Month, now.Day, now.Year);
                 
                 if (Device.RuntimePlatform == Device.iOS)
                 {
@@ -256,14 +256,14 @@ namespace TalroNor.Services
                     // Two streams are opened on the same file: one is consumed by SKBitmap.Decode
                     // to read the size, the other is copied to bytes for the resize. Reading both
                     // from one stream would leave the second read at its end.
-                    var temt = DependencyService.Get<IFileService>()
+                    var sizeStream = DependencyService.Get<IFileService>()
                         .GetStreamFromPath(images_iOS[i].Path.ToString());
                     BeforeStream = DependencyService.Get<IFileService>().GetStreamFromPath(images_iOS[i].Path.ToString());
 
                     float width = 0;
                     float height = 0;
                     float percent = 0;
-                    SKBitmap bm = SKBitmap.Decode(temt);
+                    SKBitmap bm = SKBitmap.Decode(sizeStream);
                     width = bm.Width;
                     height = bm.Height;
                     // percent is how much of the longer side exceeds 2000 px. For 4000x3000,
@@ -289,7 +289,7 @@ namespace TalroNor.Services
                     height = (int) Math.Round((double) (height * (1 - percent / 100)));
                     byte[] srcArr = GetByteArrayFromStream(BeforeStream);
                     BeforeStream.Dispose();
-                    temt.Dispose();
+                    sizeStream.Dispose();
                     bm.Dispose();
 
                     byte[] dstArr = null;
@@ -333,9 +333,9 @@ namespace TalroNor.Services
                 {
                     // iOS "after" dates come from the media item's ImageDate, unlike Android,
                     // which uses file creation time.
-                    DatesPhotos.Add(images_iOS[i].ImageDate.ToString().ToString());
+                    DatesPhotos.Add(images_iOS[i].ImageDate.ToString());
 
-                    var temt = DependencyService.Get<IFileService>()
+                    var sizeStream = DependencyService.Get<IFileService>()
                         .GetStreamFromPath(images_iOS[i].Path.ToString());
                     AfterStream = DependencyService.Get<IFileService>().GetStreamFromPath(images_iOS[i].Path.ToString());
                     // Keeps the original gallery file name, so distinct picks stay distinct in the
@@ -345,7 +345,7 @@ namespace TalroNor.Services
                     float width = 0;
                     float height = 0;
                     float percent = 0;
-                    SKBitmap bm = SKBitmap.Decode(temt);
+                    SKBitmap bm = SKBitmap.Decode(sizeStream);
                     width = bm.Width;
                     height = bm.Height;
                     if (height > 2000 || width > 2000)
@@ -366,7 +366,7 @@ namespace TalroNor.Services
                     height = (int) Math.Round((double) (height * (1 - percent / 100)));
                     byte[] srcArr = GetByteArrayFromStream(AfterStream);
                     AfterStream.Dispose();
-                    temt.Dispose();
+                    sizeStream.Dispose();
                     bm.Dispose();
 
                     byte[] dstArr = null;
@@ -585,7 +585,7 @@ var orientatedtList = DependencyService.Get<IFileService>().LoadAllPictures(paxi
                 string fileName = string.Empty;
                 for (int i = 0; i < list_imagesiOS.Count; i++)
                 {
-                    DatesPhotos.Add(list_imagesiOS[i].ImageDate.ToString().ToString());
+                    DatesPhotos.Add(list_imagesiOS[i].ImageDate.ToString());
                     var date = Convert.ToDateTime(list_imagesiOS[i].ImageDate);
                     // Gives the same month_day_year form as the other paths: 3/7/2024 becomes
                     // 3_7_2024.jpg.
@@ -593,14 +593,14 @@ var orientatedtList = DependencyService.Get<IFileService>().LoadAllPictures(paxi
                     dateTemporal = dateTemporal.Replace("/", "_");
                     fileName = dateTemporal + ".jpg";
                     
-                    var temt = DependencyService.Get<IFileService>()
+                    var sizeStream = DependencyService.Get<IFileService>()
                         .GetStreamFromPath(list_imagesiOS[i].Path.ToString());
                     AfterStream = DependencyService.Get<IFileService>().GetStreamFromPath(list_imagesiOS[i].Path.ToString());
                     await Task.Delay(500);
                     float width = 0;
                     float height = 0;
                     float percent = 0;
-                    SKBitmap bm = SKBitmap.Decode(temt);
+                    SKBitmap bm = SKBitmap.Decode(sizeStream);
                     width = bm.Width;
                     height = bm.Height;
                     if (height > 2000 || width > 2000)
@@ -621,7 +621,7 @@ var orientatedtList = DependencyService.Get<IFileService>().LoadAllPictures(paxi
                     height = (int) Math.Round((double) (height * (1 - percent / 100)));
                    byte[] srcArr = GetByteArrayFromStream(AfterStream);
                     AfterStream.Dispose();
-                    temt.Dispose();
+                    sizeStream.Dispose();
                     bm.Dispose();
 
                     byte[] dstArr = null;
@@ -670,8 +670,8 @@ var orientatedtList = DependencyService.Get<IFileService>().LoadAllPictures(paxi
         public async Task<List<string>> CaptureMoreAfterImages(Plugin.Media.Abstractions.MediaFile file, string clasification, string paxid)
         {
             AfterStream = file.GetStreamWithImageRotatedForExternalStorage();
-            var errequest = DateTime.Now;
-            var fileName = $"{errequest.Month}_{errequest.Day}_{errequest.Year}{".jpg"}";
+            var now = DateTime.Now;
+            var fileName = $"{now.Month}_{now.Day}_{now.Year}{".jpg"}";
 
             DependencyService.Get<IFileService>()
                 .SavePictureTemporal(fileName, AfterStream, paxid, "TemporalAfterNew");

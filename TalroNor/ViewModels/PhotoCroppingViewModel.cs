@@ -195,11 +195,7 @@ namespace TalroNor.ViewModels
                 }
                 
                 
-                IFileService dependencyService1 = DependencyService.Get<IFileService>();
-                string name = photoName;
-                Stream stream = MyCurrentPhotoStream;
-                var paxid1 = await GetPaxId();
-                dependencyService1.SavePicture(name, "NO DATE",stream, paxid1, "Crops");
+                DependencyService.Get<IFileService>().SavePicture(photoName, "NO DATE", MyCurrentPhotoStream, await GetPaxId(), "Crops");
                 // Advance only after the save, so the saved file belongs to the photo that was on
                 // screen.
                 MyCurrentPhoto = imagesList[0];
@@ -229,11 +225,7 @@ namespace TalroNor.ViewModels
                 }
                 
                 
-                IFileService dependencyService1 = DependencyService.Get<IFileService>();
-                string name = photoName;
-                Stream stream = MyCurrentPhotoStream;
-                var paxid1 = await GetPaxId();
-                dependencyService1.SavePicture(name, "NO DATE",stream, paxid1, "Crops");
+                DependencyService.Get<IFileService>().SavePicture(photoName, "NO DATE", MyCurrentPhotoStream, await GetPaxId(), "Crops");
                 if (ImagesClasification.Equals("Before"))
                 {
                    await _appNavigationService.NavigateTo(NavigationService, "AddBeforePhotosContent", true);

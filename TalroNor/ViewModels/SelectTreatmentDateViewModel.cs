@@ -297,15 +297,15 @@ namespace TalroNor.ViewModels
 
                     if (before.Count > 0 && after.Count > 0)
                     {
-                        NavigationParameters Parametros = new NavigationParameters();
+                        NavigationParameters navigationParameters = new NavigationParameters();
                         // HeadersList[0] assumes SelectedDateTreatment came from Headers; a date
                         // with no matching header throws, and the catch below handles it.
                         List<TalroNor.Models.Header> HeadersList = Headers.Where(item => item.Date.Equals(SelectedDateTreatment)).ToList();
-                        Parametros.Add("MyTreatmentDate", SelectedDateTreatment);
-                        Parametros.Add("MyLinkSelected", HeadersList[0].DetailsLink);
-                        Parametros.Add("DateFilesSelected", DateFilesSelected);
-                        Parametros.Add("MyAfterListDates", DatesFiles);
-                        await NavigationService.NavigateAsync("CreateYourBeforeAndAfterPhotosContent", Parametros);
+                        navigationParameters.Add("MyTreatmentDate", SelectedDateTreatment);
+                        navigationParameters.Add("MyLinkSelected", HeadersList[0].DetailsLink);
+                        navigationParameters.Add("DateFilesSelected", DateFilesSelected);
+                        navigationParameters.Add("MyAfterListDates", DatesFiles);
+                        await NavigationService.NavigateAsync("CreateYourBeforeAndAfterPhotosContent", navigationParameters);
                     }
                     else
                     {

@@ -1119,7 +1119,7 @@ namespace TalroNor.ViewModels
                 {
                     // Favourite matching compares practice name and address against the stored
                     // favourite before they are re-cased, so a difference in case means no match.
-                    item.Favorited = (bool)(favHCP != null && favHCPName == item.PracticeName && favHCPAddress == item.Address ? true : false);
+                    item.Favorited = favHCP != null && favHCPName == item.PracticeName && favHCPAddress == item.Address;
                     item.PracticeName = textInfo.ToTitleCase(item.PracticeName.ToLower());
                     item.Address = textInfo.ToTitleCase(item.Address.ToLower());
                     item.City = textInfo.ToTitleCase(item.City.ToLower());
