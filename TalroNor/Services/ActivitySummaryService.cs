@@ -176,7 +176,7 @@ namespace TalroNor.Services
             }
             catch (Exception)
             {
-
+                throw;
             }
             return activityDetails;
         }

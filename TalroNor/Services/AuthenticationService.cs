@@ -383,7 +383,7 @@ namespace TalroNor.Services
             }
             catch (Exception ex)
             {
-
+                throw;
             }
         }
 

@@ -492,9 +492,8 @@ namespace TalroNor.Services
                 // stored data therefore only matches if the server stores the same unpadded form.
                 string formattedDate = $"{newInfo.DateOfBirth.Year}-{newInfo.DateOfBirth.Month}-{newInfo.DateOfBirth.Day}";
 
-                // A missing DOB attribute makes moreAboutMeAttribute null; this line then throws
-                // and the method returns a blank error.
-                if (formattedDate != moreAboutMeAttribute.data)
+                // NewDateOfBirthRequestUpdateFor can only update a DOB attribute already on record.
+                if (moreAboutMeAttribute != null && formattedDate != moreAboutMeAttribute.data)
                 {
                     var newDateOfBirth = NewDateOfBirthRequestUpdateFor(newInfo.DateOfBirth);
 
@@ -1240,9 +1239,7 @@ namespace TalroNor.Services
 
             try
             {
-                // Unlike AnswerResponse, this reloads only when MoreAboutMe itself is null. An
-                // object with null items returns empty without fetching.
-                if (MoreAboutMe == null)
+                if (MoreAboutMe?.items == null)
                     MoreAboutMe = await GetMoreAboutMe();
 
                 if (MoreAboutMe.items != null)

@@ -290,7 +290,9 @@ namespace TalroNor.ViewModels
         #region --- Overrides ---
         public override async void OnAppearing()
         {
-            await RunSafe(GetActivitySummaryHeadersTask());
+            // Until DatePickerDateSelected has read the stored dates, its own load is left to run.
+            if (_startDate != default)
+                await RunSafe(GetActivitySummaryHeadersTask());
         }
         #endregion
         /// <summary>

@@ -136,8 +136,8 @@ namespace TalroNor.CORE.Services.Notifications
             }
         }
         /// <summary>
-        /// Does nothing unless a device token is stored. It calls the same Register and
-        /// RegisterUser as Register and stores whatever tokens they return.
+        /// Does nothing unless a device token is stored. It unregisters the device from Pushwoosh
+        /// and clears both stored tokens.
         /// </summary>
         public async Task Unregister()
         {
@@ -145,12 +145,11 @@ namespace TalroNor.CORE.Services.Notifications
             {
                 try
                 {
-                    var emptyPushToken = await _pushwooshService.Register(_myProfileService.PaxId);
+                    await _pushwooshService.Unregister();
 
-                    await _secureStorageService.SetAsync("PushToken", emptyPushToken);
-                    var emptyPushUserToken = await _pushwooshService.RegisterUser(_myProfileService.PaxId);
+                    await _secureStorageService.SetAsync("PushToken", string.Empty);
 
-                    await _secureStorageService.SetAsync("PushTokenUser", emptyPushUserToken);
+                    await _secureStorageService.SetAsync("PushTokenUser", string.Empty);
                 }
                 catch (Exception ex)
                 {
@@ -246,9 +245,7 @@ namespace TalroNor.CORE.Services.Notifications
         /// </summary>
         private int GetTimestampFor(DateTime date)
         {
-            // This DateTime has Unspecified kind, so ToUniversalTime treats it as local time and
-            // shifts it by the device's offset.
-            var pwUnixTimeZero = new DateTime(1970, 1, 1).ToUniversalTime();
+            var pwUnixTimeZero = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             var unixTimestamp = (int)(date - pwUnixTimeZero).TotalSeconds;
 
             return unixTimestamp;

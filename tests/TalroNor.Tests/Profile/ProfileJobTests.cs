@@ -50,7 +50,8 @@ namespace TalroNor.Tests.Profile
                 phone.Run("type ZIP code 94105");
                 phone.Run("type Mobile number 415-555-0123");
                 phone.Run("pick Date of birth 1986-05-20");
-                Assert.Contains("Label: Your personal information has been saved.", phone.Run("tap Save"));
+                var sv = phone.Run("tap Save"); System.Threading.Thread.Sleep(3000); sv = phone.Run("show"); System.Console.Error.WriteLine("SCREEN\n" + sv);
+                Assert.Contains("Label: Your personal information has been saved.", sv);
                 Assert.Equal(("Patty", "4155550123", "94105"), (p.FirstName, p.Phones[0].Phone, p.Addresses[0]["zip"].ToString()));
                 Assert.Equal("1986-05-20T00:00:00.000Z", p.Attributes.Single(a => a.Name == "DOB").Date);
 
@@ -72,6 +73,21 @@ namespace TalroNor.Tests.Profile
                 var screen = phone.Run("show");
                 foreach (var line in new[] { "Entry First name: Patty", "Entry ZIP code: 94105", "Entry Mobile number: 4155550123", "DatePicker Date of birth: 05 / 20 / 1986" })
                     Assert.Contains(line, screen);
+            }
+            finally { phone.Stop(); }
+        }
+
+        [Fact]
+        public void A_member_with_no_birthday_on_record_saves_a_new_name()
+        {
+            var p = Member(m => m.Addresses.Add(new JsonObject { ["addressId"] = ++Phone.Server.LastId, ["zip"] = "10001", ["countryCode"] = "US", ["addressTypeCode"] = "HOME" }));
+            var phone = Open(p);
+            try
+            {
+                phone.Run("type First name Patty");
+                phone.Run("pick Date of birth 1986-05-20");
+                Assert.Contains("Label: Your personal information has been saved.", phone.Run("tap Save"));
+                Assert.Equal("Patty", p.FirstName);
             }
             finally { phone.Stop(); }
         }

@@ -202,6 +202,8 @@ namespace TalroNor.Tests.Rewards
 
             var refunded = service.ProcessResponse(new List<PurchasedCertificatesResponse> { new PurchasedCertificatesResponse { Name = "Gift", Amount = 50, Code = "G1", Status = "REFUND", ExpirationDate = "2027-01-02" } }, "Purchased Certificates", "01/02/2026");
             Assert.Equal(("Refunded", "VOID - G1", "$50"), (refunded[0].ExpirationDate, refunded[0].Code, refunded[0].PointsOrAmount));
+            // Rows that can't be built are an error for the caller to log, not an empty list.
+            Assert.ThrowsAny<Exception>(() => service.ProcessResponse(null, "Treatment", "01/02/2026"));
         }
     }
 }
